@@ -91,7 +91,7 @@ namespace GarlaRa
             this.ScreenManager.FadeBackBufferToBlack(base.TransitionAlpha * 2 / 3);
             Viewport viewport = this.ScreenManager.GraphicsDevice.Viewport;
             // White that carries the transition alpha.
-            Color color = new Color(255, 255, 255, base.TransitionAlpha);
+            Color color = Color.White * (base.TransitionAlpha / 255f);
            
             // The slots match the positions and award names drawn below: 0 is 25 Kills, 1 is
             // Upgrade, 2 is Complete, 3 is No Deaths!, 4 is No Shots and 5 is Credits. Earned

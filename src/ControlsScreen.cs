@@ -75,7 +75,7 @@ namespace GarlaRa
             ScreenManager.FadeBackBufferToBlack(TransitionAlpha * 2 / 3);
 
             Viewport viewport = ScreenManager.GraphicsDevice.Viewport;
-            Color color = new Color(255, 255, 255, TransitionAlpha);
+            Color color = Color.White * (TransitionAlpha / 255f);
 
             spriteBatch.Begin();
 

@@ -183,7 +183,7 @@ namespace GarlaRa
 
             Viewport viewport = ScreenManager.GraphicsDevice.Viewport;
 
-            Color color = new Color(255, 255, 255, TransitionAlpha);
+            Color color = Color.White * (TransitionAlpha / 255f);
 
             spriteBatch.Begin();
 

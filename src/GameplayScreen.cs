@@ -934,7 +934,7 @@ namespace GarlaRa
 
             if (introTimer < 5)
             {
-                spriteBatch.Draw(introTexture, introRect, new Color(Color.White, alpha));
+                spriteBatch.Draw(introTexture, introRect, Color.White * (alpha / 255f));
             }
 
 

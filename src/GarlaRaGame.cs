@@ -7,7 +7,6 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 using Microsoft.Xna.Framework.Input.Touch;
-using Platformer2DMono;
 using Microsoft.Xna.Framework.Net;
 using Microsoft.Xna.Framework.Storage;
 
@@ -21,7 +20,6 @@ namespace GarlaRa
     {
         private GraphicsDeviceManager graphics;
         private ScreenManager screenManager;
-        private Microsoft.Xna.Framework.Game game;
 
         private int frameCounter;
         private TimeSpan elapsedTime = TimeSpan.Zero;
@@ -35,9 +33,7 @@ namespace GarlaRa
 
             screenManager = new ScreenManager(this);
 
-            game = new Microsoft.Xna.Framework.Game();
-
-            Engine.game = game;
+            Engine.game = this;
 
             Components.Add(screenManager);
             Components.Add(new MessageDisplayComponent(this));

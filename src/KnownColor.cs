@@ -1,6 +1,6 @@
 namespace GarlaRa
 {
-    using Microsoft.Xna.Framework.Graphics;
+    using Microsoft.Xna.Framework;
     using System.Collections.Generic;
 
     /// <summary>
@@ -170,8 +170,8 @@ namespace GarlaRa
             Add("Thistle", Color.Thistle);
             Add("Tomato", Color.Tomato);
             // Both transparent entries have zero alpha; they differ only in their colour channels.
-            Add("TransparentBlack", Color.TransparentBlack);
-            Add("TransparentWhite", Color.TransparentWhite);
+            Add("TransparentBlack", Color.Transparent);
+            Add("TransparentWhite", Color.Transparent);
             Add("Turquoise", Color.Turquoise);
             Add("Violet", Color.Violet);
             Add("Wheat", Color.Wheat);

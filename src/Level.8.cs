@@ -214,25 +214,13 @@ namespace GarlaRa
 			snowEffect.Parameters["t"].SetValue(value3);
 			// The overlay covers a fixed 1280x720 area, whatever the viewport size.
 			Rectangle rectangle = new Rectangle(0, 0, 1280, 720);
-			// Deferred mode sends the quad at End, while the effect pass is still active. That is
-			// why End comes after the pass and effect have begun.
-			spriteBatch.Begin(SpriteBlendMode.Additive, SpriteSortMode.Deferred, SaveStateMode.None);
-			snowEffect.Begin();
-			snowEffect.CurrentTechnique.Passes[0].Begin();
 			// Wrap addressing lets the shader's shifted texture coordinates tile the texture
-			// instead of smearing its edges. It is set after the pass begins so the pass cannot
-			// override it.
-			if (screenManager.Game.GraphicsDevice != null)
-			{
-				screenManager.Game.GraphicsDevice.SamplerStates[0].AddressU = TextureAddressMode.Wrap;
-				screenManager.Game.GraphicsDevice.SamplerStates[0].AddressV = TextureAddressMode.Wrap;
-			}
+			// instead of smearing its edges.
+			spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.Additive, SamplerState.LinearWrap, null, null, snowEffect);
 			if (snowTexture != null)
 			{
 				spriteBatch.Draw(snowTexture, rectangle, Color.White);
 			}
-			snowEffect.CurrentTechnique.Passes[0].End();
-			snowEffect.End();
 			spriteBatch.End();
 		}
 
@@ -244,20 +232,11 @@ namespace GarlaRa
 			ashEffect.Parameters["foo"].SetValue(new Vector2(value, 0f));
 			ashEffect.Parameters["t"].SetValue(value2);
 			Rectangle rectangle = new Rectangle(0, 0, 1280, 720);
-			spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None);
-			ashEffect.Begin();
-			ashEffect.CurrentTechnique.Passes[0].Begin();
-			if (screenManager.Game.GraphicsDevice != null)
-			{
-				screenManager.Game.GraphicsDevice.SamplerStates[0].AddressU = TextureAddressMode.Wrap;
-				screenManager.Game.GraphicsDevice.SamplerStates[0].AddressV = TextureAddressMode.Wrap;
-			}
+			spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend, SamplerState.LinearWrap, null, null, ashEffect);
 			if (ashTexture != null)
 			{
 				spriteBatch.Draw(ashTexture, rectangle, Color.White);
 			}
-			ashEffect.CurrentTechnique.Passes[0].End();
-			ashEffect.End();
 			spriteBatch.End();
 		}
 
@@ -268,20 +247,11 @@ namespace GarlaRa
 			float value = (float)Math.Tan(gameTime.TotalGameTime.TotalSeconds * 4.0);
 			rainEffect.Parameters["foo"].SetValue(value);
 			Rectangle rectangle = new Rectangle(0, 0, 1280, 720);
-			spriteBatch.Begin(SpriteBlendMode.Additive, SpriteSortMode.Deferred, SaveStateMode.None);
-			rainEffect.Begin();
-			rainEffect.CurrentTechnique.Passes[0].Begin();
-			if (screenManager.Game.GraphicsDevice != null)
-			{
-				screenManager.Game.GraphicsDevice.SamplerStates[0].AddressU = TextureAddressMode.Wrap;
-				screenManager.Game.GraphicsDevice.SamplerStates[0].AddressV = TextureAddressMode.Wrap;
-			}
+			spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.Additive, SamplerState.LinearWrap, null, null, rainEffect);
 			if (rainTexture != null)
 			{
 				spriteBatch.Draw(rainTexture, rectangle, Color.White);
 			}
-			rainEffect.CurrentTechnique.Passes[0].End();
-			rainEffect.End();
 			spriteBatch.End();
 		}
 
@@ -291,20 +261,11 @@ namespace GarlaRa
 			float value = ((float)gameTime.TotalGameTime.TotalSeconds / 16f);
 			bubbleEffect.Parameters["t"].SetValue(value);
 			Rectangle rectangle = new Rectangle(0, 0, 1280, 720);
-			spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None);
-			bubbleEffect.Begin();
-			bubbleEffect.CurrentTechnique.Passes[0].Begin();
-			if (screenManager.Game.GraphicsDevice != null)
-			{
-				screenManager.Game.GraphicsDevice.SamplerStates[0].AddressU = TextureAddressMode.Wrap;
-				screenManager.Game.GraphicsDevice.SamplerStates[0].AddressV = TextureAddressMode.Wrap;
-			}
+			spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend, SamplerState.LinearWrap, null, null, bubbleEffect);
 			if (bubbleTexture != null)
 			{
 				spriteBatch.Draw(bubbleTexture, rectangle, Color.White);
 			}
-			bubbleEffect.CurrentTechnique.Passes[0].End();
-			bubbleEffect.End();
 			spriteBatch.End();
 		}
 

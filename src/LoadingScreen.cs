@@ -9,8 +9,8 @@ namespace GarlaRa
 {
     /// <summary>
     /// Exits every current screen and waits until it is the only screen left, then adds the target
-    /// screens. In slow mode a worker thread keeps drawing while the main thread is blocked
-    /// loading.
+    /// screens. In slow mode it draws a loading message until the load begins; all drawing stays
+    /// on the main thread, which owns the graphics device.
     /// </summary>
     class LoadingScreen : GameScreen
     {
@@ -50,10 +50,11 @@ namespace GarlaRa
             // Configure the transition timing.
             TransitionOnTime = TimeSpan.FromSeconds(0.5);
 
-            // Slow setup requires a multi-threaded approach.
+            // Slow setup caches what the load animation draws with. The graphics device may only
+            // be used from the main thread, so no worker thread is started: the main thread draws
+            // the animation until the load begins.
             if (loadingIsSlow)
             {
-                backgroundThread = new Thread(BackgroundWorkerThread);
                 backgroundThreadExit = new ManualResetEvent(false);
 
                 graphicsDevice = screenManager.GraphicsDevice;
@@ -169,7 +170,7 @@ namespace GarlaRa
                 Vector2 textPosition = (viewportSize - textSize) / 2;
 
                 // The background fades with the transition. The text stays fully white.
-                Color color = new Color(255, 255, 255, TransitionAlpha);
+                Color color = Color.White * (TransitionAlpha / 255f);
 
                 // Animate the loading dots.
                 loadAnimationTimer += gameTime.ElapsedGameTime;
@@ -223,8 +224,7 @@ namespace GarlaRa
             // elapsed ticks is about 33 ms.
             TimeSpan elapsedGameTime = TimeSpan.FromTicks(elapsedQpcTicks * TimeSpan.TicksPerSecond / Stopwatch.Frequency);
 
-            return new GameTime(loadStartTime.TotalRealTime + elapsedGameTime,
-                                elapsedGameTime, loadStartTime.TotalGameTime + elapsedGameTime, elapsedGameTime);
+            return new GameTime(loadStartTime.TotalGameTime + elapsedGameTime, elapsedGameTime);
         }
 
         void DrawLoadAnimation(GameTime gameTime)

@@ -417,8 +417,8 @@ namespace GarlaRa
                 
                 // A full 1280 by 720 white overlay whose alpha is the transition value, so the
                 // intro fades to white.
-                color = new Color(Color.White, (byte)transition);
-                spriteBatch.Draw(ScreenManager.BlankTexture, new Rectangle(0, 0, 1280, 720), new Color(Color.White, (byte)transition));
+                color = Color.White * (transition / 255f);
+                spriteBatch.Draw(ScreenManager.BlankTexture, new Rectangle(0, 0, 1280, 720), color);
             }
 
 

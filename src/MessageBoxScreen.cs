@@ -561,7 +561,7 @@ namespace GarlaRa
 
             // Only the panel texture fades with the transition. The message and glyphs are always
             // drawn in solid black.
-            Color color = new Color(255, 255, 255, TransitionAlpha);
+            Color color = Color.White * (TransitionAlpha / 255f);
 
             spriteBatch.Begin();
 

@@ -2517,7 +2517,7 @@ namespace GarlaRa
         /// <param name="spriteBatch"></param>
         public void DrawHud(GameTime gameTime, SpriteBatch spriteBatch)
         {
-            Color tintColor = new Color(0, 0, 0, (byte)MathHelper.Clamp(alphaValue, 0, 255));
+            Color tintColor = Color.Black * (MathHelper.Clamp(alphaValue, 0, 255) / 255f);
             Vector2 messagePos = new Vector2((position.X + 50), (position.Y));
 
             // Upgrade hints appear only while the message timer runs and the weapon is below level
@@ -2572,7 +2572,7 @@ namespace GarlaRa
                 spriteBatch.DrawString(fontLarge, "Medals lost: 10", new Vector2((topRight.X + healthBarBorder3.Width) + 15, level.cameraPositionY + 100), tintColor);
             }
 
-            spriteBatch.Draw(healthBar, new Vector2((topRight.X) + 20, (topRight.Y) + 10), bufferHpBar, new Color(255, 0, 0, 100));
+            spriteBatch.Draw(healthBar, new Vector2((topRight.X) + 20, (topRight.Y) + 10), bufferHpBar, Color.Red * (100 / 255f));
             spriteBatch.Draw(healthBar, new Vector2((topRight.X) + 20, (topRight.Y) + 10), hpBar, Color.Red);
             spriteBatch.Draw(stealthBar, new Vector2((topRight.X) + 15, (topRight.Y) + 80), stealthbar, Color.YellowGreen);
 

@@ -2254,7 +2254,7 @@ namespace GarlaRa
 
             // Drawn first, at 100 alpha and with the same origin as the solid bar, so the
             // regeneration progress shows as a faint extension behind the solid health bar.
-            spriteBatch.Draw(level.Player.healthBar, new Vector2(hudLocation.X + 20, hudLocation.Y + 10), new Rectangle?(source1), new Color((byte)255, (byte)0, (byte)0, (byte)100));
+            spriteBatch.Draw(level.Player.healthBar, new Vector2(hudLocation.X + 20, hudLocation.Y + 10), new Rectangle?(source1), Color.Red * (100 / 255f));
             spriteBatch.Draw(level.Player.healthBar, new Vector2(hudLocation.X + 20, hudLocation.Y + 10), new Rectangle?(healthSource), new Color((byte)255, (byte)0, (byte)0));
             spriteBatch.Draw(level.Player.stealthBar, new Vector2(hudLocation.X + 15, hudLocation.Y + 80), new Rectangle?(stealthSource), new Color((byte)154, (byte)205, (byte)50));
 

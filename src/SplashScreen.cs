@@ -94,7 +94,7 @@ namespace GarlaRa
 
             byte fade = TransitionAlpha;
 
-            Color color = new Color(255, 255, 255, fade);
+            Color color = Color.White * (fade / 255f);
 
             // Begin drawing
             timer += (float)gameTime.ElapsedGameTime.TotalSeconds * 8;

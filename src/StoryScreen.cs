@@ -78,7 +78,7 @@ namespace GarlaRa
 
             byte fade = TransitionAlpha;
             
-            var color = new Color(255, 255, 255, fade);
+            var color = Color.White * (fade / 255f);
             
             spriteBatch.Begin();
 

@@ -5,7 +5,6 @@ using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Storage;
-using TileEngine;
 
 namespace GarlaRa
 {
@@ -62,12 +61,6 @@ namespace GarlaRa
         String descriptionText = "";
 
         CurrentWeapon currentWeapon;
-
-        enum CurrentWeapon
-        { 
-            Pistol,
-            Shotgun,
-        }
 
         public event EventHandler<PlayerIndexEventArgs> Accepted;
         public event EventHandler<PlayerIndexEventArgs> Cancelled;
@@ -424,7 +417,7 @@ namespace GarlaRa
             ScreenManager.FadeBackBufferToBlack(TransitionAlpha * 2 / 3);
 
             Viewport viewPort = ScreenManager.GraphicsDevice.Viewport;
-            Color backgroundColor = new Color(255, 255, 255, TransitionAlpha);
+            Color backgroundColor = Color.White * (TransitionAlpha / 255f);
 
             spriteBatch.Begin();
 
