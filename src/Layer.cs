@@ -31,7 +31,7 @@ namespace GarlaRa
             ScrollRate = scrollRate;
         }
 
-        public void Draw(SpriteBatch spriteBatch, float cameraPositionX, float cameraPositionY, SpriteEffects flip)
+        public void Draw(SpriteBatch spriteBatch, float cameraPositionX, float cameraPositionY, SpriteEffects flip = SpriteEffects.None)
         {
             // Assumes each texture in layer is same width and height
             int width = Textures[0].Width;

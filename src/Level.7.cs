@@ -145,7 +145,7 @@ namespace GarlaRa
             // Everything drawn until the matching End is in world coordinates, shifted by the
             // camera translation, so world positions and the screenRect culling tests line up with
             // what is on screen.
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None, cameraPosition);
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend, null, null, null, null, cameraPosition);
             // Clouds are skipped on the snow, ash and underwater stages (4 through 9, and 16).
             if (GameplayScreen.currentLevelNum != 4 && GameplayScreen.currentLevelNum != 5 && GameplayScreen.currentLevelNum != 6
                 && GameplayScreen.currentLevelNum != 7 && GameplayScreen.currentLevelNum != 8 && GameplayScreen.currentLevelNum != 9
