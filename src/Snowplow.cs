@@ -139,7 +139,7 @@ namespace GarlaRa
             int top = idleAnimation.FrameHeight - height;
             localBounds = new Rectangle(left, top, width, height);
 
-            // Load sounds.            
+            // Load sounds.
             killedSound = Level.Content.Load<SoundEffect>("Sounds/MonsterKilled");
         }
 
@@ -174,8 +174,8 @@ namespace GarlaRa
             int leftTile = (int)Math.Floor((float)FOVBounds.Left / Tile.Width);
             int rightTile = (int)Math.Ceiling(((float)FOVBounds.Right / Tile.Width)) - 1;
             int topTile = (int)System.Math.Floor((float)FOVBounds.Top / Tile.Height);
-            int bottomTile = (int)Math.Ceiling(((float)FOVBounds.Bottom / Tile.Height)) - 1; 
-            
+            int bottomTile = (int)Math.Ceiling(((float)FOVBounds.Bottom / Tile.Height)) - 1;
+
             for (int y = topTile; y <= bottomTile; ++y)
             {
                 for (int x = leftTile; x <= rightTile; ++x)
@@ -190,7 +190,7 @@ namespace GarlaRa
                             {
                                 tileNum++;
                             }
-                            
+
                             previousTileNum = leftTile;
 
                             if (direction == FaceDirection.Right)
@@ -248,7 +248,7 @@ namespace GarlaRa
                     tileNum = 0;
                 }
             }
-            else if (level.GetCollision(tileEnemyCheckX + (int)direction, tileEnemyCheckY - 1) == TileCollision.Impassable || 
+            else if (level.GetCollision(tileEnemyCheckX + (int)direction, tileEnemyCheckY - 1) == TileCollision.Impassable ||
                 level.GetCollision(tileEnemyCheckX + (int)direction, tileEnemyCheckY) == TileCollision.Passable)
             {
                 waitTime = MaxWaitTime;
@@ -309,9 +309,9 @@ namespace GarlaRa
                     return;
                 }
             }
-            else if (!this.Level.Player.IsAlive 
-                || (this.Level.Player2 != null && !this.Level.Player2.IsAlive) 
-                || this.Level.ReachedExit 
+            else if (!this.Level.Player.IsAlive
+                || (this.Level.Player2 != null && !this.Level.Player2.IsAlive)
+                || this.Level.ReachedExit
                 || waitTime > 0)
             {
                 sprite.PlayAnimation(idleAnimation);
