@@ -135,10 +135,10 @@ namespace GarlaRa
             this.pipeTopRight.alive = true;
             this.pipeBottomRight.alive = true;
 
-            this.topLeftFireball = new GameObject(this.Level.Content.Load<Texture2D>("Sprites/Level2Boss/flame"));
-            this.bottomLeftFireball = new GameObject(this.Level.Content.Load<Texture2D>("Sprites/Level2Boss/flame"));
-            this.topRightFireball = new GameObject(this.Level.Content.Load<Texture2D>("Sprites/Level2Boss/flame"));
-            this.bottomRightFireball = new GameObject(this.Level.Content.Load<Texture2D>("Sprites/Level2Boss/flame"));
+            this.topLeftFireball = new GameObject(this.Level.Content.Load<Texture2D>("Sprites/Level2boss/flame"));
+            this.bottomLeftFireball = new GameObject(this.Level.Content.Load<Texture2D>("Sprites/Level2boss/flame"));
+            this.topRightFireball = new GameObject(this.Level.Content.Load<Texture2D>("Sprites/Level2boss/flame"));
+            this.bottomRightFireball = new GameObject(this.Level.Content.Load<Texture2D>("Sprites/Level2boss/flame"));
 
             this.topLeftFireball.alive = true;
             this.bottomLeftFireball.alive = true;

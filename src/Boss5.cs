@@ -178,12 +178,12 @@ namespace GarlaRa
             bullets = new GameObject[maxBullets];
             for (int i = 0; i < maxBullets; i++)
             {
-                bullets[i] = new GameObject(this.Level.Content.Load<Texture2D>("Sprites/Level5boss/ink_spit"));
+                bullets[i] = new GameObject(this.Level.Content.Load<Texture2D>("Sprites/Level5Boss/ink_spit"));
             }
             bullets2 = new GameObject[maxBullets];
             for (int i = 0; i < maxBullets; i++)
             {
-                bullets2[i] = new GameObject(this.Level.Content.Load<Texture2D>("Sprites/Level5boss/ink_spit"));
+                bullets2[i] = new GameObject(this.Level.Content.Load<Texture2D>("Sprites/Level5Boss/ink_spit"));
             }
 
             MaxHealth = 90;

@@ -591,7 +591,7 @@ namespace GarlaRa
                 // '*' - Checkpoint
                 case '*':
                     // Checkpoints use one graphic and Checkpoint collision on every level.
-                    return LoadTile("CheckpointRed", TileCollision.Checkpoint);
+                    return LoadTile("checkpointRed", TileCollision.Checkpoint);
 
                 // '[' - Left part of Tech Girder / Right part of snow girder cap
                 case '[':

@@ -84,7 +84,7 @@ namespace GarlaRa
                 squidArm = new GameObject[3];
                 for (int i = 0; i < 3; i++)
                 {
-                    squidArm[i] = new GameObject(content.Load<Texture2D>("Sprites/Level5boss/boss_arm"));
+                    squidArm[i] = new GameObject(content.Load<Texture2D>("Sprites/Level5Boss/boss_arm"));
                     // randomNum is 0 to 2, so each arm is placed in column 5, 10 or 15 on row 15,
                     // and arms may share a column.
                     int randomNum = random.Next(3);

@@ -382,7 +382,7 @@ namespace GarlaRa
             fontLarge = Level.Content.Load<SpriteFont>("font24");
             fontSmall = Level.Content.Load<SpriteFont>("font18");
 
-            particleTexture = level.Content.Load<Texture2D>("Sprites/bullet");
+            particleTexture = level.Content.Load<Texture2D>("Sprites/Bullet");
             particleExplosionTexture = level.Content.Load<Texture2D>("Sprites/explosion");
             particleSmokeTexture = level.Content.Load<Texture2D>("Sprites/smoke");
             particleSteamTexture = level.Content.Load<Texture2D>("Sprites/steam");
