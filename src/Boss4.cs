@@ -11,7 +11,6 @@ namespace GarlaRa
     /// </summary>
     class Boss4
     {
-        private const float maxAttackTime = 2f;
         protected const float MaxDeathTime = 0.75f;
 
         protected Level level;
@@ -41,8 +40,6 @@ namespace GarlaRa
             get { return currentHealth; }
             set { currentHealth = value; }
         }
-
-        private float attackTime = 0.0f;
 
         protected Rectangle localBounds;
         /// <summary>
@@ -96,7 +93,6 @@ namespace GarlaRa
 
         protected Animation idleAnimation;
         protected Animation dieAnimation;
-        Animation attackAnimation;
         Animation gasAnimation;
         protected AnimationPlayer sprite;
         AnimationPlayer gasSprite;
@@ -122,7 +118,6 @@ namespace GarlaRa
             spriteSet = "Sprites/" + spriteSet + "/";
             idleAnimation = new Animation(Level.Content.Load<Texture2D>(spriteSet + "Idle"), 0.15f, true);
             dieAnimation = new Animation(Level.Content.Load<Texture2D>(spriteSet + "Die"), MaxDeathTime, false);
-            attackAnimation = new Animation(Level.Content.Load<Texture2D>(spriteSet + "Attack"), 0.15f, true);
             gasAnimation = new Animation(Level.Content.Load<Texture2D>(spriteSet + "gas"), 0.1f, true);
 
             // Calculate bounds within texture size.
@@ -162,12 +157,6 @@ namespace GarlaRa
 
             redTimer -= elapsed;
             redTimer = MathHelper.Clamp(redTimer, 0, redTimerMax);
-
-            // A repeating 2 s cycle; Draw shows the attack pose for its first 0.5 s.
-            attackTime -= elapsed;
-            attackTime = MathHelper.Clamp(attackTime, 0, maxAttackTime);
-            if (attackTime <= 0)
-                attackTime = maxAttackTime;
         }
 
         public void OnKilled()
@@ -194,10 +183,6 @@ namespace GarlaRa
             if (!IsAlive)
             {
                 sprite.PlayAnimation(dieAnimation);
-            }
-            else if (attackTime > 1.5f)
-            {
-                sprite.PlayAnimation(attackAnimation);
             }
             else
             {
