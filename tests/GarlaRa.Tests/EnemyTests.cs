@@ -1,0 +1,239 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Input;
+using Xunit;
+
+namespace GarlaRa.Tests
+{
+    /// <summary>
+    /// Snowplow, Lavaman, Apple and Boss4 on their own maps, played through Level.Update, with
+    /// the players' bullets and sword tested by Player's and Level's own code.
+    /// </summary>
+    public class EnemyTests
+    {
+        static TimeSpan total;
+        static SpriteBatch spriteBatch;
+
+        /// <summary>
+        /// Builds level n from its map file the way GameplayScreen does, one player, no keys down.
+        /// </summary>
+        static Level Build(int n)
+        {
+            TestGame.Reset();
+            ((List<Keys>)typeof(Keyboard).GetField("_keys", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+            GameplayScreen.IsCoop = false;
+            GameplayScreen.currentLevelNum = n;
+            return new Level(TestGame.Game.Services, "Content/Levels/" + n + ".txt", TestGame.Game);
+        }
+
+        /// <summary>
+        /// Updates the level for the given number of 1/60 s frames, then draws it once, which
+        /// also scrolls the camera to player one (bullets die outside the camera's view).
+        /// </summary>
+        static void Run(Level level, int frames)
+        {
+            GameTime gameTime = new GameTime(total, TimeSpan.FromTicks(166667));
+            for (int i = 0; i < frames; i++)
+            {
+                total += TimeSpan.FromTicks(166667);
+                gameTime = new GameTime(total, TimeSpan.FromTicks(166667));
+                level.Update(gameTime);
+            }
+            spriteBatch = spriteBatch ?? new SpriteBatch(TestGame.Game.GraphicsDevice);
+            level.Draw(gameTime, spriteBatch);
+        }
+
+        /// <summary>
+        /// Puts one of player one's bullets on the point and lets the player's bullet code test it.
+        /// </summary>
+        static void Shoot(Level level, Point at)
+        {
+            GameObject ball = ((GameObject[])typeof(Player).GetField("cannonBalls", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(level.Player))[0];
+            ball.alive = true;
+            ball.velocity = Vector2.Zero;
+            ball.position = new Vector2(at.X, at.Y);
+            level.Player.UpdateCannonBalls();
+        }
+
+        [Fact]
+        public void SnowplowPatrolsTurnsAtTheWallAndChargesAPlayerItSees()
+        {
+            TestGame.Do(() =>
+            {
+                Level level = Build(4);
+                level.monster.Clear();
+                Snowplow snowplow = level.snowplow.Single();
+                // Behind the plow, which starts facing left, it is not seen.
+                level.Player.Position = new Vector2(28 * 64 + 32, 624);
+                float x = snowplow.Position.X;
+                Run(level, 30);
+                Assert.Equal(x - 64, snowplow.Position.X, 0);
+
+                // It drives to the map's left edge, waits there 1 s and turns back.
+                Run(level, 670);
+                Assert.InRange(snowplow.Position.X, 0, 32);
+                Run(level, 150);
+                Assert.InRange(snowplow.Position.X, 250, 320);
+
+                // In sight ahead of it, the plow charges at four times that speed into the player.
+                level.Player.Position = new Vector2(snowplow.Position.X + 300, 624);
+                int health = level.Player.CurrentHealth;
+                x = snowplow.Position.X;
+                Run(level, 1);
+                Assert.Equal(x + 512f / 60, snowplow.Position.X, 1);
+                Run(level, 60);
+                Assert.True(level.Player.CurrentHealth < health || !level.Player.IsAlive);
+            });
+        }
+
+        [Fact]
+        public void SnowplowDiesToTheSwordAndToBulletsAndDropsItems()
+        {
+            TestGame.Do(() =>
+            {
+                Level level = Build(4);
+                level.monster.Clear();
+                Snowplow snowplow = level.snowplow.Single();
+
+                // The plow stands in the sword's reach on the player's left, not touching him.
+                level.Player.Position = new Vector2(snowplow.Position.X + 64, 624);
+                level.Player.isAttacking = true;
+                level.Player.AttackTime = 0.33f;
+                Run(level, 1);
+                Assert.False(snowplow.IsAlive);
+                Assert.Equal(1, level.Player.killCount);
+
+                // Bullets wear its 5 health down; most kills drop an Item where it died.
+                Vector2 at = snowplow.Position;
+                int items = level.items.Count;
+                for (int i = 0; i < 20; i++)
+                {
+                    snowplow = new Snowplow(level, at, "Snowplow", 1);
+                    level.snowplow.Add(snowplow);
+                    for (int shot = 0; shot < 5 && snowplow.IsAlive; shot++)
+                        Shoot(level, snowplow.BoundingRectangle.Center);
+                    Assert.False(snowplow.IsAlive);
+                }
+                Assert.True(level.items.Count > items);
+                Assert.All(level.items, item => Assert.InRange(item.BoundingRectangle.Center.X, at.X - 64, at.X + 64));
+            });
+        }
+
+        [Fact]
+        public void LavamanPatrolsKillsOnTouchAndNothingHurtsIt()
+        {
+            TestGame.Do(() =>
+            {
+                Level level = Build(7);
+                level.minecart.Clear();
+                level.gasmask.Clear();
+                Lavaman lavaman = level.lavaman.Single();
+
+                // Bullets and the sword pass through it.
+                level.Player.Position = new Vector2(lavaman.Position.X + 64, 624);
+                level.Player.isAttacking = true;
+                level.Player.AttackTime = 0.33f;
+                Run(level, 1);
+                for (int shot = 0; shot < 20; shot++)
+                    Shoot(level, lavaman.BoundingRectangle.Center);
+                Assert.True(lavaman.IsAlive);
+
+                // It walks from cell 29 to the mine cart in cell 26, waits, and back to the map's
+                // right edge.
+                level.Player.Position = new Vector2(20 * 64, 624);
+                Run(level, 100);
+                Assert.InRange(lavaman.Position.X, 27 * 64, 28 * 64);
+                Run(level, 200);
+                Assert.InRange(lavaman.Position.X, 31 * 64, 32 * 64);
+
+                // Walking back it runs into the player, who dies of the touch.
+                level.Player.Position = new Vector2(30 * 64 - 20, 624);
+                Run(level, 60);
+                Assert.False(level.Player.IsAlive);
+            });
+        }
+
+        [Fact]
+        public void AppleFallsKillsAndComesBackAtItsSpawnPointAfterItsTimer()
+        {
+            TestGame.Do(() =>
+            {
+                Level level = Build(17);
+                level.collector.Clear();
+                level.flybot.Clear();
+                level.trashbot.Clear();
+                Apple apple = ((List<Apple>)typeof(Level).GetField("apples", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(level)).Single();
+                Rectangle spawn = apple.BoundingRectangle;
+
+                // It falls from its cell in the sky onto the player standing below it.
+                level.Player.Position = new Vector2(spawn.Center.X, 624);
+                Run(level, 30);
+                Assert.True(apple.BoundingRectangle.Y > spawn.Y + 50);
+                for (int i = 0; i < 120 && level.Player.IsAlive; i++)
+                    Run(level, 1);
+                Assert.False(level.Player.IsAlive);
+                Assert.False(apple.isAlive);
+                Assert.Equal(spawn, apple.BoundingRectangle);
+
+                // Back in play, the player waits out the apple's 3 s timer before it falls again.
+                level.StartNewLife();
+                Run(level, 170);
+                Assert.False(apple.isAlive);
+                Assert.Equal(spawn, apple.BoundingRectangle);
+                Run(level, 20);
+                Assert.True(apple.isAlive);
+                Assert.True(apple.BoundingRectangle.Y > spawn.Y);
+            });
+        }
+
+        [Fact]
+        public void Boss4DiesToBulletsOnItsGasAndItsCashBotOpensTheExit()
+        {
+            TestGame.Do(() =>
+            {
+                Level level = Build(12);
+                Boss4 boss = level.boss4.Single();
+                Vector2 exit = new Vector2(33 * 64 + 32, 768);
+                int minions = level.monkee.Count + level.pygmy.Count + level.tiki.Count;
+
+                // While the boss lives the exit stays shut.
+                level.Player.Position = exit;
+                Run(level, 10);
+                Assert.False(level.ReachedExit);
+
+                // Its head soaks up bullets; its gas takes them and flashes red.
+                level.Player.Position = new Vector2(boss.BoundingRectangle.Left - 200, 768);
+                Run(level, 1);
+                Shoot(level, boss.HeadRectangle.Center);
+                Assert.Equal(75, boss.CurrentHealth);
+                Shoot(level, boss.GasRectangle.Center);
+                Assert.Equal(74, boss.CurrentHealth);
+                Assert.Equal(boss.redTimerMax, boss.redTimer);
+                for (int shot = 0; shot < 74; shot++)
+                    Shoot(level, boss.GasRectangle.Center);
+                Assert.False(boss.IsAlive);
+
+                // The Cash Bot falls to the floor, no more minions come, and the exit still waits.
+                SpecialItem cashBot = level.specialItems.Single();
+                Assert.Equal("Gui/cashBot", cashBot.texture.Name);
+                level.Player.Position = exit;
+                Run(level, 660);
+                Assert.InRange(cashBot.Position.Y, 768, 774);
+                Assert.Equal(minions, level.monkee.Count + level.pygmy.Count + level.tiki.Count);
+                Assert.False(level.ReachedExit);
+
+                // Picking it up opens the exit.
+                level.Player.Position = cashBot.Position;
+                Run(level, 1);
+                Assert.Empty(level.specialItems);
+                level.Player.Position = exit;
+                Run(level, 10);
+                Assert.True(level.ReachedExit);
+            });
+        }
+    }
+}
