@@ -397,9 +397,11 @@ tex("Sprites/apple", 48, 48, HAZARD)
 ENEMY_STRIPS = [("Run", 4), ("Idle", 2), ("Die", 4), ("Attack", 2)]
 for set_name in ("Cop", "Wrenchbot", "Hammerbot", "Sniperbot", "Monster", "Eskimo",
                  "Minecart", "Gasmask", "Tiki", "Monkee", "Pygmy", "Sherpa", "Climber",
-                 "Snorkel", "Trashbot", "Collector", "Snowplow", "Lavaman"):
+                 "Snorkel", "Trashbot", "Collector", "Snowplow"):
     for n, count in ENEMY_STRIPS:
         strip("Sprites/%s/%s" % (set_name, n), 128, count, ENEMY)
+for n, count in ENEMY_STRIPS[:3]:
+    strip("Sprites/Lavaman/%s" % n, 128, count, ENEMY)
 for n, count in ENEMY_STRIPS:
     strip("Sprites/Flybot/%s" % n, 96, count, ENEMY)
 strip("Sprites/Rocket/Idle", 96, 2, ENEMY)
@@ -427,7 +429,7 @@ for n in ("Idle", "Attack", "Die"):
 tex("Sprites/Level3boss/fireball", 48, 48, HAZARD)
 
 # Boss4 ("Level4Boss"): strips, plus the gas weak spot (square, usable as 1-frame strip).
-for n, count in (("Idle", 2), ("Attack", 4), ("Die", 4)):
+for n, count in (("Idle", 2), ("Die", 4)):
     strip("Sprites/Level4Boss/" + n, 384, count, BOSS)
 tex("Sprites/Level4Boss/gas", 128, 128, (0x60, 0xC0, 0x40))
 
@@ -444,7 +446,7 @@ tex("Sprites/ShadowBoss/Arm", 80, 20, (0x50, 0x10, 0x30))
 
 # ---- sounds ---------------------------------------------------------------------------------
 SOUNDS += """Artifact Back Checkpoint DryFire LOLZ1 MonsterKilled Move OctoDeath PlayerJump
-             PlayerJump2 PlayerKilled RegularBossDeath RobotBossDeath BossHit Select
+             PlayerJump2 PlayerKilled RegularBossDeath RobotBossDeath Select
              SplashSound celebrate1 celebrate2 celebrate3 celebrate4 itemSwitch junkSound
              lucke1 lucke2 lucke3 luckeDeath luckeFall pappyRandom1 pappyRandom2 pappyWelcome
              pistol shotgun simonFall weaponSwitch
