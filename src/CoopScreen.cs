@@ -83,7 +83,7 @@ namespace GarlaRa
                 // the next select starts the level instead.
                 if (playersInGame < maxPlayersInGame)
                 {
-                    SetReady();
+                    SetReady(input);
                 }
                 else
                 {
@@ -112,21 +112,21 @@ namespace GarlaRa
             LoadingScreen.Load(this.ScreenManager, true, LogicalGamer.GetPlayerIndex(LogicalGamerIndex.One), new GameScreen[] { new GameplayScreen(null, levelToLoad, true) });
         }
         /// <summary>
-        /// Polls all four pads directly rather than trusting the pad that raised the select, so two
-        /// pads pressing in the same frame are both handled.
+        /// Reads all four pads of this frame's input rather than trusting the pad that raised the
+        /// select, so two pads pressing in the same frame are both handled.
         /// </summary>
-        void SetReady()
+        void SetReady(InputState input)
         {
             for (PlayerIndex i = PlayerIndex.One; (int)i <= 3; i++)
             {
                 if (playersInGame <= maxPlayersInGame)
                 {
-                    GamePadState state = GamePad.GetState(i);
+                    GamePadState state = input.CurrentGamePadStates[(int)i];
 
                     GamePadButtons buttons = state.Buttons;
 
                     // Start counts as well as A, so a pad that joins with Start also readies up.
-                    if (buttons.Start == ButtonState.Pressed || GamePad.GetState(i).Buttons.A == ButtonState.Pressed)
+                    if (buttons.Start == ButtonState.Pressed || buttons.A == ButtonState.Pressed)
                     {
                         if (i == LogicalGamer.GetPlayerIndex(LogicalGamerIndex.One))
                         {
