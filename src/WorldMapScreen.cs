@@ -313,7 +313,7 @@ namespace GarlaRa
             // textures are loaded before these glyphs.
             this.x360TxtGlyphX.Position = new Vector2(positions[6].X + seafloorTexture.Width / 3 - 15f, positions[6].Y + seafloorTexture.Height / 2 - 15f);
             this.x360TxtGlyphX.Scale = new Vector2(2f, 2f);
-            this.x360TxtGlyphX.Text = "$XBOX360_LeftTrigger$";
+            this.x360TxtGlyphX.Text = "$XBOX360_RightTrigger$";
 
 
             this.x360TxtGlyphY = new XBox360TextGlyph(
@@ -322,7 +322,7 @@ namespace GarlaRa
             this.x360TxtGlyphY.LoadContent();
             this.x360TxtGlyphY.Position = new Vector2(positions[7].X + shadowTexture.Width / 3 - 15f, positions[7].Y + shadowTexture.Height / 2 - 15f);
             this.x360TxtGlyphY.Scale = new Vector2(2f, 2f);
-            this.x360TxtGlyphY.Text = "$XBOX360_RightTrigger$";
+            this.x360TxtGlyphY.Text = "$XBOX360_LeftTrigger$";
         }
 
         /// <summary>
@@ -351,8 +351,8 @@ namespace GarlaRa
                 this.ExitScreen();
             }
 
-            // The right trigger jumps to Sea Floor, while its map glyph sits next to Shadow's
-            // position. The left trigger does the reverse.
+            // The right trigger jumps to Sea Floor and the left trigger to Shadow, as the glyphs
+            // beside those islands show.
             if (input.IsNewButtonPress(Buttons.RightTrigger, this.ControllingPlayer, out playerIndex))
             {
                 // These maxLevel thresholds match the Draw checks. An island greyed out there
@@ -365,7 +365,7 @@ namespace GarlaRa
 
             if (input.IsNewButtonPress(Buttons.LeftTrigger, this.ControllingPlayer, out playerIndex))
             {
-                if (Engine.loadData.maxLevel > 16)
+                if (Engine.loadData.maxLevel > 17)
                 {
                     this.travel = Travel.Shadow;
                 }
