@@ -58,6 +58,10 @@ namespace GarlaRa
 
                 Engine.SaveDevice.Delete(Engine.fileName1);
 
+                // A new game starts single-player, as Continue does, whatever co-op state was
+                // left behind.
+                GameplayScreen.IsCoop = false;
+
                 LoadingScreen.Load(ScreenManager, true, playerIndex,
                                    new GameplayScreen(null, 0, true));
             }
