@@ -10,7 +10,7 @@ namespace GarlaRa
 {
     /// <summary>
     /// Award record. TextureAssetName names the content asset, and Texture stays null until
-    /// something assigns it.
+    /// LoadTexture loads it.
     /// </summary>
     public class Award
     {
@@ -23,6 +23,8 @@ namespace GarlaRa
         public Texture2D Texture { get; set; }
 
         public void LoadTexture(ContentManager content)
-        { }
+        {
+            Texture = content.Load<Texture2D>(TextureAssetName);
+        }
     }
 }

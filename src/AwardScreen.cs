@@ -122,6 +122,9 @@ namespace GarlaRa
             else
                 imageColors[4] = Color.DarkSlateBlue;
 
+            // Nothing in the save earns the Credits award.
+            imageColors[5] = Color.DarkSlateBlue;
+
             spriteBatch.Begin();
             spriteBatch.Draw(this.background, new Vector2(0f, 0f), Color.White);
 

@@ -10,7 +10,7 @@ namespace GarlaRa
     public class AwardsComponent : GameComponent
     {
         /// <summary>
-        /// The awards, registered by the player when it loads.
+        /// The game's six awards. Their textures stay unloaded until Award.LoadTexture.
         /// </summary>
         public List<Award> Awards = new List<Award>();
 
@@ -22,6 +22,12 @@ namespace GarlaRa
         public AwardsComponent(Game game)
             : base(game)
         {
+            Awards.Add(new Award() { Name = "25 Kills", TextureAssetName = "Awards/25kills" });
+            Awards.Add(new Award() { Name = "No Deaths!", TextureAssetName = "Awards/beat_level_no dieing" });
+            Awards.Add(new Award() { Name = "No Shots", TextureAssetName = "Awards/beat_level_no shoot" });
+            Awards.Add(new Award() { Name = "Complete", TextureAssetName = "Awards/beatalevel" });
+            Awards.Add(new Award() { Name = "Credits", TextureAssetName = "Awards/credits_award" });
+            Awards.Add(new Award() { Name = "Upgrade", TextureAssetName = "Awards/UpgradeAWeapon" });
         }
 
         /// <summary>
@@ -33,7 +39,7 @@ namespace GarlaRa
         }
 
         /// <summary>
-        /// Unlocks the named award and raises AwardUnlocked.
+        /// Unlocks the named award: raises AwardUnlocked. The caller keeps the award in the save.
         /// </summary>
         public void UnlockAward(string name)
         {

@@ -113,13 +113,6 @@ namespace GarlaRa
         public int shotgunLevel = 0;
         public AwardsComponent awards;
 
-        Texture2D award1;
-        Texture2D award2;
-        Texture2D award3;
-        Texture2D award4;
-        Texture2D award5;
-        Texture2D award6;
-        
         public int killCount = 0;
         public bool AwardUpgradeOnce = false;
         public int deathCount = 0;
@@ -464,21 +457,9 @@ namespace GarlaRa
             doubleJumpTexture = Level.Content.Load<Texture2D>("Gui/doubleJump");
             cashBotTexture = Level.Content.Load<Texture2D>("Gui/cashBot");
             // Adds another AwardsComponent to the game every time content loads, one per Player
-            // built.
+            // built. It registers the six awards; the player only unlocks them, and the award
+            // screen draws the textures of ScreenManager.awards.
             level.ScreenManager.Game.Components.Add(awards = new AwardsComponent(level.ScreenManager.Game));
-            award1 = Level.Content.Load<Texture2D>("Awards/25kills");
-            award2 = Level.Content.Load<Texture2D>("Awards/beat_level_no dieing");
-            award3 = Level.Content.Load<Texture2D>("Awards/beat_level_no shoot");
-            award4 = Level.Content.Load<Texture2D>("Awards/beatalevel");
-            award5 = Level.Content.Load<Texture2D>("Awards/credits_award");
-            award6 = Level.Content.Load<Texture2D>("Awards/UpgradeAWeapon");
-
-            awards.Awards.Add(new Award() { Name = "25 Kills", Texture = award1 });
-            awards.Awards.Add(new Award() { Name = "No Deaths!", Texture = award2 });
-            awards.Awards.Add(new Award() { Name = "No Shots", Texture = award3 });
-            awards.Awards.Add(new Award() { Name = "Complete", Texture = award4 });
-            awards.Awards.Add(new Award() { Name = "Credits", Texture = award5 });
-            awards.Awards.Add(new Award() { Name = "Upgrade", Texture = award6 });
 
             screenManager = new ScreenManager(level.ScreenManager.Game);
         }
@@ -600,9 +581,29 @@ namespace GarlaRa
             if (isOnGround == true)
                 numberOfJumps = 0;
         }
+        /// <summary>
+        /// Unlocks the awards for 25 kills and for buying an upgrade once they are earned. The
+        /// awards for finishing a level are judged in OnReachedExit.
+        /// </summary>
         public void UpdateAwards()
         {
+            if (killCount >= 25)
+                UnlockAward("25 Kills", ref Engine.saveData.awardKill);
+            if (AwardUpgradeOnce)
+                UnlockAward("Upgrade", ref Engine.saveData.awardUpgradeOnce);
+        }
 
+        /// <summary>
+        /// Unlocks the named award the first time it is earned. Its flag in Engine.saveData goes
+        /// into every later save, which keeps the award.
+        /// </summary>
+        void UnlockAward(string name, ref bool unlocked)
+        {
+            if (!unlocked)
+            {
+                unlocked = true;
+                awards.UnlockAward(name);
+            }
         }
 
         /// <summary>
@@ -2229,6 +2230,13 @@ namespace GarlaRa
             if (GameplayScreen.currentLevelNum > maxLevel)
                 maxLevel = GameplayScreen.currentLevelNum;
 
+            // Finishing the level earns its awards before the save below keeps them.
+            UnlockAward("Complete", ref Engine.saveData.awardComplete);
+            if (levelCompleteNoDeath)
+                UnlockAward("No Deaths!", ref Engine.saveData.awardNoDeath);
+            if (levelCompleteNoShoot)
+                UnlockAward("No Shots", ref Engine.saveData.awardNoShoot);
+
             //Always save when a new stage was reached.
             if (Engine.SaveDevice != null)
                 try
@@ -2252,6 +2260,8 @@ namespace GarlaRa
                     try
                     {
                         Engine.SaveDevice.Load(Engine.fileName1, DeserializeTest);
+                        // The next save starts from this one, so the awards it holds are kept.
+                        Engine.saveData = Engine.loadData;
                     }
                     catch
                     {
@@ -2349,6 +2359,11 @@ namespace GarlaRa
 
 
                     }
+                }
+                else
+                {
+                    // A new game has no save, so it keeps no award of an earlier one.
+                    Engine.saveData = new SaveGameDataNew();
                 }
         }
 

@@ -227,6 +227,12 @@ namespace GarlaRa
             cloudTexture2 = content.Load<Texture2D>("Large/Menu/cloud2");
             blimp = content.Load<Texture2D>("Large/Menu/blimp");
 
+            // The awards the award screen draws, with textures from the game's content, which
+            // stays loaded from level to level.
+            awards = new AwardsComponent(Game);
+            foreach (Award award in awards.Awards)
+                award.LoadTexture(content);
+
             // Tell each of the screens to load their content.
             foreach (GameScreen screen in screens)
             {
