@@ -24,6 +24,9 @@ namespace GarlaRa
         /// </summary>
         bool gamePurchased;
 
+        MenuEntry awardsMenuEntry = new MenuEntry("Awards");
+        MenuEntry statsMenuEntry = new MenuEntry("Stats");
+
         #endregion
 
         #region Initialization
@@ -61,6 +64,12 @@ namespace GarlaRa
 
             creditsMenuEntry.Selected += CreditsMenuEntrySelected;
             MenuEntries.Add(creditsMenuEntry);
+
+            awardsMenuEntry.Selected += AwardsMenuEntrySelected;
+            MenuEntries.Add(awardsMenuEntry);
+
+            statsMenuEntry.Selected += StatsMenuEntrySelected;
+            MenuEntries.Add(statsMenuEntry);
 
             purchaseMenuEntry.Selected += PurchaseMenuEntrySelected;
             // Purchase is offered only in trial mode, and only when logical player one is signed
@@ -183,6 +192,16 @@ namespace GarlaRa
             ScreenManager.AddScreen(new MessageBoxScreen(creditsText), e.PlayerIndex);
         }
 
+        void AwardsMenuEntrySelected(object sender, PlayerIndexEventArgs e)
+        {
+            ScreenManager.AddScreen(new AwardScreen(), e.PlayerIndex);
+        }
+
+        void StatsMenuEntrySelected(object sender, PlayerIndexEventArgs e)
+        {
+            ScreenManager.AddScreen(new StatsScreen(), e.PlayerIndex);
+        }
+
         void PurchaseMenuEntrySelected(object sender, PlayerIndexEventArgs e)
         {
             try
@@ -212,6 +231,8 @@ namespace GarlaRa
                      MenuEntries.Add(continueMenuEntry);
                  MenuEntries.Add(coopMenuEntry);
                  MenuEntries.Add(creditsMenuEntry);
+                 MenuEntries.Add(awardsMenuEntry);
+                 MenuEntries.Add(statsMenuEntry);
                  MenuEntries.Add(exitMenuEntry);
 
                  gamePurchased = true;
