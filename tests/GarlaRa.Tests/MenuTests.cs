@@ -117,12 +117,12 @@ namespace GarlaRa.Tests
                 menu.purchaseMenuEntry.OnSelectEntry(PlayerIndex.One);
                 TestGame.Frames(2);
                 Assert.Same(menu, TestGame.Top);
-                Assert.Equal(new[] { "Trial Game", "Coop", "Credits", "Exit" }, TestGame.Entries(menu));
+                Assert.Equal(new[] { "Trial Game", "Coop", "Credits", "Awards", "Stats", "Exit" }, TestGame.Entries(menu));
 
                 Guide.IsTrialMode = false;
                 TestGame.Frames(1);
                 Guide.IsTrialMode = true;
-                Assert.Equal(new[] { "New Game", "Coop", "Credits", "Exit" }, TestGame.Entries(menu));
+                Assert.Equal(new[] { "New Game", "Coop", "Credits", "Awards", "Stats", "Exit" }, TestGame.Entries(menu));
             });
         }
 

@@ -29,7 +29,7 @@ namespace GarlaRa.Tests
                 TestGame.Frames(150);
                 GameScreen menu = TestGame.Top;
                 Assert.IsType<MainMenuScreen>(menu);
-                Assert.Equal(new[] { "Trial Game", "Coop", "Credits", "Exit" }, TestGame.Entries(menu));
+                Assert.Equal(new[] { "Trial Game", "Coop", "Credits", "Awards", "Stats", "Exit" }, TestGame.Entries(menu));
             });
         }
     }
