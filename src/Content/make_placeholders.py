@@ -458,7 +458,7 @@ SONGS += ["Sounds/Music/" + n for n in
              SynenorMenu TropicalVillage""".split()]
 
 # ---- fonts ----------------------------------------------------------------------------------
-FONTS.update({"font24": 24, "font18": 18, "Fonts/MenuFont": 28, "Fonts/MenuFontSmall": 18})
+FONTS.update({"font24": 24, "font18": 18, "Fonts/MenuFont": 22, "Fonts/MenuFontSmall": 18})
 
 # --------------------------------------------------------------------------------------
 # Output
