@@ -360,13 +360,13 @@ for n in ("lava_corner_left", "lava_corner_right", "lava_glow_top", "lava_flow")
     tex("AnimatedTiles/" + n, 256, 48, (0xFF, 0x50, 0x10))
 tex("AnimatedTiles/test_bat", 336, 48, (0x40, 0x20, 0x40))
 
-# ---- players (128 px frames) ------------------------------------------------------------
+# ---- players (96 px frames) ------------------------------------------------------------
 PLAYER_STRIPS = [("Idle", 4), ("Run", 8), ("Jump", 4), ("Die", 6), ("Attack", 4),
                  ("Damage", 2), ("damageLaser", 2), ("ladderUp", 4), ("ladderDown", 4),
                  ("iceSlide", 2), ("lava", 6)]
 for folder, body, arm in (("Player", PLAYER, PLAYER_ARM), ("Player2", PLAYER2, PLAYER2_ARM)):
     for n, count in PLAYER_STRIPS:
-        strip("Sprites/%s/%s" % (folder, n), 128, count, body)
+        strip("Sprites/%s/%s" % (folder, n), 96, count, body)
     tex("Sprites/%s/gun_arm" % folder, 64, 16, arm)
     tex("Sprites/%s/gun_arm_laser" % folder, 64, 16, tuple(min(255, c + 0x40) for c in arm))
     tex("Sprites/%s/shotgunArm" % folder, 72, 20, arm)

@@ -188,7 +188,7 @@ namespace GarlaRa.Tests
                 Hold(Keys.Right);
                 Run(level, 60);
                 Assert.True(player.IsOnGround);
-                Assert.Equal(new Vector2(615, 16 * Tile.Height), player.Position);
+                Assert.Equal(new Vector2(10 * Tile.Width - player.BoundingRectangle.Width / 2, 16 * Tile.Height), player.Position);
 
                 // Space jumps it out onto the higher floor beyond.
                 Hold(Keys.Right, Keys.Space);
