@@ -73,11 +73,11 @@ namespace GarlaRa.Tests
                 Run(level, 30);
                 Assert.Equal(x - 64, snowplow.Position.X, 0);
 
-                // It drives to the map's left edge, waits there 1 s and turns back.
-                Run(level, 670);
-                Assert.InRange(snowplow.Position.X, 0, 32);
+                // It drives to the block at column 5, waits there 1 s and turns back.
+                Run(level, 480);
+                Assert.InRange(snowplow.Position.X, 6 * 64, 6 * 64 + 32);
                 Run(level, 150);
-                Assert.InRange(snowplow.Position.X, 250, 320);
+                Assert.InRange(snowplow.Position.X, 620, 680);
 
                 // In sight ahead of it, the plow charges at four times that speed into the player.
                 level.Player.Position = new Vector2(snowplow.Position.X + 300, 624);

@@ -493,6 +493,121 @@ namespace GarlaRa.Tests
             });
         }
 
+        /// <summary>
+        /// Starts level n through the loading screen the way the world map does, with no trial.
+        /// </summary>
+        static Level Load(int n)
+        {
+            TestGame.Reset(false);
+            LoadingScreen.Load(TestGame.ScreenManager, true, PlayerIndex.One, new GameplayScreen(null, n, true));
+            return LevelOf(FramesUntil<GameplayScreen>());
+        }
+
+        /// <summary>
+        /// The parts of an enemy that harm a player they touch, as Level.UpdateEnemies tests them:
+        /// Boss1's smash and clamp, Boss3's left and right, the reach of a Hammerbot, Monster or
+        /// Tiki while it attacks, and the body of every other enemy and boss.
+        /// </summary>
+        static Rectangle[] Reach(object enemy)
+        {
+            switch (enemy)
+            {
+                case Boss1 boss1:
+                    return new[] { boss1.SmashRectangle, boss1.ClampRectangle };
+                case Boss2 boss2:
+                    return new[] { boss2.BoundingRectangle };
+                case Boss3 boss3:
+                    return new[] { boss3.LeftRectangle, boss3.RightRectangle };
+                case Hammerbot hammerbot when hammerbot.isAttacking:
+                    return new[] { hammerbot.BoundingRectangle, hammerbot.MeleeRectangle };
+                case Monster monster when monster.isAttacking:
+                    return new[] { monster.BoundingRectangle, monster.MeleeRectangle };
+                case Tiki tiki when tiki.isAttacking:
+                    return new[] { tiki.BoundingRectangle, tiki.MeleeRectangle };
+            }
+            return new[] { (Rectangle)enemy.GetType().GetProperty("BoundingRectangle").GetValue(enemy) };
+        }
+
+        /// <summary>
+        /// Plays the screens for the given number of frames with nothing pressed, closing any
+        /// hint box, and gives the enemies (every list of the level whose items have IsAlive)
+        /// that touched the living player.
+        /// </summary>
+        static List<string> Touches(Level level, int frames)
+        {
+            List<string> touched = new List<string>();
+            FieldInfo[] lists = typeof(Level).GetFields().Where(f => f.FieldType.IsGenericType && f.FieldType.GetGenericArguments()[0].GetProperty("IsAlive") != null).ToArray();
+            for (int i = 0; i < frames; i++)
+            {
+                TestGame.Frames(1, i % 15 == 14);
+                if (TestGame.Top is MessageBoxScreen)
+                    TestGame.Top.HandleInput(TestGame.Keys(Keys.Enter));
+                foreach (FieldInfo field in lists)
+                {
+                    foreach (object enemy in (System.Collections.IList)field.GetValue(level))
+                    {
+                        Type type = enemy.GetType();
+                        if ((bool)type.GetProperty("IsAlive").GetValue(enemy) && level.Player.IsAlive
+                            && Reach(enemy).Any(reach => reach.Intersects(level.Player.BoundingRectangle)))
+                            touched.Add(type.Name + " at " + i / 60 + " s");
+                    }
+                }
+            }
+            return touched;
+        }
+
+        [Fact]
+        public void NoEnemyReachesAPlayerStandingAtTheStartOrRespawnedAtACheckpoint()
+        {
+            Play(() =>
+            {
+                for (int n = 0; n <= 19; n++)
+                {
+                    Level level = Load(n);
+                    List<string> touched = Touches(level, 1800);
+                    Assert.True(touched.Count == 0, "start of level " + n + ": " + string.Join(", ", touched.Distinct()));
+
+                    string[] lines = File.ReadAllLines("Content/Levels/" + n + ".txt");
+                    for (int y = 0; y < lines.Length; y++)
+                    {
+                        for (int x = lines[y].IndexOf('*'); x >= 0; x = lines[y].IndexOf('*', x + 1))
+                        {
+                            // Touching the checkpoint, then dying, brings the player back there.
+                            while (!level.Player.IsAlive)
+                                TestGame.Frames(1, false);
+                            level.Player.Position = Cell(x, y);
+                            TestGame.Frames(10);
+                            Assert.Equal(new Vector2(x, y), level.checkpointTile);
+                            level.Player.OnKilled(false);
+                            while (!level.Player.IsAlive)
+                                TestGame.Frames(1, false);
+                            touched = Touches(level, 1800);
+                            Assert.True(touched.Count == 0, "checkpoint " + x + "," + y + " of level " + n + ": " + string.Join(", ", touched.Distinct()));
+                        }
+                    }
+                }
+            });
+        }
+
+        [Fact]
+        public void PadXOnTheSignsOfLevelsOneAndFourOpensTheirHints()
+        {
+            Play(() => WithPad(() =>
+            {
+                foreach ((int n, int x, int y, string hint) in new[] { (1, 93, 21, "breathe"), (1, 162, 20, "secret access"), (4, 70, 11, "ICE CLEATS") })
+                {
+                    Level level = Load(n);
+                    level.Player.Position = Cell(x, y - 1);
+                    TestGame.Frames(30);
+                    Press(Buttons.X);
+                    TestGame.Frames(1);
+                    Press();
+                    MessageBoxScreen box = Assert.IsType<MessageBoxScreen>(TestGame.Top);
+                    Assert.Contains(hint, (string)typeof(MessageBoxScreen).GetField("message", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box));
+                }
+            }));
+        }
+
         [Fact]
         public void CheckpointThenDeathsInAPitAndToAnEnemyRespawnThereAfterFiveSeconds()
         {

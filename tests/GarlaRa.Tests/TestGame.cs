@@ -108,16 +108,18 @@ namespace GarlaRa.Tests
         }
 
         /// <summary>
-        /// Updates and draws the screens for the given number of frames of 1/60 s.
+        /// Updates the screens for the given number of frames of 1/60 s, and draws them every
+        /// frame unless told not to.
         /// </summary>
-        public static void Frames(int count)
+        public static void Frames(int count, bool draw = true)
         {
             for (int i = 0; i < count; i++)
             {
                 total += TimeSpan.FromTicks(166667);
                 GameTime gameTime = new GameTime(total, TimeSpan.FromTicks(166667));
                 ScreenManager.Update(gameTime);
-                ScreenManager.Draw(gameTime);
+                if (draw)
+                    ScreenManager.Draw(gameTime);
             }
         }
 
