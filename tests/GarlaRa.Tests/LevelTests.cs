@@ -140,6 +140,10 @@ namespace GarlaRa.Tests
                 SDL_JoystickDetachVirtual(index);
                 // The game never saw the pad's own device events; none are left for it to see.
                 SDL_FlushEvents(0x600, 0x6FF);
+                // Nor do the screens remember the pad, or the next level would pause for it as
+                // for a pad pulled out.
+                InputState input = (InputState)typeof(ScreenManager).GetField("input", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(TestGame.ScreenManager);
+                Array.Clear(input.GamePadWasConnected);
             }
         }
 
