@@ -19,13 +19,14 @@ namespace GarlaRa.Tests
         static SpriteBatch spriteBatch;
 
         /// <summary>
-        /// Builds level n from its map file the way GameplayScreen does, one player, no keys down.
+        /// Builds level n from its map file the way GameplayScreen does, one player (two in co-op),
+        /// no keys down.
         /// </summary>
-        static Level Build(int n)
+        static Level Build(int n, bool coop = false)
         {
             TestGame.Reset();
             ((List<Keys>)typeof(Keyboard).GetField("_keys", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
-            GameplayScreen.IsCoop = false;
+            GameplayScreen.IsCoop = coop;
             GameplayScreen.currentLevelNum = n;
             return new Level(TestGame.Game.Services, "Content/Levels/" + n + ".txt", TestGame.Game);
         }
