@@ -41,10 +41,10 @@ namespace GarlaRa
         {
             get
             {
-                // Uses the truncated Position as the top-left corner and the full texture size.
+                // The full texture size, centred on Position as the item is drawn.
                 return new Rectangle(
-                    (int)position.X,
-                    (int)position.Y,
+                    (int)position.X - texture.Width / 2,
+                    (int)position.Y - texture.Height / 2,
                     texture.Width,
                     texture.Height);
             }

@@ -303,13 +303,14 @@ namespace GarlaRa
 
             try
             {
-                // A load failure opens the start screen instead of throwing. screenManager is
-                // assigned only at the end of LoadContent, which runs after this call.
+                // A load failure opens the start screen instead of throwing. It goes to the
+                // level's screen manager, since screenManager is assigned only at the end of
+                // LoadContent, which runs after this call.
                 LoadGame();
             }
             catch
             {
-                screenManager.AddScreen(new PressStartScreen(), LogicalGamer.GetPlayerIndex(LogicalGamerIndex.One));
+                level.ScreenManager.AddScreen(new PressStartScreen(), LogicalGamer.GetPlayerIndex(LogicalGamerIndex.One));
             }
 
             // Content must be loaded before Reset, which plays the idle animation and adds a

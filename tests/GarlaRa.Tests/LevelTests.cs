@@ -24,13 +24,14 @@ namespace GarlaRa.Tests
 
         /// <summary>
         /// Builds level n from its map file the way GameplayScreen does, after letting go of the
-        /// level built before.
+        /// level built before; in co-op with Player2 too.
         /// </summary>
-        static Level Build(int n)
+        static Level Build(int n, bool coop = false)
         {
             if (built != null)
                 built.Dispose();
             TestGame.Reset();
+            GameplayScreen.IsCoop = coop;
             GameplayScreen.currentLevelNum = n;
             built = new Level(TestGame.Game.Services, "Content/Levels/" + n + ".txt", TestGame.Game);
             return built;
@@ -403,6 +404,48 @@ namespace GarlaRa.Tests
                 Run(level, 1);
                 Assert.Empty(level.items);
                 Assert.Equal(new[] { 12, 2, 4, 6, 108 }, new[] { player.currentAmmo, player.medals, player.steel, player.platinum, player.money });
+
+                // A pile is taken where it is drawn, centred on its position: this 32-pixel one
+                // reaches 6 pixels into the player's right side.
+                Rectangle body = player.BoundingRectangle;
+                level.items.Add(new Item(level, new Vector2(body.Right + 10, body.Center.Y), 0, 0, 0, 0));
+                Run(level, 1);
+                Assert.Empty(level.items);
+            });
+        }
+
+        [Fact]
+        public void BothPlayersTouchingTheShadowBossAreHurt()
+        {
+            Play(() =>
+            {
+                Level level = Build(19, coop: true);
+                Boss6 boss = level.boss6.Single();
+                level.Player.Position = level.Player2.Position = boss.Position;
+                int health = level.Player.CurrentHealth;
+                int health2 = level.Player2.CurrentHealth;
+                Run(level, 1);
+                Assert.Equal(health - boss.ContactDamage, level.Player.CurrentHealth);
+                Assert.Equal(health2 - boss.ContactDamage, level.Player2.CurrentHealth);
+            });
+        }
+
+        [Fact]
+        public void ALevelBuildsWhenTheSaveCannotBeRead()
+        {
+            Play(() =>
+            {
+                TestGame.Reset();
+                // A save device whose selection has not completed cannot say whether a save
+                // exists; the player queues the start screen and the level is built.
+                Engine.SaveDevice = new EasyStorage.SharedSaveDevice("Tests");
+                GameplayScreen.IsCoop = false;
+                GameplayScreen.currentLevelNum = 1;
+                Level level = new Level(TestGame.Game.Services, "Content/Levels/1.txt", TestGame.Game);
+                Assert.IsType<PressStartScreen>(level.ScreenManager.GetScreens().Single());
+                Run(level, 30);
+                Assert.True(level.Player.IsAlive && level.Player.IsOnGround);
+                level.Dispose();
             });
         }
 

@@ -1,4 +1,5 @@
 using System.Linq;
+using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
 
@@ -30,6 +31,17 @@ namespace GarlaRa.Tests
                 GameScreen menu = TestGame.Top;
                 Assert.IsType<MainMenuScreen>(menu);
                 Assert.Equal(new[] { "Trial Game", "Coop", "Credits", "Awards", "Stats", "Exit" }, TestGame.Entries(menu));
+            });
+        }
+
+        [Fact]
+        public void EngineSharesTheRunningGameWithItsDeviceAndContent()
+        {
+            TestGame.Do(() =>
+            {
+                Assert.Same(TestGame.Game, Engine.game);
+                Assert.Same(TestGame.ScreenManager.GraphicsDevice, Engine.game.GraphicsDevice);
+                Assert.NotNull(Engine.game.Content.Load<Texture2D>("blank"));
             });
         }
     }
