@@ -107,13 +107,13 @@ namespace GarlaRa
                 {
                     time = 1f;
                 }
-                // Past 0.8 s, t holds the last frame's delta. Draw multiplies it by 512, so the
-                // bat flies right at about 512 pixels per second. Until then t stays 0 and the bat
-                // stays put.
+                // Past 0.8 s, t holds the last frame's delta. Multiplied by 512, it makes the bat
+                // fly right at 512 pixels per second. Until then t stays 0 and the bat stays put.
                 if (time > 0.8)
                 {
                     t = (float)gameTime.ElapsedGameTime.TotalSeconds;
                 }
+                position.X = Position.X + t * 512;
             } 
             else
             {
@@ -135,9 +135,6 @@ namespace GarlaRa
         {
             if (GameplayScreen.currentLevelNum == 4 || GameplayScreen.currentLevelNum == 5)
             {
-                // The position moves in Draw, not Update, so the flight speed follows the number
-                // of Draw calls.
-                position.X = Position.X + t * 512;
                 if (time >= 0f && time <= 0.2)
                 {
                     spriteBatch.Draw(texture, Position, batRect1, color);

@@ -37,13 +37,13 @@ namespace GarlaRa
         private Vector2 position;
 
         /// <summary>
-        /// The rectangle is centred horizontally on Position, and its top edge is at Position.Y.
+        /// The rectangle is centred on Position, as the artifact is drawn.
         /// </summary>
         public Rectangle BoundingRectangle
         {
             get
             {
-                return new Rectangle((int)position.X - texture.Width / 2, (int)position.Y, texture.Width, texture.Height);
+                return new Rectangle((int)position.X - texture.Width / 2, (int)position.Y - texture.Height / 2, texture.Width, texture.Height);
             }
         }
 

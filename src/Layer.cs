@@ -57,7 +57,7 @@ namespace GarlaRa
                     new Vector2(leftScreenBorder, topScreenBorder), null, Color.White, 0.0f, Vector2.Zero, 1.0f, flip, 1.0f);
             spriteBatch.Draw(
                     Textures[rightTextureIndex % Textures.Length],
-                    new Vector2(leftScreenBorder + width, -topScreenBorder), Color.White);
+                    new Vector2(leftScreenBorder + width, -topScreenBorder), null, Color.White, 0.0f, Vector2.Zero, 1.0f, flip, 1.0f);
         }
     }
 }

@@ -90,8 +90,9 @@ namespace GarlaRa
                             }
 
                             // Player 2's checks are reached only when a second player exists, so
-                            // Player2 is never read in single-player.
-                            if(player2 != null)
+                            // Player2 is never read in single-player, and only while player 1's
+                            // sword has not killed the sniperbot.
+                            if(player2 != null && sniperbot.IsAlive)
                             {
                                 Rectangle sniperbotRectangle2 = sniperbot.BoundingRectangle;
                                 // Touching a sniperbot is always memorable

@@ -740,7 +740,6 @@ namespace GarlaRa
             {
                 if (currentWeapon == CurrentWeapon.Pistol)
                 {
-                    cannonBall.weapon = CurrentWeapon.Pistol;
                     // Each call launches at most one pellet, in the first free slot (the break
                     // below). With all 36 slots in use, nothing fires, even if ammo remains.
                     if (!cannonBall.alive && currentAmmo > 0)
@@ -765,6 +764,7 @@ namespace GarlaRa
                         currentAmmo = (int)MathHelper.Clamp(currentAmmo, 0, maxAmmo);
 
                         cannonBall.alive = true;
+                        cannonBall.weapon = CurrentWeapon.Pistol;
                         if (flip == SpriteEffects.None)
                         {
                             // The muzzle sits 40 pixels along the arm and 5 above the arm pivot.
@@ -792,13 +792,13 @@ namespace GarlaRa
                 }
                 else if (currentWeapon == CurrentWeapon.Shotgun)
                 {
-                    cannonBall.weapon = CurrentWeapon.Shotgun;
                     // This shotgun branch takes no ammo. The volley cost is paid by the caller.
                     if (!cannonBall.alive && currentAmmo > 0)
                     {
                         currentAmmo = (int)MathHelper.Clamp(currentAmmo, 0, maxAmmo);
 
                         cannonBall.alive = true;
+                        cannonBall.weapon = CurrentWeapon.Shotgun;
                         if (flip == SpriteEffects.None)
                         {
                             cannonBall.position = new Vector2(arm.position.X - 40 * (float)Math.Cos(arm.rotation + MathHelper.PiOver2), arm.position.Y - 5.0f - 40 * (float)Math.Sin(arm.rotation + MathHelper.PiOver2));
@@ -1821,11 +1821,10 @@ namespace GarlaRa
             // is inside the alignment of 12, so the player is snapped 4 pixels left onto the
             // ladder.
             int diffX = (int)position.X % 64 - 32;
-            // By && / || precedence the alignment limit applies only to the first probe. A ladder
-            // found one pixel above the feet is accepted from any horizontal offset and still
-            // snaps.
-            if (Math.Abs(diffX) <= LadderAlignment && level.GetTileCollisionBelowPlayer(new Vector2(level.Player.position.X, level.Player.position.Y + 1f)) == TileCollision.Ladder ||
-                level.GetTileCollisionBelowPlayer(new Vector2(level.Player.position.X, level.Player.position.Y - 1f)) == TileCollision.Ladder)
+            // The alignment limit applies to both probes: a ladder one pixel below or one pixel
+            // above the feet.
+            if (Math.Abs(diffX) <= LadderAlignment && (level.GetTileCollisionBelowPlayer(new Vector2(level.Player.position.X, level.Player.position.Y + 1f)) == TileCollision.Ladder ||
+                level.GetTileCollisionBelowPlayer(new Vector2(level.Player.position.X, level.Player.position.Y - 1f)) == TileCollision.Ladder))
             {
                 // Snapping runs as a side effect of this check, which is called from input
                 // handling, so asking whether the player is aligned also moves the player.

@@ -39,7 +39,7 @@ namespace GarlaRa
         private AnimationPlayer sprite;
 
         // used for gamepad input
-        GamePadState previousGamePadState = GamePad.GetState(LogicalGamer.GetPlayerIndex(LogicalGamerIndex.One));
+        GamePadState previousGamePadState = GamePad.GetState(LogicalGamer.GetPlayerIndex(LogicalGamerIndex.Two));
 
         Texture2D arrowTexture;
         public static bool hitByAttack;
@@ -581,7 +581,6 @@ namespace GarlaRa
             {
                 if (currentWeapon == CurrentWeapon.Pistol)
                 {
-                    cannonBall.weapon = CurrentWeapon.Pistol;
                     if (!cannonBall.alive && currentAmmo > 0)
                     {
                         if (level.Player.pistolLevel >= 3)
@@ -602,6 +601,7 @@ namespace GarlaRa
                         currentAmmo = (int)MathHelper.Clamp(currentAmmo, 0, maxAmmo);
 
                         cannonBall.alive = true;
+                        cannonBall.weapon = CurrentWeapon.Pistol;
                         // The muzzle point is 40 px from the arm pivot along the arm direction,
                         // and 5 px above it. The sign flips to match which way the sprite faces.
                         if (flip == SpriteEffects.None)
@@ -630,12 +630,12 @@ namespace GarlaRa
 
                 if (currentWeapon == CurrentWeapon.Shotgun)
                 {
-                    cannonBall.weapon = CurrentWeapon.Shotgun;
                     if (!cannonBall.alive && currentAmmo > 0)
                     {
                         currentAmmo = (int)MathHelper.Clamp(currentAmmo, 0, maxAmmo);
 
                         cannonBall.alive = true;
+                        cannonBall.weapon = CurrentWeapon.Shotgun;
                         if (flip == SpriteEffects.None)
                         {
                             cannonBall.position = new Vector2(arm.position.X - 40 * (float)Math.Cos(arm.rotation + (float)Math.PI / 2), arm.position.Y - 5 - 40 * (float)Math.Sin(arm.rotation + (float)Math.PI / 2));
@@ -1734,12 +1734,10 @@ namespace GarlaRa
             // ladder.
             int adjust = (int)position.X % Tile.Width - (Tile.Width / 2);
 
-            // Operator precedence matters here: && binds tighter than ||. The result is (aligned
-            // && ladder one pixel below) || ladder one pixel above. The second test alone is
-            // enough to pass, even when the player is not within LadderAlignment of the tile
-            // centre. When it passes, the player is still snapped by adjust.
+            // The player must be within LadderAlignment of the tile centre, with a ladder one
+            // pixel below or one pixel above the feet.
             if (Math.Abs(adjust) <= LadderAlignment &&
-                Level.GetTileCollisionBelowPlayer(new Vector2(position.X, position.Y + 1)) == TileCollision.Ladder || Level.GetTileCollisionBelowPlayer(new Vector2(position.X, position.Y - 1)) == TileCollision.Ladder)
+                (Level.GetTileCollisionBelowPlayer(new Vector2(position.X, position.Y + 1)) == TileCollision.Ladder || Level.GetTileCollisionBelowPlayer(new Vector2(position.X, position.Y - 1)) == TileCollision.Ladder))
             {
                 position.X -= adjust;
                 return true;
