@@ -62,6 +62,8 @@ namespace GarlaRa
         public bool worldMapAccess;
         Level level;
         bool wasContinuePressed;
+        DrawableGame1 drawableGame1;
+        DrawableGame1 drawableGame2;
 
         private KeyboardState previousKeyboardState = Keyboard.GetState();
 
@@ -138,11 +140,13 @@ namespace GarlaRa
             // Two DrawableGame1 components are added on every load, with a one-second sleep
             // between them. ResetElapsedTime stops that sleep from showing up as one huge frame
             // delta in the next Update.
-            ScreenManager.Game.Components.Add(new DrawableGame1(ScreenManager.Game));
+            drawableGame1 = new DrawableGame1(ScreenManager.Game);
+            ScreenManager.Game.Components.Add(drawableGame1);
             Thread.Sleep(1000);
             ScreenManager.Game.ResetElapsedTime();
 
-            ScreenManager.Game.Components.Add(new DrawableGame1(ScreenManager.Game)); 
+            drawableGame2 = new DrawableGame1(ScreenManager.Game);
+            ScreenManager.Game.Components.Add(drawableGame2); 
 
             spriteBatch = new SpriteBatch(ScreenManager.GraphicsDevice);
             winOverlay = ScreenManager.Game.Content.Load<Texture2D>("Overlays/you_win");
@@ -170,6 +174,9 @@ namespace GarlaRa
         /// </summary>
         public override void UnloadContent()
         {
+            ScreenManager.Game.Components.Remove(drawableGame1);
+            ScreenManager.Game.Components.Remove(drawableGame2);
+            level.Dispose();
             content.Unload();
         }
 

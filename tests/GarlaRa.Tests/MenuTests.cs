@@ -3,6 +3,7 @@ using System.Linq;
 using System.Reflection;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
+using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Net;
 using Xunit;
@@ -16,11 +17,12 @@ namespace GarlaRa.Tests
     public class MenuTests
     {
         [Fact]
-        public void TrialGameTellsTheStoryLoadsTheTutorialAndPauseQuitGoesBackToTheMenu()
+        public void TrialGameTellsTheStoryLoadsTheTutorialAndPauseQuitGoesBackToTheMenuReleasingTheLevel()
         {
             TestGame.Do(() =>
             {
                 MainMenu();
+                int components = TestGame.Game.Components.OfType<DrawableGame1>().Count();
                 // As after a co-op session: the new game is still for one player.
                 GameplayScreen.IsCoop = true;
                 Select("Trial Game");
@@ -30,6 +32,7 @@ namespace GarlaRa.Tests
                 Play();
                 Assert.Equal(0, GameplayScreen.currentLevelNum);
                 Assert.Null(LevelOf(TestGame.Top).Player2);
+                Texture2D levelTexture = LevelOf(TestGame.Top).blankTexture;
 
                 Press(Keys.Escape);
                 Assert.Equal(new[] { "Resume", "Upgrade", "Shop", "Treasure map", "Controls", "Quit" }, TestGame.Entries(TestGame.Top));
@@ -38,6 +41,9 @@ namespace GarlaRa.Tests
                 Press(Keys.Enter);
                 Until<MainMenuScreen>();
                 Assert.IsType<BackgroundScreen>(TestGame.ScreenManager.GetScreens()[0]);
+                // The level's content and the components its screen added are gone with it.
+                Assert.True(levelTexture.IsDisposed);
+                Assert.Equal(components, TestGame.Game.Components.OfType<DrawableGame1>().Count());
             });
         }
 
