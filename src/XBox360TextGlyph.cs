@@ -120,7 +120,8 @@ namespace GarlaRa
 
         private void BuildTextGlyph()
         {
-            // A null or empty Text leaves the existing runs untouched.
+            // The runs of the previous Text go first; a null or empty Text leaves none.
+            lst.Clear();
             if (string.IsNullOrEmpty(text))
                 return;
             // Example: "Press $XBOX360_A$ to jump" gives "Press ", "XBOX360_A" and " to jump".

@@ -300,6 +300,21 @@ namespace GarlaRa.Tests
         }
 
         [Fact]
+        public void AButtonPromptGivenNewTextHoldsOnlyTheNewText()
+        {
+            TestGame.Do(() =>
+            {
+                ScreenManager screens = TestGame.ScreenManager;
+                XBox360TextGlyph glyph = new XBox360TextGlyph(screens.SpriteBatch, screens.Font, screens.Game.Content);
+                glyph.Scale = Vector2.One;
+                glyph.Text = "$XBOX360_B$ Back";
+                glyph.Text = "$XBOX360_A$ Select";
+                // The empty run before the A icon, the icon and " Select".
+                Assert.Equal(3, ((System.Collections.IList)typeof(XBox360TextGlyph).GetField("lst", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(glyph)).Count);
+            });
+        }
+
+        [Fact]
         public void AnInviteThatFailsToJoinShowsTheNetworkError()
         {
             TestGame.Do(() =>
