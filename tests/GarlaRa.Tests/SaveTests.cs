@@ -174,11 +174,13 @@ namespace GarlaRa.Tests
                 Assert.IsType<AwardScreen>(TestGame.Top);
                 TestGame.Frames(60);
 
-                // The award art is one colour; the 25 Kills badge is earned, No Deaths! is not.
+                // The award art is one colour; the 25 Kills badge is earned, No Deaths! and
+                // Credits are not.
                 Color[] pixels = new Color[1280 * 720];
                 TestGame.Game.GraphicsDevice.GetBackBufferData(pixels);
                 Assert.Equal(new Color(0xE0, 0xB0, 0x30), pixels[268 * 1280 + 423]);
                 Assert.Equal(new Color(0xE0 * 72 / 255, 0xB0 * 61 / 255, 0x30 * 139 / 255), pixels[510 * 1280 + 438]);
+                Assert.Equal(new Color(0xE0 * 72 / 255, 0xB0 * 61 / 255, 0x30 * 139 / 255), pixels[510 * 1280 + 918]);
             });
         }
 
