@@ -23,15 +23,14 @@ namespace GarlaRa
             multipleColumns = false;
 
             ammoUpgrade1_MenuEntry = new MenuEntry("Ammo +6");
-            // backMenuEntry is wired up but never added to MenuEntries.
             MenuEntry backMenuEntry = new MenuEntry("Back");
 
             ammoUpgrade1_MenuEntry.Selected += AmmoUpgrade1_MenuEntrySelected;
             backMenuEntry.Selected += OnCancel;
 
-            // One menu entry is added per remaining upgrade, all the same object, so the entry
-            // count shows how many upgrades are left; at 30 or any other value the list holds only
-            // nothing.
+            // One menu entry is added per remaining upgrade, all the same object, so its copies
+            // show how many upgrades are left; at 30 or any other value the list holds only Back,
+            // which comes last.
             if (player.maxAmmo == 12)
             {
                 MenuEntries.Add(ammoUpgrade1_MenuEntry);
@@ -47,6 +46,7 @@ namespace GarlaRa
             {
                 MenuEntries.Add(ammoUpgrade1_MenuEntry);
             }
+            MenuEntries.Add(backMenuEntry);
         }
         #endregion
 
@@ -109,7 +109,7 @@ namespace GarlaRa
         }
         void Ammo1Accepted(object sender, PlayerIndexEventArgs e)
         {
-            // Remove drops one of the duplicate entries, keeping the entry count equal to the
+            // Remove drops one of the duplicate entries, keeping their count equal to the
             // upgrades left.
             MenuEntries.Remove(ammoUpgrade1_MenuEntry);
             player.maxAmmo += 6;
@@ -158,7 +158,7 @@ namespace GarlaRa
                 {
                     if (modulo == 0)
                     {
-                        this.ScreenManager.SpriteBatch.Draw(ammoTexture, new Vector2(menuPosition.X - 100, menuPosition.Y + (i - (MenuEntries.Count) / 2) * 100), Color.White);
+                        this.ScreenManager.SpriteBatch.Draw(ammoTexture, new Vector2(menuPosition.X - 100, menuPosition.Y + i * 100), Color.White);
                     }
                     else
                     {

@@ -43,6 +43,7 @@ namespace GarlaRa
             MenuEntries.Add(medals_MenuEntry);
             MenuEntries.Add(steel_MenuEntry);
             MenuEntries.Add(platinum_MenuEntry);
+            MenuEntries.Add(back_MenuEntry);
         }
 
         public override void LoadContent()

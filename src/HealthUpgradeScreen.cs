@@ -32,7 +32,7 @@ namespace GarlaRa
             cancelMenuEntry.Selected += OnCancel;
 
             // One entry per remaining upgrade, all the same instance: three at max health 3, two
-            // at 4, one at 5. Any other value lists none.
+            // at 4, one at 5. Any other value lists none. Back comes last.
             if (player.MaxHealth == 3)
             {
                 MenuEntries.Add(healthUpgrade1_MenuEntry);
@@ -48,6 +48,7 @@ namespace GarlaRa
             {
                 MenuEntries.Add(healthUpgrade1_MenuEntry);
             }
+            MenuEntries.Add(cancelMenuEntry);
         }
 
         public override void LoadContent()
@@ -106,7 +107,7 @@ namespace GarlaRa
 
         /// <summary>
         /// Health and money change only after confirmation. Each purchase removes one copy of the
-        /// shared entry, so the list length keeps matching the upgrades left.
+        /// shared entry, so its copies keep matching the upgrades left.
         /// </summary>
         private void Health1Accepted(object sender, PlayerIndexEventArgs e)
         {
@@ -144,10 +145,10 @@ namespace GarlaRa
                 selectedEntry--;
             }
 
-            // Entries split into two halves. Indices up to (Count - 1) / 2 use row i, and later
-            // ones use row i - Count / 2. With 2 entries both map to row 0. With 3 entries,
-            // indices 0 and 1 use rows 0 and 1, and index 2 is pinned to row 2. Rows are 100 px
-            // apart; at 1280x720 the icon starts at (760, 40).
+            // Entries split into two halves. Indices up to (Count - 1) / 2 use row i, and so do
+            // later ones when the count is even. With 3 entries, indices 0 and 1 use rows 0 and
+            // 1, and index 2 is pinned to row 2. Rows are 100 px apart; at 1280x720 the icon
+            // starts at (760, 40).
             int extra = MenuEntries.Count % 2;
             for (int i = 0; i < MenuEntries.Count; i++)
             {
@@ -159,7 +160,7 @@ namespace GarlaRa
                 {
                     if (extra == 0)
                     {
-                        ScreenManager.SpriteBatch.Draw(healthTexture, new Vector2(position.X - 100, position.Y + (i - MenuEntries.Count / 2) * 100), Color.White);
+                        ScreenManager.SpriteBatch.Draw(healthTexture, new Vector2(position.X - 100, position.Y + i * 100), Color.White);
                     }
                     else
                     {

@@ -34,8 +34,6 @@ namespace GarlaRa
             livesUpgrade1_MenuEntry = new MenuEntry("Lives +1");
             livesUpgrade3_MenuEntry = new MenuEntry("Lives +3");
             livesUpgrade5_MenuEntry = new MenuEntry("Lives +5");
-            // The Back entry is wired to OnCancel but never added to MenuEntries, so only the
-            // three purchase entries are listed and drawn.
             MenuEntry backMenuEntry = new MenuEntry("Back");
 
             livesUpgrade1_MenuEntry.Selected += LivesUpgrade1_MenuEntrySelected;
@@ -45,6 +43,7 @@ namespace GarlaRa
             MenuEntries.Add(livesUpgrade1_MenuEntry);
             MenuEntries.Add(livesUpgrade3_MenuEntry);
             MenuEntries.Add(livesUpgrade5_MenuEntry);
+            MenuEntries.Add(backMenuEntry);
         }
 
         public override void LoadContent()
@@ -144,12 +143,12 @@ namespace GarlaRa
                 selectedEntry--;
             }
             
-            // Entries are split into two halves; the second half's highlight is drawn in rows
-            // restarting from the top, as for a second column.
+            // Entries are split into two halves; with an even count the second half's highlight
+            // stays on row i as well.
             int odd = MenuEntries.Count % 2;
             for (int i = 0; i < MenuEntries.Count; i++)
             {
-                // With three entries (Count - 1) / 2 = 1, so entries 0 and 1 sit in the first half
+                // With four entries (Count - 1) / 2 = 1, so entries 0 and 1 sit in the first half
                 // at rows 0 and 100 pixels down.
                 if (i == selectedEntry && i <= ((MenuEntries.Count - 1) / 2))
                 {
@@ -159,7 +158,7 @@ namespace GarlaRa
                 {
                     if (odd == 0)
                     {
-                        ScreenManager.SpriteBatch.Draw(livesTexture, new Vector2(position.X - 100, position.Y + (i - (MenuEntries.Count / 2)) * 100), Color.White);
+                        ScreenManager.SpriteBatch.Draw(livesTexture, new Vector2(position.X - 100, position.Y + (i * 100)), Color.White);
                     }
                     else
                     {

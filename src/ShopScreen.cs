@@ -85,6 +85,7 @@ namespace GarlaRa
                 MenuEntries.Add(ammo_MenuEntry);
                 MenuEntries.Add(treasureMaps_MenuEntry);
                 MenuEntries.Add(itemConversions_MenuEntry);
+                MenuEntries.Add(backMenuEntry);
             }
 
             // Set after the base constructor so this value overrides whatever the base screen

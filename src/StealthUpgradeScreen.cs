@@ -43,8 +43,8 @@ namespace GarlaRa
 
             backMenuEntry.Selected += OnCancel;
 
-            // The same entry object is added once for each tier still left, so the entry count
-            // equals the upgrades remaining: 3 at 2 seconds, 1 at 6 seconds. Exact float
+            // The same entry object is added once for each tier still left, so its copies equal
+            // the upgrades remaining: 3 at 2 seconds, 1 at 6 seconds. Back comes last. Exact float
             // comparison works here because this screen only changes the value in steps of 2 from
             // these starting points.
             if (player.maxStealthTime == 2f)
@@ -62,6 +62,7 @@ namespace GarlaRa
             {
                 MenuEntries.Add(stealthUpgrade1_MenuEntry);
             }
+            MenuEntries.Add(backMenuEntry);
         }
 
         /// <summary>
@@ -131,7 +132,7 @@ namespace GarlaRa
         }
 
         /// <summary>
-        /// Dropping one copy of the shared entry keeps the entry count equal to the upgrades left,
+        /// Dropping one copy of the shared entry keeps its copies equal to the upgrades left,
         /// so the next selection reads the new tier. The amount charged must match both the price
         /// checked in the selection handler and the price label in Draw.
         /// </summary>
@@ -153,7 +154,7 @@ namespace GarlaRa
         }
 
         /// <summary>
-        /// Last tier; after this purchase, maxStealthTime is 8 and no entries remain.
+        /// Last tier; after this purchase, maxStealthTime is 8 and only Back remains.
         /// </summary>
         void Stealth3Accepted(object sender, PlayerIndexEventArgs e)
         {
@@ -201,7 +202,7 @@ namespace GarlaRa
                         if (mod == 0)
                         {
                             ScreenManager.SpriteBatch.Draw(stealthTexture,
-                                new Vector2(position.X - 100, position.Y + (i - MenuEntries.Count / 2) * 100), Color.White);
+                                new Vector2(position.X - 100, position.Y + i * 100), Color.White);
                         }
                         else if (mod != 0)
                         {

@@ -63,6 +63,7 @@ namespace GarlaRa {
                 MenuEntries.Add(treasureUpgrade7_MenuEntry);
             if (!player.shadowMapPurchased)
                 MenuEntries.Add(treasureUpgrade8_MenuEntry);
+            MenuEntries.Add(cancelMenuEntry);
         }
 
         public override void LoadContent() {
