@@ -52,6 +52,10 @@ namespace GarlaRa
         {
             popup = true; 
         
+            IsPopup = true;
+
+            TransitionOnTime = TimeSpan.FromSeconds(0.2);
+            TransitionOffTime = TimeSpan.FromSeconds(0.2);
         }
 
         /// <summary>
