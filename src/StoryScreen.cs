@@ -86,9 +86,9 @@ namespace GarlaRa
             
             spriteBatch.Begin();
 
-            // Drawing into a rectangle stretches the texture over the title-safe area. It is
-            // always drawn at full opacity, whatever the transition state.
-            spriteBatch.Draw(background, ScreenManager.TitleSafe, Color.White);
+            // Drawing into a rectangle stretches the texture over the title-safe area. It fades
+            // with the transition.
+            spriteBatch.Draw(background, ScreenManager.TitleSafe, color);
 
             spriteBatch.End();
         }
