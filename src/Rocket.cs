@@ -231,7 +231,7 @@ namespace GarlaRa
             int topTile = (int)Math.Floor((float)rect.Top / 48f);
             int bottomTile = (int)Math.Ceiling(((float)rect.Bottom / 48f)) - 1;
 
-            // Shorten the field of view for each blocking tile inside it
+            // Shorten the field of view when a blocking tile is inside it
             for (int y = topTile; y <= bottomTile; y++)
             {
                 for (int x = leftTile; x <= rightTile; x++)
@@ -243,12 +243,12 @@ namespace GarlaRa
                         // has been cut down to zero or less.
                         if (FOV.Intersects(rect))
                         {
-                            // tileNum rises when leftTile differs from the last stored value;
-                            // since leftTile does not change inside the loop, the count mostly
-                            // grows across frames and is only cleared when the rocket turns.
+                            // A blocking tile in the box trims one tile off it; tileNum is set,
+                            // not raised, so the box does not shrink further with each new
+                            // leftTile.
                             if (leftTile != previousTileNum)
                             {
-                                tileNum++;
+                                tileNum = 1;
                             }
                             previousTileNum = leftTile;
                             if (direction == FaceDirection.Right)
@@ -306,8 +306,8 @@ namespace GarlaRa
             if (waitTime > 0)
             {
                 // While a seen player keeps the rocket waiting, the turn timer does not run and it
-                // keeps facing its target; only player one's stealth flag is checked here.
-                if (iSeeYou && !Level.Player.isStealth)
+                // keeps facing its target.
+                if (iSeeYou)
                 {
                     return;
                 }
@@ -419,8 +419,8 @@ namespace GarlaRa
                         Rectangle rect = new Rectangle((int)bullet.position.X, (int)bullet.position.Y, bullet.sprite.Width, bullet.sprite.Height);
 
 
-                        // A stealthed player cannot be hit; the bullet passes on through.
-                        if (rect.Intersects(Level.Player.BoundingRectangle) && !Level.Player.isStealth)
+                        // A stealthed or dead player cannot be hit; the bullet passes on through.
+                        if (rect.Intersects(Level.Player.BoundingRectangle) && !Level.Player.isStealth && Level.Player.IsAlive)
                         {
                             // when player is hit, his regen timer is reset
                             Level.Player.regenTimer = 0;
@@ -436,7 +436,7 @@ namespace GarlaRa
                             bullet.alive = false;
 
                         }
-                        else if (Level.Player2 != null && rect.Intersects(Level.Player2.BoundingRectangle) && !Level.Player2.isStealth)
+                        else if (Level.Player2 != null && rect.Intersects(Level.Player2.BoundingRectangle) && !Level.Player2.isStealth && Level.Player2.IsAlive)
                         {
 
                             // when player is hit, his regen timer is reset

@@ -89,7 +89,8 @@ namespace GarlaRa
                 int top = (int)Math.Round(Position.Y - sprite.Origin.Y) + localBounds.Y;
 
 
-                // Same size on either side; only the left edge moves with the facing.
+                // Same size on either side, always just ahead of the body; only the left edge
+                // moves with the facing.
                 if (direction == FaceDirection.Right)
                 {
                     return new Rectangle(left + localBounds.Width, top,
@@ -97,7 +98,7 @@ namespace GarlaRa
                 }
                 else
                 {
-                    return new Rectangle(left - level.spotlightTexture.Width, top,
+                    return new Rectangle(left - level.spotlightTexture.Width - 200, top,
                                          level.spotlightTexture.Width + 200, level.spotlightTexture.Height / 2);
                 }
 
@@ -230,11 +231,12 @@ namespace GarlaRa
                         if (FOV.Intersects(bounds))
                         {
 
-                            // Each new blocking column shrinks the view by one tile width. For
-                            // example, spotlight width 600 and tileNum 2 give 300 - 128 = 172 px.
+                            // A blocking tile in view shrinks it by one tile width; tileNum is set,
+                            // not raised, so it does not shrink further with each new column. For
+                            // example, spotlight width 600 gives 300 - 64 = 236 px.
                             if (leftTile != previousTileNum)
                             {
-                                tileNum++;
+                                tileNum = 1;
                             }
                             previousTileNum = leftTile;
                             testTile--;
@@ -292,7 +294,7 @@ namespace GarlaRa
             {
                 // While a player is seen, the wait timer is frozen, so the guard keeps standing
                 // instead of turning.
-                if (iSeeYou && !Level.Player.isStealth)
+                if (iSeeYou)
                     return;
 
                 // Wait for some amount of time.

@@ -121,7 +121,7 @@ namespace GarlaRa
                 }
                 else
                 {
-                    return new Rectangle(left - level.spotlightTexture.Width , top,
+                    return new Rectangle(left - level.spotlightTexture.Width - 200, top,
                                          (level.spotlightTexture.Width + 200), (level.spotlightTexture.Height / 2));
                 }
             }
@@ -248,12 +248,11 @@ namespace GarlaRa
                         // the span counts.
                         if (FOV.Intersects(bounds))
                         {
-                            // tileNum only grows when the leftmost view tile has moved since the
-                            // last growth, so the view is not clipped again each frame at the same
-                            // spot.
+                            // A solid tile in the view clips it by one tile; tileNum is set, not
+                            // raised, so the view does not shrink further with each column walked.
                             if (leftTile != previousTileNum)
                             {
-                                tileNum++;
+                                tileNum = 1;
                             }
                             previousTileNum = leftTile;
                             if (direction == FaceDirection.Right)
@@ -265,10 +264,9 @@ namespace GarlaRa
                             }
                             else
                             {
-                                // This left edge is 200 pixels further left than the unclipped
-                                // left view (minus 100 here versus plus 96 before), while the
-                                // width only shrinks by 64 per tile.
-                                FOV = new Rectangle(left - level.spotlightTexture.Width - 100 + (tileNum * 64), top,
+                                // Facing left, the left edge moves right by the same 64 pixels,
+                                // so the near edge stays where the unclipped view has it.
+                                FOV = new Rectangle(left - level.spotlightTexture.Width + 96 + (tileNum * 64), top,
                                              ((level.spotlightTexture.Width - 100) - (tileNum * 64)), (level.spotlightTexture.Height / 2));
                             }
                         }
@@ -306,12 +304,12 @@ namespace GarlaRa
                 iSeeYou = false;
             }
 
-            // Seeing player one while waiting holds the wait timer, so the bot stays put and keeps
-            // firing.
+            // Seeing either player while waiting holds the wait timer, so the bot stays put and
+            // keeps firing.
             if (waitTime > 0)
             {
                 //If we are seeing player, don't change dir. Keep shooting.
-                if (iSeeYou && Level.Player.isStealth == false)
+                if (iSeeYou)
                 {
                     return;
                 }

@@ -313,12 +313,12 @@ namespace GarlaRa
                         // view has been cut off from it.
                         if (FOV.Intersects(bounds))
                         {
-                            // tileNum only grows and is never reset, so each new leftTile seen
-                            // with a blocking tile shortens the view by another 64 pixels, across
-                            // frames too.
+                            // A blocking tile in the view shortens it by one tile; tileNum is
+                            // set, not raised, so the view does not shrink further with each new
+                            // leftTile.
                             if (leftTile != previousTileNum)
                             {
-                                tileNum++;
+                                tileNum = 1;
                             }
 
                             previousTileNum = leftTile;
@@ -366,7 +366,7 @@ namespace GarlaRa
             {
                 // A seen, non-stealthed player freezes the wait so the enemy stays facing them
                 // instead of turning away.
-                if (iSeeYou == true && this.Level.Player.isStealth == false)
+                if (iSeeYou == true)
                 {
                     return;
                 }

@@ -117,14 +117,13 @@ namespace GarlaRa
 
                 if (direction == FaceDirection.Right)
                 {
-                    // Facing right the cone starts at the hitbox's right edge; facing left it is
-                    // placed only one texture width back, so it differs from the FOV used in
-                    // Update.
+                    // Facing right the cone starts at the hitbox's right edge; facing left it ends
+                    // at the hitbox's left edge, as the FOV used in Update does.
                     return new Rectangle(left + localBounds.Width, top, level.spotlightTexture.Width + 200, level.spotlightTexture.Height / 2);
                 }
                 else
                 {                    
-                    return new Rectangle(left - level.spotlightTexture.Width, top, level.spotlightTexture.Width + 200, level.spotlightTexture.Height / 2);
+                    return new Rectangle(left - level.spotlightTexture.Width - 200, top, level.spotlightTexture.Width + 200, level.spotlightTexture.Height / 2);
                 }
             }
         }
@@ -210,9 +209,9 @@ namespace GarlaRa
             // Calculate the range of tiles covered by the field of view.
 
             int leftTile = (int)Math.Floor((float)FOVBounds.Left / Tile.Width);
-            // Floor minus one drops the right column when the edge falls mid-tile, so a wall only
-            // partly inside the cone is not seen.
-            int rightTile = (int)Math.Floor((float)FOVBounds.Right / Tile.Width) - 1;
+            // Ceiling minus one includes a column the right edge only partly covers, so a wall
+            // just inside the cone is seen.
+            int rightTile = (int)Math.Ceiling(((float)FOVBounds.Right / Tile.Width)) - 1;
             int topTile = (int)System.Math.Floor((float)FOVBounds.Top / Tile.Height);
             int bottomTile = (int)Math.Ceiling(((float)FOVBounds.Bottom / Tile.Height)) - 1;
             for (int y = topTile; y <= bottomTile; ++y)
@@ -228,18 +227,17 @@ namespace GarlaRa
                         {
                             if (leftTile != previousTileNum)
                             {
-                                // tileNum grows only when leftTile changes between hits, so it
-                                // counts how far the cone has moved over blockers, not how many
-                                // blockers are in it.
-                                tileNum++;
+                                // Set, not raised, so a blocker in the cone cuts one tile off it
+                                // and the cone does not shrink further as it moves over blockers.
+                                tileNum = 1;
                             }
                             
                             previousTileNum = leftTile;
 
                             if (direction == FaceDirection.Right)
                             {
-                                // Each counted tile cuts 64 pixels off the cone: with a 300-wide
-                                // texture and tileNum 2 the width is 300 + 200 - 128 = 372.
+                                // The counted tile cuts 64 pixels off the cone: with a 300-wide
+                                // texture the width is 300 + 200 - 64 = 436.
                                 this.FOV.Width = level.spotlightTexture.Width + 200 - (tileNum * 64);
                             }
                             else
@@ -283,7 +281,7 @@ namespace GarlaRa
             {
                 // While waiting at an edge with a player in view the timer is frozen, so the enemy
                 // stands facing the player instead of turning away.
-                if (this.iSeeYou && !this.Level.Player.isStealth)
+                if (this.iSeeYou)
                 {
                     return;
                 }

@@ -201,12 +201,12 @@ namespace GarlaRa
                         if (FOV.Intersects(FOVBounds))
                         {
 
-                            // tileNum only grows when the cone's left column differs from the last
-                            // frame's. It is the number of tiles the cone has been shortened by.
-                            // It stays until the bot turns around.
+                            // A solid tile in the cone shortens it by one tile. tileNum is set,
+                            // not raised, so the cone does not shrink further with each column
+                            // the bot walks.
                             if (tileX != previousTileNum)
                             {
-                                tileNum++;
+                                tileNum = 1;
                             }
 
                             previousTileNum = tileX;
@@ -266,7 +266,7 @@ namespace GarlaRa
             {
                 // While a player is seen, the wait timer is frozen. The bot holds still and does
                 // not turn.
-                if (iSeeYou && !Level.Player.isStealth && Level.Player2 != null && !Level.Player.isStealth)
+                if (iSeeYou)
                 {
                     return;
                 }

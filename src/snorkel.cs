@@ -69,8 +69,8 @@ namespace GarlaRa {
         }
 
         /// <summary>
-        /// Rebuilt every Update; starts half the spotlight texture wide and shrinks by 64 per
-        /// counted blocking tile.
+        /// Rebuilt every Update; starts half the spotlight texture wide and shrinks by 64 while a
+        /// blocking tile is in it.
         /// </summary>
         private Rectangle FOV;
 
@@ -192,11 +192,10 @@ namespace GarlaRa {
                     TileCollision collision = Level.GetCollision(x, y);
                     if (collision == TileCollision.Impassable || collision == TileCollision.Platform) {
                         if (FOV.Intersects(fovBounds)) {
-                            // tileNum only grows when leftTile differs from the last frame's
-                            // value, so a blocker seen from the same place is not counted again
-                            // each frame.
+                            // A blocker in the FOV shortens it by one tile; tileNum is set, not
+                            // raised, so the FOV does not shrink further with each new leftTile.
                             if (leftTile != previousTileNum) {
-                                tileNum++;
+                                tileNum = 1;
                             }
                             previousTileNum = leftTile;
                             if (direction == FaceDirection.Right) {
@@ -236,7 +235,7 @@ namespace GarlaRa {
             if (waitTime > 0) {
                 // While a visible player is in sight the pause timer is frozen, so the enemy keeps
                 // facing that player instead of turning.
-                if (iSeeYou && !Level.Player.isStealth)
+                if (iSeeYou)
                     return;
 
                 waitTime = Math.Max(0.0f, waitTime - (float)gameTime.ElapsedGameTime.TotalSeconds);
@@ -315,8 +314,8 @@ namespace GarlaRa {
 
                         Rectangle itemBounds = new Rectangle((int)item.position.X, (int)item.position.Y, item.sprite.Width, item.sprite.Height);
                         // A hit costs one health, resets regeneration and starts the hit flash;
-                        // stealthed players are passed through.
-                        if (itemBounds.Intersects(Level.Player.BoundingRectangle) && !Level.Player.isStealth) {
+                        // stealthed and dead players are passed through.
+                        if (itemBounds.Intersects(Level.Player.BoundingRectangle) && !Level.Player.isStealth && Level.Player.IsAlive) {
                             Level.Player.regenTimer = 0f;
                             Level.Player.CurrentHealth--;
                             Player.hitByAttack = true;
@@ -325,7 +324,7 @@ namespace GarlaRa {
                                 Level.Player.OnKilled(true);
                             item.alive = false;
                             continue;
-                        } else if (Level.Player2 != null && itemBounds.Intersects(Level.Player2.BoundingRectangle) && !Level.Player2.isStealth) {
+                        } else if (Level.Player2 != null && itemBounds.Intersects(Level.Player2.BoundingRectangle) && !Level.Player2.isStealth && Level.Player2.IsAlive) {
                             Level.Player2.regenTimer = 0f;
                             Level.Player2.CurrentHealth--;
                             Player2.hitByAttack = true;

@@ -61,6 +61,61 @@ namespace GarlaRa.Tests
         }
 
         [Fact]
+        public void ViewConesSeeAPlayerJustAheadAfterALongPatrolAndFacingLeft()
+        {
+            TestGame.Do(() =>
+            {
+                // The sniperbot starts facing left with the floor in its view, which clips it; a
+                // player close ahead of it is seen.
+                Level level = Build(1);
+                Sniperbot sniperbot = level.sniperbot.Single();
+                level.Player.Position = new Vector2(sniperbot.Position.X - 150, sniperbot.Position.Y);
+                Run(level, 1);
+                Assert.True(sniperbot.iSeeYou);
+
+                // The tiki walks left to the wall in cell 9, turns and walks twelve cells of floor
+                // back, while the player stands out of sight on the bridge; then it sees him ahead.
+                level = Build(10);
+                level.pygmy.Clear();
+                Tiki tiki = level.tiki.Single();
+                level.Player.Position = new Vector2(17 * 64 + 32, 8 * 48);
+                Run(level, 500);
+                Assert.True(tiki.Position.X > 20 * 64);
+                level.Player.Position = new Vector2(tiki.Position.X + 150, tiki.Position.Y);
+                Run(level, 1);
+                Assert.True(tiki.iSeeYou);
+
+                // The snorkel likewise, from the glass wall in cell 9 ten cells back.
+                level = Build(16);
+                Snorkel snorkel = level.snorkel.Single();
+                Run(level, 500);
+                Assert.True(snorkel.Position.X > 18 * 64);
+                level.Player.Position = new Vector2(snorkel.Position.X + 150, snorkel.Position.Y);
+                Run(level, 1);
+                Assert.True(snorkel.iSeeYou);
+            });
+        }
+
+        [Fact]
+        public void AWaitingWrenchbotHoldsStillWhileItSeesThePlayer()
+        {
+            TestGame.Do(() =>
+            {
+                // It walks left to the pillar in cell 7 and waits; the player, alone, stands in
+                // its view beyond the pillar, and it keeps waiting instead of turning after 1 s.
+                Level level = Build(1);
+                level.sniperbot.Clear();
+                Wrenchbot wrenchbot = level.wrenchbot.Single();
+                Run(level, 240);
+                level.Player.Position = new Vector2(4 * 64 + 32, wrenchbot.Position.Y);
+                float x = wrenchbot.Position.X;
+                Run(level, 120);
+                Assert.Equal(x, wrenchbot.Position.X);
+                Assert.True(wrenchbot.iSeeYou);
+            });
+        }
+
+        [Fact]
         public void SnowplowPatrolsTurnsAtTheWallAndChargesAPlayerItSees()
         {
             TestGame.Do(() =>
