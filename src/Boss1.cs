@@ -234,9 +234,12 @@ namespace GarlaRa
             laserStraightTexture.GetData(laserStraightTextureData);
 
             // Requires level.Player to exist with its idle animation loaded before the boss is
-            // constructed.
-            simonTextureData = new Color[level.Player.idleAnimation.Texture.Width * level.Player.idleAnimation.Texture.Height];
-            level.Player.idleAnimation.Texture.GetData(simonTextureData);
+            // constructed. Only the hit box of the first idle frame is read (bottom-centred, as
+            // Player places it), so the rows are as long as the player's BoundingRectangle.
+            Rectangle simonBounds = level.Player.BoundingRectangle;
+            simonTextureData = new Color[simonBounds.Width * simonBounds.Height];
+            level.Player.idleAnimation.Texture.GetData(0, new Rectangle((level.Player.idleAnimation.FrameWidth - simonBounds.Width) / 2,
+                level.Player.idleAnimation.FrameHeight - simonBounds.Height, simonBounds.Width, simonBounds.Height), simonTextureData, 0, simonTextureData.Length);
 
             // Set after the constructor assigned currentHealth = 30, so the boss starts at full
             // health. Draw divides by this, so it must not be zero.

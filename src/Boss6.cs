@@ -12,7 +12,7 @@ namespace GarlaRa
 {
     /// <summary>
     /// Boss on a fixed 8-second cycle: attack, pre-teleport animation, move to one of three fixed
-    /// spots, reset. It aims at whichever player scores nearer and fires five-bullet spreads from a
+    /// spots, reset. It aims at whichever player is nearer and fires five-bullet spreads from a
     /// pool.
     /// </summary>
     class Boss6
@@ -344,16 +344,16 @@ namespace GarlaRa
                 // Next(4) yields 0 to 3, one per taunt in PlaySound. The laugh is not among them.
                 int randomSound = random.Next(4);
 
-                // playSound limits the taunt to one per cycle. It is re-enabled only when the
-                // timer resets at 8 s.
+                // playSound limits the taunt and the teleport to one per cycle. It is re-enabled
+                // only when the timer resets at 8 s.
                 if (playSound && teleportTimer > 6.5f)
                 {
                     PlaySound(randomSound);
 
                     playSound = false;
-                }
 
-                position = teleportLocation[number];
+                    position = teleportLocation[number];
+                }
 
                 currentAction = CurrentAction.AfterTeleport;
             }
@@ -446,11 +446,12 @@ namespace GarlaRa
         }
 
         /// <summary>
-        /// Returns |dx − dy| and is used only to compare the two players against each other.
+        /// Returns the straight-line distance and is used only to compare the two players against
+        /// each other.
         /// </summary>
         float DistanceBetween2DPlayerTarget(Vector2 aPlayer, Vector2 aTarget)
         {
-            return (float)Math.Abs(aTarget.X - aPlayer.X - (aTarget.Y - aPlayer.Y));
+            return Vector2.Distance(aPlayer, aTarget);
         }
 
         /// <summary>

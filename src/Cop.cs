@@ -56,8 +56,8 @@ namespace GarlaRa
 
         public bool iSeeYou = false;
         /// <summary>
-        /// previousTileNum starts at 6, which is unlike the first leftTile, so the first blocked
-        /// tile adds to tileNum.
+        /// Both are reset every frame before the view is scanned, so the first blocked tile adds
+        /// to tileNum.
         /// </summary>
         private int previousTileNum = 6, tileNum = 0;
 
@@ -257,6 +257,8 @@ namespace GarlaRa
             // src keeps the full-length box, so the tiles scanned below cover the whole view even
             // after FOV has been shortened.
             Rectangle src = FOV;
+            tileNum = 0;
+            previousTileNum = int.MinValue;
             int leftTile = (int)Math.Floor((float)src.Left / Tile.Width);
             int rightTile = (int)Math.Ceiling((float)src.Right / Tile.Width) - 1;
             int topTile = (int)Math.Floor((float)src.Top / Tile.Height);
@@ -273,9 +275,8 @@ namespace GarlaRa
                     {
                         if (FOV.Intersects(src))
                         {
-                            // Each new left tile that meets a solid tile adds one tile width to
-                            // how much the view is shortened. The count builds up across frames
-                            // and is cleared only on turning.
+                            // leftTile is the same for every tile of one frame, so the view is
+                            // shortened by one tile width however many solid tiles it holds.
                             if (leftTile != previousTileNum)
                                 tileNum++;
                             previousTileNum = leftTile;
@@ -319,7 +320,7 @@ namespace GarlaRa
             {
                 // While a visible target is in view, the wait timer is frozen, so the cop keeps
                 // facing it and does not turn.
-                if (iSeeYou && !Level.Player.isStealth)
+                if (iSeeYou)
                     return;
                 // Wait for some amount of time.
                 waitTime = Math.Max(0.0f, waitTime - (float)gameTime.ElapsedGameTime.TotalSeconds);
@@ -438,7 +439,7 @@ namespace GarlaRa
                         Rectangle bulletRect = new Rectangle((int)bullet.position.X, (int)bullet.position.Y, bullet.sprite.Width, bullet.sprite.Height);
 
                         //check collision with the player - make sure you're not in stealth
-                        if (bulletRect.Intersects(Level.Player.BoundingRectangle) && !Level.Player.isStealth) //the bullet has hit the player
+                        if (bulletRect.Intersects(Level.Player.BoundingRectangle) && !Level.Player.isStealth && Level.Player.IsAlive) //the bullet has hit the player
                         {
                             //player damage here - accomodate health
                             Level.Player.regenTimer = 0;
@@ -456,6 +457,20 @@ namespace GarlaRa
                             }
 
                             bullet.alive = false; //says bullet isn't alive so it is not in draw cycle or has any allocated resources
+                        }
+                        else if (Level.Player2 != null && bulletRect.Intersects(Level.Player2.BoundingRectangle) && !Level.Player2.isStealth && Level.Player2.IsAlive)
+                        {
+                            Level.Player2.regenTimer = 0;
+                            Level.Player2.CurrentHealth -= 1;
+                            Player2.hitByAttack = true;
+                            Player2.timer = 0.33f;
+
+                            if (Level.Player2.CurrentHealth < 1)
+                            {
+                                Level.Player2.OnKilled(true);
+                            }
+
+                            bullet.alive = false;
                         }
 
                         //change bullet dimensions for the sake of tile collisions

@@ -188,6 +188,8 @@ namespace GarlaRa
             }
 
             var bounds = FOV;
+            tileNum = 0;
+            previousTileNum = int.MinValue;
             int bLeft = (int)Math.Floor(bounds.Left / (float)Tile.Width);
             // Ceiling minus one keeps a right edge lying exactly on a tile boundary from pulling
             // in the next column. An edge at exactly two tile widths gives column 1.
@@ -202,9 +204,8 @@ namespace GarlaRa
                     if (collisions == TileCollision.Impassable || collisions == TileCollision.Platform)
                     if (FOV.Intersects(bounds))
                     {
-                        // Each time bLeft changes while a solid or platform tile is in view,
-                        // tileNum grows and the view is cut by one more tile width. It is reset
-                        // only when the enemy turns around.
+                        // Both are reset each frame and bLeft is the same for every tile of it,
+                        // so a solid or platform tile in view cuts the view by one tile width.
                         if (bLeft != previousTileNum)
                             tileNum++;
 
@@ -256,9 +257,9 @@ namespace GarlaRa
 
             if (waitTime > 0)
             {
-                // In two-player games, while an unstealthed player is seen, the wait timer is
-                // frozen, so the enemy holds at the edge instead of turning away.
-                if (iSeeYou && this.Level.Player2 != null && !this.Level.Player.isStealth && !this.Level.Player2.isStealth)
+                // While an unstealthed player is seen, the wait timer is frozen, so the enemy holds
+                // at the edge instead of turning away.
+                if (iSeeYou)
                 {
                     
                 }
@@ -282,7 +283,7 @@ namespace GarlaRa
                 // A solid tile one row up means a wall, and an empty tile at tileY means a drop.
                 // Either one stops movement and starts the wait before turning.
                 if (Level.GetCollision(tileX + (int)direction, tileY - 1) == TileCollision.Impassable ||
-                    Level.GetCollision(tileX + (int)direction, tileY) == TileCollision.Empty)
+                    Level.GetCollision(tileX + (int)direction, tileY) == TileCollision.Passable)
                 {
                     // Reached a wall or a cliff, start waiting.
                     waitTime = MaxWaitTime;

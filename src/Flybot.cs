@@ -66,8 +66,8 @@ namespace GarlaRa
 
         public GameObject[] bullets;
         /// <summary>
-        /// Starts at 6 so the first blocked scan compares against a column no live scan has seen
-        /// yet.
+        /// Reset with tileNum every frame to a column no scan can have, so the first blocked tile
+        /// of each scan counts.
         /// </summary>
         int previousTileNum = 6;
         protected Rectangle localBounds;
@@ -91,7 +91,7 @@ namespace GarlaRa
         // default is facing left because of sprites
         protected FaceDirection direction = FaceDirection.Left;
         /// <summary>
-        /// Number of tile columns cut from the front of the FOV; reset to 0 on every turn.
+        /// Number of tile columns cut from the front of the FOV; reset to 0 every frame.
         /// </summary>
         int tileNum = 0;
 
@@ -186,6 +186,8 @@ namespace GarlaRa
             
             Rectangle FOVbrick;
             FOVbrick = FOV;
+            tileNum = 0;
+            previousTileNum = int.MinValue;
 
             // Covers every tile the FOV touches. Right and Bottom are exclusive, hence ceiling
             // minus one: Right 128 with 32-pixel tiles gives column 3, not 4.
@@ -209,8 +211,8 @@ namespace GarlaRa
                         // found.
                         if (FOV.Intersects(FOVbrick))
                         {
-                            // tileNum grows by one each frame the scan's left column changes, not
-                            // once per solid tile, so the FOV shrinks step by step over frames.
+                            // leftTile is the same for every solid tile of one frame, so tileNum
+                            // reaches 1 however many solid tiles are in the FOV.
                             if (leftTile != previousTileNum)
                             { tileNum = tileNum + 1; }
                             
@@ -269,7 +271,7 @@ namespace GarlaRa
             if (waitTime > 0)
             {
                 // Wait for some amount of time.
-                if (iSeeYou && (!level.Player.isStealth))
+                if (iSeeYou)
                 { return; }
                 waitTime = Math.Max(0.0f, waitTime -
                     (float)gameTime.ElapsedGameTime.TotalSeconds);
@@ -359,7 +361,8 @@ namespace GarlaRa
 
         /// <summary>
         /// Called every frame before any shot. A bullet moves first and dies when its top-left
-        /// leaves screenRect, when it hits an unhidden player, or when it is over a solid tile.
+        /// leaves screenRect, when it hits an unhidden living player, or when it is over a solid
+        /// tile.
         /// </summary>
         public void UpdateBullets()
         {
@@ -377,7 +380,7 @@ namespace GarlaRa
                     Rectangle bulletRectangle = new Rectangle((int)(bullet.position.X), (int)(bullet.position.Y), bullet.sprite.Width, bullet.sprite.Height);
                     // One damage per hit; hitByAttack and timer are set as statics on the Player
                     // type, not on the instance.
-                    if (bulletRectangle.Intersects(level.Player.BoundingRectangle) && !level.Player.isStealth)
+                    if (bulletRectangle.Intersects(level.Player.BoundingRectangle) && !level.Player.isStealth && level.Player.IsAlive)
                     {
                         level.Player.regenTimer = 0;
                         level.Player.CurrentHealth -= 1;
@@ -387,7 +390,7 @@ namespace GarlaRa
                             this.level.Player.OnKilled(true);
                         bullet.alive = false;
                     }
-                    else if (level.Player2 != null && bulletRectangle.Intersects(level.Player2.BoundingRectangle) && !level.Player2.isStealth)
+                    else if (level.Player2 != null && bulletRectangle.Intersects(level.Player2.BoundingRectangle) && !level.Player2.isStealth && level.Player2.IsAlive)
                     {
                         level.Player2.regenTimer = 0;
                         level.Player2.CurrentHealth -= 1;

@@ -162,8 +162,8 @@ namespace GarlaRa
         }
 
         /// <summary>
-        /// With this starting value, the first blocking tile raises tileNum unless the view's left
-        /// column is exactly 6.
+        /// Reset with tileNum every frame to a column no scan can have, so the first blocking tile
+        /// in view raises tileNum.
         /// </summary>
         private int previousTileNum = 6;
         /// <summary>
@@ -243,6 +243,8 @@ namespace GarlaRa
 
             // cut off the spotlight if it hits a tile
             var rect = FOV;
+            tileNum = 0;
+            previousTileNum = int.MinValue;
             
             // Ceiling minus one keeps an edge lying exactly on a tile boundary from pulling in the
             // next column.
@@ -260,11 +262,10 @@ namespace GarlaRa
                         if (FOV.Intersects(rect))
                         {
                             
-                            // leftTile is the same for every blocking tile in one frame. So
-                            // tileNum rises at most once per frame, and only when the view's left
-                            // column differs from the last one recorded. Each step trims one
-                            // Tile.Width from the far end of the view, and tileNum carries over
-                            // between frames until the enemy turns.
+                            // leftTile is the same for every blocking tile in one frame, and
+                            // both are reset each frame. So tileNum reaches 1 however many
+                            // blocking tiles are in view, which trims one Tile.Width from the far
+                            // end of the view.
                             if (leftTile != previousTileNum)
                                 tileNum++;
                             previousTileNum = leftTile;
@@ -310,10 +311,9 @@ namespace GarlaRa
             // Wait until waitTime reaches zero before turning around.
             if (waitTime > 0)
             {
-                // While pausing at a ledge, the countdown holds as long as iSeeYou is set and
-                // Level.Player is not stealthed, so the enemy keeps facing its target instead of
-                // turning.
-                if (iSeeYou == true && Level.Player.isStealth == false )
+                // While pausing at a ledge, the countdown holds as long as iSeeYou is set, so the
+                // enemy keeps facing its target instead of turning.
+                if (iSeeYou == true)
                     return;
 
 
@@ -440,10 +440,10 @@ namespace GarlaRa
                         //update collision with player
                         Rectangle bulletRectangle = new Rectangle((int)bullet.position.X, (int)bullet.position.Y, bullet.sprite.Width, bullet.sprite.Height);
 
-                        // A stealthed player lets the bullet pass. A bullet overlapping both
-                        // players hits only Level.Player. Health below 1 after the 1-point hit
-                        // calls OnKilled.
-                        if (bulletRectangle.Intersects(Level.Player.BoundingRectangle) && Level.Player.isStealth == false)
+                        // A stealthed or dead player lets the bullet pass. A bullet overlapping
+                        // both players hits only Level.Player. Health below 1 after the 1-point
+                        // hit calls OnKilled.
+                        if (bulletRectangle.Intersects(Level.Player.BoundingRectangle) && Level.Player.isStealth == false && Level.Player.IsAlive == true)
                         {
                             Level.Player.regenTimer = 0f;
                             Level.Player.CurrentHealth -= 1;
@@ -457,7 +457,7 @@ namespace GarlaRa
                             }
                             bullet.alive = false;
                         }
-                        else if (Level.Player2 != null && bulletRectangle.Intersects(Level.Player2.BoundingRectangle) && Level.Player2.isStealth == false)
+                        else if (Level.Player2 != null && bulletRectangle.Intersects(Level.Player2.BoundingRectangle) && Level.Player2.isStealth == false && Level.Player2.IsAlive == true)
                         {
                             Level.Player2.regenTimer = 0f;
                             Level.Player2.CurrentHealth -= 1;
@@ -523,7 +523,7 @@ namespace GarlaRa
             if (steelInt <= 85)
                 medals = 2;
             if (medalInt <= 85)
-                steel = rand.Next(2, 3);
+                steel = rand.Next(2, 4);
             if (platInt <= 15)
                 platinum = 1;
 

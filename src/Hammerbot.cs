@@ -212,6 +212,8 @@ namespace GarlaRa
             }
 
             Rectangle enemyBounds = this.FOV;
+            tileNum = 0;
+            previousTileNum = int.MinValue;
 
             int leftTile = (int)Math.Floor(enemyBounds.Left / 64f);
             // Tiles are 64 wide and 48 high; the scan skips the last two columns and the last row
@@ -234,9 +236,8 @@ namespace GarlaRa
                         if (FOV.Intersects(enemyBounds))
                         {
 
-                            // tileNum grows at most once per update, and only after leftTile
-                            // changes, so the FOV loses 64 px per new column while a solid tile is
-                            // in range.
+                            // Both are reset each update and leftTile is the same for every tile
+                            // of it, so the FOV loses 64 px while a solid tile is in range.
                             if (leftTile != previousTileNum)
                             {
                                 tileNum++;
@@ -287,7 +288,7 @@ namespace GarlaRa
             if (waitTime > 0)
             {
                 // i see you don't wait
-                if (iSeeYou && !Level.Player.isStealth)
+                if (iSeeYou)
                     return;
 
                 // The pause blocks movement; at zero the robot turns.

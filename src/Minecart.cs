@@ -116,14 +116,13 @@ namespace GarlaRa
 
                 if (direction == FaceDirection.Right)
                 {
-                    // Facing right the cone starts at the hitbox's right edge; facing left it is
-                    // placed only one texture width back, so it differs from the FOV used in
-                    // Update.
+                    // Facing right the cone starts at the hitbox's right edge; facing left it ends
+                    // at the hitbox's left edge, as the FOV used in Update does.
                     return new Rectangle(left + localBounds.Width, top, level.spotlightTexture.Width + 200, level.spotlightTexture.Height / 2);
                 }
                 else
                 {                    
-                    return new Rectangle(left - level.spotlightTexture.Width, top, level.spotlightTexture.Width + 200, level.spotlightTexture.Height / 2);
+                    return new Rectangle(left - level.spotlightTexture.Width - 200, top, level.spotlightTexture.Width + 200, level.spotlightTexture.Height / 2);
                 }
             }
         }
@@ -134,7 +133,8 @@ namespace GarlaRa
         public bool IsAlive { get; private set; }
 
         /// <summary>
-        /// Seeded at 6 so the first blocking tile seen counts as a new tile and raises tileNum.
+        /// Reset with tileNum every frame before the scan, so the first blocking tile seen counts
+        /// as a new tile and raises tileNum.
         /// </summary>
         private int previousTileNum = 6;
 
@@ -205,6 +205,8 @@ namespace GarlaRa
             }
 
             Rectangle FOVBounds = this.FOV;
+            tileNum = 0;
+            previousTileNum = int.MinValue;
 
             // Calculate the range of tiles covered by the field of view.
 
@@ -228,9 +230,8 @@ namespace GarlaRa
                         {
                             if (leftTile != previousTileNum)
                             {
-                                // tileNum grows only when leftTile changes between hits, so it
-                                // counts how far the cone has moved over blockers, not how many
-                                // blockers are in it.
+                                // leftTile is the same for every hit of one frame, so tileNum
+                                // reaches 1 however many blockers are in the cone.
                                 tileNum++;
                             }
                             
@@ -239,7 +240,7 @@ namespace GarlaRa
                             if (direction == FaceDirection.Right)
                             {
                                 // Each counted tile cuts 64 pixels off the cone: with a 300-wide
-                                // texture and tileNum 2 the width is 300 + 200 - 128 = 372.
+                                // texture and tileNum 1 the width is 300 + 200 - 64 = 436.
                                 this.FOV.Width = level.spotlightTexture.Width + 200 - (tileNum * 64);
                             }
                             else
@@ -283,7 +284,7 @@ namespace GarlaRa
             {
                 // While waiting at an edge with a player in view the timer is frozen, so the enemy
                 // stands facing the player instead of turning away.
-                if (this.iSeeYou && !this.Level.Player.isStealth)
+                if (this.iSeeYou)
                 {
                     return;
                 }

@@ -204,6 +204,8 @@ namespace GarlaRa
             }
 
             Rectangle r = FOV;
+            tileNum = 0;
+            previousTileNum = int.MinValue;
             // FOV is cut short against tiles 64 pixels wide and 48 high; Floor and Ceiling-1 give
             // the first and last tile index the rectangle overlaps, so a right edge of 128 covers
             // tiles up to index 1, not 2.
@@ -224,9 +226,8 @@ namespace GarlaRa
                         // the scanned block narrows the view.
                         if (FOV.Intersects(r))
                         {
-                            // tileNum only grows when the leftmost scanned column differs from the
-                            // one seen on an earlier blocking hit, and it is never reset here, so
-                            // the narrowing carries over between frames.
+                            // Both are reset each frame and leftortest is the same for every hit
+                            // of it, so a blocking tile in the cone narrows it by one tile.
                             if (leftortest != previousTileNum)
 
                             {
@@ -238,14 +239,14 @@ namespace GarlaRa
                             {
 
                                 // Facing right, each counted tile removes 64 pixels from the far
-                                // end of the cone; with a half-texture width of 256 and tileNum 2
-                                // the width becomes 128.
+                                // end of the cone; with a half-texture width of 256 and tileNum 1
+                                // the width becomes 192.
                                 FOV.Width = (level.spotlightTexture.Width / 2) - tileNum * 64;
 
                             }
                             else
                             {
-                                FOV.Width = (level.spotlightTexture.Width / 2) + tileNum * 64;
+                                FOV.Width = (level.spotlightTexture.Width / 2) - tileNum * 64;
                                 // Facing left, X moves right by the same 64 pixels per tile so the
                                 // near edge stays against the body.
                                 FOV.X = left - (level.spotlightTexture.Width / 2) + tileNum * 64;

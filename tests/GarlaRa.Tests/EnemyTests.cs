@@ -236,5 +236,127 @@ namespace GarlaRa.Tests
                 Assert.True(level.ReachedExit);
             });
         }
+
+        [Fact]
+        public void EnemiesStillSeeAheadAfterWalkingAndTurningButNotBehind()
+        {
+            TestGame.Do(() =>
+            {
+                // The eskimo turns at the block on its left and walks seven columns along the
+                // floor, which lies in its view all the way, and still sees a player ahead.
+                Level level = Build(5);
+                level.snowplow.Clear();
+                Eskimo eskimo = level.eskimo.Single();
+                Run(level, 270);
+                Assert.InRange(eskimo.Position.X, 22 * 64, 25 * 64);
+                level.Player.Position = eskimo.Position + new Vector2(150, 0);
+                Run(level, 1);
+                Assert.True(eskimo.iSeeYou);
+
+                // The snow plow, a mine cart, drives fourteen columns left, away from the player.
+                level = Build(4);
+                level.monster.Clear();
+                Minecart plow = level.snowplow.Single();
+                level.Player.Position = new Vector2(28 * 64 + 32, 624);
+                Run(level, 420);
+                Assert.InRange(plow.Position.X, 7 * 64, 10 * 64);
+                level.Player.Position = plow.Position - new Vector2(300, 0);
+                Run(level, 1);
+                Assert.True(plow.iSeeYou);
+
+                // The monkey has turned back and forth for 12 s. A player at its back is not seen
+                // while it faces left, and is once it turns right.
+                level = Build(11);
+                level.pygmy.Clear();
+                Monkee monkee = level.monkee.Single();
+                FieldInfo direction = typeof(Monkee).GetField("direction", BindingFlags.NonPublic | BindingFlags.Instance);
+                Run(level, 720);
+                while ((FaceDirection)direction.GetValue(monkee) != FaceDirection.Left)
+                    Run(level, 1);
+                level.Player.Position = monkee.Position + new Vector2(60, 0);
+                Run(level, 1);
+                Assert.False(monkee.iSeeYou);
+                Run(level, 100);
+                Assert.Equal(FaceDirection.Right, (FaceDirection)direction.GetValue(monkee));
+                Assert.True(monkee.iSeeYou);
+            });
+        }
+
+        [Fact]
+        public void CopBulletsHitPlayerTwo()
+        {
+            TestGame.Do(() =>
+            {
+                // A cop's bullet reaches player two, standing left of player one.
+                Level level = Build(0, coop: true);
+                Cop cop = level.cop.Single();
+                level.Player2.Position = level.Player.Position - new Vector2(128, 0);
+                int health = level.Player2.CurrentHealth;
+                GameObject bullet = cop.bullets[0];
+                bullet.alive = true;
+                bullet.velocity = Vector2.Zero;
+                bullet.position = new Vector2(level.Player2.BoundingRectangle.Center.X - 6, level.Player2.BoundingRectangle.Center.Y - 6);
+                Run(level, 1);
+                Assert.False(bullet.alive);
+                Assert.Equal(health - 1, level.Player2.CurrentHealth);
+            });
+        }
+
+        [Fact]
+        public void Boss1DiagonalLaserHitsAPlayerDrawnInsideHisHitBox()
+        {
+            TestGame.Do(() =>
+            {
+                Level level = Build(3);
+
+                // The player's idle frames show him inside his hit box, clear around it, as drawn
+                // art does; the boss reads them when it is made.
+                Texture2D strip = level.Player.idleAnimation.Texture;
+                Rectangle body = level.Player.BoundingRectangle;
+                Color[] pixels = new Color[strip.Width * strip.Height];
+                for (int i = 0; i < pixels.Length; i++)
+                {
+                    int x = i % strip.Width % strip.Height, y = i / strip.Width;
+                    if (x >= (strip.Height - body.Width) / 2 && x < (strip.Height + body.Width) / 2 && y >= strip.Height - body.Height)
+                        pixels[i] = Color.Blue;
+                }
+                Texture2D figure = new Texture2D(TestGame.Game.GraphicsDevice, strip.Width, strip.Height);
+                figure.SetData(pixels);
+                level.Player.idleAnimation = new Animation(figure, 0.1f, true);
+                level.boss1[0] = new Boss1(level, level.boss1[0].Position, "Level1Boss", 1);
+
+                // Standing low on the left, he draws the diagonal laser, which comes down on him.
+                int health = level.Player.CurrentHealth;
+                Run(level, 90);
+                Assert.Equal(health - 1, level.Player.CurrentHealth);
+            });
+        }
+
+        [Fact]
+        public void Boss6AimsAtTheNearerPlayerAndTeleportsOncePerCycle()
+        {
+            TestGame.Do(() =>
+            {
+                // Player one stands 300 px left of the boss; player two is 600 px left and 600 px
+                // up, farther off. The first volley flies level, at player one.
+                Level level = Build(19, coop: true);
+                Boss6 boss = level.boss6.Single();
+                level.Player.Position = boss.Position + new Vector2(-300, 0);
+                level.Player2.Position = boss.Position + new Vector2(-600, -600);
+                Run(level, 1);
+                Assert.All(boss.bullets, bullet => Assert.InRange(bullet.velocity.Y, -2, 2));
+
+                // With the players back at the start, out of its shots, it teleports once after
+                // 6.5 s and stays at that spot until the cycle ends at 8 s.
+                level.Player.Position = level.Player2.Position = new Vector2(3 * 64 + 32, 672);
+                Run(level, 400);
+                Vector2 spot = boss.Position;
+                for (int i = 0; i < 60; i++)
+                {
+                    Run(level, 1);
+                    Assert.Equal(spot, boss.Position);
+                }
+            });
+        }
     }
 }
