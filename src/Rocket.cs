@@ -73,8 +73,8 @@ namespace GarlaRa
         int tileNum = 0;
         Rectangle FOV;
         /// <summary>
-        /// Starts at a value meant to differ from the first blocking column, so the first solid
-        /// tile found always counts toward tileNum.
+        /// Reset with tileNum every frame to a column no scan can have, so the first solid tile
+        /// found always counts toward tileNum.
         /// </summary>
         int previousTileNum = 6;
 
@@ -224,6 +224,8 @@ namespace GarlaRa
                                               level.spotlightTexture.Height / 2);
             }
             Rectangle rect = FOV;
+            tileNum = 0;
+            previousTileNum = int.MinValue;
             // Pixel to tile: tiles are 64 wide and 48 high; subtracting one from the ceiling keeps
             // an edge that lands exactly on a tile border out of the range.
             int leftTile = (int)Math.Floor((float)rect.Left / 64f);
@@ -243,12 +245,11 @@ namespace GarlaRa
                         // has been cut down to zero or less.
                         if (FOV.Intersects(rect))
                         {
-                            // A blocking tile in the box trims one tile off it; tileNum is set,
-                            // not raised, so the box does not shrink further with each new
-                            // leftTile.
+                            // Both are reset each frame and leftTile is the same for every tile
+                            // of it, so a blocking tile in the box trims one tile off it.
                             if (leftTile != previousTileNum)
                             {
-                                tileNum = 1;
+                                tileNum++;
                             }
                             previousTileNum = leftTile;
                             if (direction == FaceDirection.Right)

@@ -214,6 +214,8 @@ namespace GarlaRa
 
             // Calculate tile position based on the side we are walking towards.
             Rectangle bounds = FOV;
+            tileNum = 0;
+            previousTileNum = int.MinValue;
             // Tiles are 64 wide and 48 high. Ceiling minus one keeps an edge lying exactly on a
             // tile boundary out of the next tile; for example, Right 128 gives tile 1.
             int leftTile = (int)Math.Floor((float)bounds.Left / 64);
@@ -231,12 +233,12 @@ namespace GarlaRa
                         if (FOV.Intersects(bounds))
                         {
 
-                            // A blocking tile in view shrinks it by one tile width; tileNum is set,
-                            // not raised, so it does not shrink further with each new column. For
+                            // Both are reset each frame and leftTile is the same for every tile
+                            // of it, so a blocking tile in view shrinks it by one tile width. For
                             // example, spotlight width 600 gives 300 - 64 = 236 px.
                             if (leftTile != previousTileNum)
                             {
-                                tileNum = 1;
+                                tileNum++;
                             }
                             previousTileNum = leftTile;
                             testTile--;

@@ -229,6 +229,8 @@ namespace GarlaRa
             //Adjust FOV if hitting a wall by 1 tile lenght
 
             Rectangle bounds = this.FOV;
+            tileNum = 0;
+            previousTileNum = int.MinValue;
             // Tile span covered by the view area; Right and Bottom are exclusive, hence Ceiling
             // minus one.
             int leftTile = (int)Math.Floor(bounds.Left / (float)Tile.Width);
@@ -248,11 +250,11 @@ namespace GarlaRa
                         // the span counts.
                         if (FOV.Intersects(bounds))
                         {
-                            // A solid tile in the view clips it by one tile; tileNum is set, not
-                            // raised, so the view does not shrink further with each column walked.
+                            // Both are reset each frame and leftTile is the same for every tile
+                            // of it, so a solid tile in the view clips it by one tile.
                             if (leftTile != previousTileNum)
                             {
-                                tileNum = 1;
+                                tileNum++;
                             }
                             previousTileNum = leftTile;
                             if (direction == FaceDirection.Right)

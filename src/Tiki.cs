@@ -29,8 +29,8 @@ namespace GarlaRa
         //Tile hitbox
         int tileNum = 0;
         /// <summary>
-        /// Starts at a value unlikely to equal the first leftTile so the first blocking tile counts
-        /// as new.
+        /// Reset with tileNum every frame to a column no scan can have, so the first blocking tile
+        /// counts as new.
         /// </summary>
         int previousTileNum = 6;
         Rectangle FOV;
@@ -293,6 +293,8 @@ namespace GarlaRa
             }
 
             Rectangle bounds = FOV;
+            tileNum = 0;
+            previousTileNum = int.MinValue;
             // Tile range covered by the view; Ceiling then -1 keeps an edge lying exactly on a
             // tile border out of the next tile.
             int leftTile = (int)Math.Floor((float)bounds.Left / (float)Tile.Width);
@@ -313,12 +315,11 @@ namespace GarlaRa
                         // view has been cut off from it.
                         if (FOV.Intersects(bounds))
                         {
-                            // A blocking tile in the view shortens it by one tile; tileNum is
-                            // set, not raised, so the view does not shrink further with each new
-                            // leftTile.
+                            // Both are reset each frame and leftTile is the same for every tile
+                            // of it, so a blocking tile in the view shortens it by one tile.
                             if (leftTile != previousTileNum)
                             {
-                                tileNum = 1;
+                                tileNum++;
                             }
 
                             previousTileNum = leftTile;

@@ -134,7 +134,8 @@ namespace GarlaRa
         public bool IsAlive { get; private set; }
 
         /// <summary>
-        /// Seeded at 6 so the first blocking tile seen counts as a new tile and raises tileNum.
+        /// Reset with tileNum every frame before the scan, so the first blocking tile seen counts
+        /// as a new tile and raises tileNum.
         /// </summary>
         private int previousTileNum = 6;
 
@@ -205,6 +206,8 @@ namespace GarlaRa
             }
 
             Rectangle FOVBounds = this.FOV;
+            tileNum = 0;
+            previousTileNum = int.MinValue;
 
             // Calculate the range of tiles covered by the field of view.
 
@@ -227,9 +230,9 @@ namespace GarlaRa
                         {
                             if (leftTile != previousTileNum)
                             {
-                                // Set, not raised, so a blocker in the cone cuts one tile off it
-                                // and the cone does not shrink further as it moves over blockers.
-                                tileNum = 1;
+                                // Both are reset each frame and leftTile is the same for every
+                                // tile of it, so a blocker in the cone cuts one tile off it.
+                                tileNum++;
                             }
                             
                             previousTileNum = leftTile;

@@ -90,7 +90,7 @@ namespace GarlaRa
         public bool iSeeYou = false;
 
         /// <summary>
-        /// Starts at a column value used only to compare against the first scan.
+        /// Reset with tileNum every frame to a column no scan can have, before the scan.
         /// </summary>
         int previousTileNum = 6;
         int tileNum = 0;
@@ -179,6 +179,8 @@ namespace GarlaRa
             }
             
             Rectangle FOVBounds = this.FOV;
+            tileNum = 0;
+            previousTileNum = int.MinValue;
 
 
             // Range of tile columns and rows the cone covers. The right and bottom edges are
@@ -201,12 +203,11 @@ namespace GarlaRa
                         if (FOV.Intersects(FOVBounds))
                         {
 
-                            // A solid tile in the cone shortens it by one tile. tileNum is set,
-                            // not raised, so the cone does not shrink further with each column
-                            // the bot walks.
+                            // Both are reset each frame and tileX is the same for every tile of
+                            // it, so a solid tile in the cone shortens it by one tile.
                             if (tileX != previousTileNum)
                             {
-                                tileNum = 1;
+                                tileNum++;
                             }
 
                             previousTileNum = tileX;

@@ -110,8 +110,8 @@ namespace GarlaRa {
 
         protected float waitTime;
         /// <summary>
-        /// Starts at 6 so the first blocking tile seen counts unless it happens to lie in tile
-        /// column 6.
+        /// Reset with tileNum every frame to a column no scan can have, so the first blocking tile
+        /// seen counts.
         /// </summary>
         private int previousTileNum = 6;
 
@@ -180,6 +180,8 @@ namespace GarlaRa {
             }
 
             var fovBounds = FOV;
+            tileNum = 0;
+            previousTileNum = int.MinValue;
             // Tiles overlapped by the FOV; the -1 on Ceiling stops a right or bottom edge lying
             // exactly on a tile boundary from taking in the next tile.
             int leftTile = (int)Math.Floor(fovBounds.Left / (float)Tile.Width);
@@ -192,10 +194,10 @@ namespace GarlaRa {
                     TileCollision collision = Level.GetCollision(x, y);
                     if (collision == TileCollision.Impassable || collision == TileCollision.Platform) {
                         if (FOV.Intersects(fovBounds)) {
-                            // A blocker in the FOV shortens it by one tile; tileNum is set, not
-                            // raised, so the FOV does not shrink further with each new leftTile.
+                            // Both are reset each frame and leftTile is the same for every tile
+                            // of it, so a blocker in the FOV shortens it by one tile.
                             if (leftTile != previousTileNum) {
-                                tileNum = 1;
+                                tileNum++;
                             }
                             previousTileNum = leftTile;
                             if (direction == FaceDirection.Right) {
