@@ -240,6 +240,8 @@ namespace GarlaRa
             //Adjust FOV if hitting a wall by 1 tile lenght
 
             Rectangle bounds = this.FOV;
+            tileNum = 0;
+            previousTileNum = int.MinValue;
             // Tile span covered by the view area; Right and Bottom are exclusive, hence Ceiling
             // minus one. With 64-wide tiles, Left 130 and Right 256 give tiles 2 through 3.
             int leftTile = (int)Math.Floor(bounds.Left / (float)Tile.Width);
@@ -260,9 +262,8 @@ namespace GarlaRa
                         // this branch.
                         if (FOV.Intersects(bounds))
                         {
-                            // tileNum only grows when the leftmost view tile changes since the
-                            // last growth, so standing still does not keep shrinking the view
-                            // every frame.
+                            // Both are reset each frame and leftTile is the same for every tile
+                            // of it, so a solid tile in view shortens the view by one tile.
                             if (leftTile != previousTileNum)
                             {
                                 tileNum++;
@@ -271,8 +272,8 @@ namespace GarlaRa
                             if (direction == FaceDirection.Right)
                             {
                                 // Each counted wall tile trims 64 pixels from the far end of the
-                                // view. For example, a half-texture width of 320 with tileNum 2
-                                // leaves a view 192 wide.
+                                // view. For example, a half-texture width of 320 with tileNum 1
+                                // leaves a view 256 wide.
                                 FOV = new Rectangle(left + localBounds.Width, top,
                                                      ((level.spotlightTexture.Width / 2) - (tileNum * 64)), (level.spotlightTexture.Height / 2));
                             }
@@ -321,12 +322,12 @@ namespace GarlaRa
                 iSeeYou = false;
             }
 
-            // While waiting at a wall or ledge, seeing player one freezes the wait timer, so the
+            // While waiting at a wall or ledge, seeing a player freezes the wait timer, so the
             // enemy keeps facing and shooting instead of turning.
             if (waitTime > 0)
             {
                 //If we are seeing player, don't change dir. Keep shooting.
-                if (iSeeYou && Level.Player.isStealth == false)
+                if (iSeeYou)
                 {
                     return;
                 }
@@ -446,8 +447,8 @@ namespace GarlaRa
                         Rectangle bulletRect = new Rectangle((int)b.position.X, (int)b.position.Y, b.sprite.Width, b.sprite.Height);
 
                         // A bullet hits at most one player per frame, with player one taking
-                        // priority; stealthed players are passed through.
-                        if (bulletRect.Intersects(Level.Player.BoundingRectangle) && Level.Player.isStealth == false)
+                        // priority; stealthed or dead players are passed through.
+                        if (bulletRect.Intersects(Level.Player.BoundingRectangle) && Level.Player.isStealth == false && Level.Player.IsAlive)
                         {
                             Level.Player.regenTimer = 0;
                             Level.Player.CurrentHealth -= 1;
@@ -461,7 +462,7 @@ namespace GarlaRa
                             }
                             b.alive = false;
                         }
-                        else if (Level.Player2 != null && bulletRect.Intersects(Level.Player2.BoundingRectangle) && Level.Player2.isStealth == false)
+                        else if (Level.Player2 != null && bulletRect.Intersects(Level.Player2.BoundingRectangle) && Level.Player2.isStealth == false && Level.Player2.IsAlive)
                         {
                             Level.Player2.regenTimer = 0;
                             Level.Player2.CurrentHealth -= 1;

@@ -159,8 +159,8 @@ namespace GarlaRa
         }
 
         /// <summary>
-        /// From this start value, the first blocking tile raises tileNum unless the view's left
-        /// column is 6.
+        /// Reset with tileNum every frame to a column no scan can have, so the first blocking tile
+        /// in view raises tileNum.
         /// </summary>
         private int previousTileNum = 6;
         /// <summary>
@@ -233,6 +233,8 @@ namespace GarlaRa
 
             // cut off the spotlight if it hits a tile
             var rect = FOV;
+            tileNum = 0;
+            previousTileNum = int.MinValue;
             
             int leftTile = (int)Math.Floor(rect.Left / MoveSpeed);
             int rightTile = (int)Math.Ceiling(rect.Right / MoveSpeed) - 1;
@@ -250,10 +252,9 @@ namespace GarlaRa
                         if (FOV.Intersects(rect))
                         {
                             
-                            // Every blocking tile in one frame shares leftTile, so tileNum grows
-                            // at most once per frame, when the view enters a new left column. Each
-                            // step cuts one Tile.Width off the far end and lasts until the enemy
-                            // turns.
+                            // Every blocking tile in one frame shares leftTile, and both are
+                            // reset each frame. So tileNum reaches 1 however many blocking tiles
+                            // are in view, which cuts one Tile.Width off the far end.
                             if (leftTile != previousTileNum)
                                 tileNum++;
                             previousTileNum = leftTile;
@@ -298,9 +299,9 @@ namespace GarlaRa
             // Wait until waitTime reaches zero before turning around.
             if (waitTime > 0)
             {
-                // During a pause the countdown stops while iSeeYou is set and Level.Player is not
-                // stealthed, so the enemy does not turn away from a target.
-                if (iSeeYou == true && Level.Player.isStealth == false )
+                // During a pause the countdown stops while iSeeYou is set, so the enemy does not
+                // turn away from a target.
+                if (iSeeYou == true)
                     return;
 
 
@@ -425,9 +426,10 @@ namespace GarlaRa
                         //update collision with player
                         Rectangle bulletRectangle = new Rectangle((int)bullet.position.X, (int)bullet.position.Y, bullet.sprite.Width, bullet.sprite.Height);
 
-                        // Stealth lets the bullet through. A bullet touching both players hits
-                        // only Level.Player. Losing 2 health to below 1 calls OnKilled.
-                        if (bulletRectangle.Intersects(Level.Player.BoundingRectangle) && Level.Player.isStealth == false)
+                        // Stealth or death lets the bullet through. A bullet touching both
+                        // players hits only Level.Player. Losing 2 health to below 1 calls
+                        // OnKilled.
+                        if (bulletRectangle.Intersects(Level.Player.BoundingRectangle) && Level.Player.isStealth == false && Level.Player.IsAlive == true)
                         {
                             Level.Player.regenTimer = 0f;
                             Level.Player.CurrentHealth -= 2;
@@ -441,7 +443,7 @@ namespace GarlaRa
                             }
                             bullet.alive = false;
                         }
-                        else if (Level.Player2 != null && bulletRectangle.Intersects(Level.Player2.BoundingRectangle) && Level.Player2.isStealth == false)
+                        else if (Level.Player2 != null && bulletRectangle.Intersects(Level.Player2.BoundingRectangle) && Level.Player2.isStealth == false && Level.Player2.IsAlive == true)
                         {
                             Level.Player2.regenTimer = 0f;
                             Level.Player2.CurrentHealth -= 2;

@@ -238,9 +238,9 @@ namespace GarlaRa
 
             if (waitTime > 0)
             {
-                // The wait pauses only while the target is seen and both players exist and neither
-                // is stealthed; with one player this is never true.
-                if (iSeeYou && !Level.Player.isStealth && Level.Player2 != null && !Level.Player2.isStealth)
+                // The wait pauses while an unstealthed player is in reach, so the monster keeps
+                // attacking instead of turning away.
+                if (iSeeYou)
                 {
                     return;
                 }

@@ -200,6 +200,8 @@ namespace GarlaRa
             }
 
             Rectangle bounds = FOV;
+            tileNum = 0;
+            previousTileNum = int.MinValue;
             // Floor on the left and ceil minus one on the right cover every tile the view touches.
             // With 64-pixel tiles, edges at 100 and 228 give tiles 1 to 3.
             int leftTile = (int)Math.Floor((float)bounds.Left / Tile.Width);
@@ -214,10 +216,9 @@ namespace GarlaRa
                     TileCollision collision = Level.GetCollision(x, y);
                     if (collision == TileCollision.Impassable || collision == TileCollision.Platform)
                     {
-                        // Only the first solid tile in an update can grow tileNum, and only when
-                        // leftTile differs from the previous update. Each step shortens the view
-                        // by 64 pixels. Facing left, the left edge moves right so the edge at the
-                        // body stays fixed.
+                        // Both are reset each update and leftTile is the same for every tile of
+                        // it, so a solid tile in view shortens the view by 64 pixels. Facing left,
+                        // the left edge moves right so the edge at the body stays fixed.
                         if (FOV.Intersects(bounds))
                         {
                             if (leftTile != previousTileNum)
@@ -273,9 +274,8 @@ namespace GarlaRa
 
             if (waitTime > 0)
             {
-                // While a player is seen, the wait timer is held. Only Level.Player's stealth flag
-                // is rechecked here.
-                if (iSeeYou == true && Level.Player.isStealth == false)
+                // While a player is seen, the wait timer is held.
+                if (iSeeYou == true)
                     return;
 
                 // Wait until facing the other way, then resume
@@ -396,7 +396,7 @@ namespace GarlaRa
                         bulletRect = new Rectangle((int)bullet.position.X, (int)bullet.position.Y, bullet.sprite.Width, bullet.sprite.Height);
 
                         // Check against players
-                        if (bulletRect.Intersects(Level.Player.BoundingRectangle) && Level.Player.isStealth == false)
+                        if (bulletRect.Intersects(Level.Player.BoundingRectangle) && Level.Player.isStealth == false && Level.Player.IsAlive)
                         {
                             Level.Player.regenTimer = 0f;
                             Level.Player.CurrentHealth -= 1;
@@ -410,7 +410,7 @@ namespace GarlaRa
 
                             bullet.alive = false;
                         }
-                        else if (Level.Player2 != null && bulletRect.Intersects(Level.Player2.BoundingRectangle) && Level.Player2.isStealth == false)
+                        else if (Level.Player2 != null && bulletRect.Intersects(Level.Player2.BoundingRectangle) && Level.Player2.isStealth == false && Level.Player2.IsAlive)
                         {
                             Level.Player2.regenTimer = 0f;
                             Level.Player2.CurrentHealth -= 1;
