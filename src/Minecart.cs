@@ -349,13 +349,13 @@ namespace GarlaRa
                 platinum = 1;
             }
 
-            // Item type is 7 to 12.
-            int randomItemType = random.Next(7, 13);
+            // Money is 7 to 12.
+            int money = random.Next(7, 13);
 
             // An item drops on 16 of the 20 rolls, i.e. 80% of kills.
             if (randomItemNum <= 15)
             {
-                this.Level.items.Add(new Item(this.level, new Vector2(this.BoundingRectangle.X, this.BoundingRectangle.Bottom - 22), medals, steel, platinum, randomItemType));
+                this.Level.items.Add(new Item(this.level, new Vector2(this.BoundingRectangle.X, this.BoundingRectangle.Bottom - 22), medals, steel, platinum, money));
             }
 
             // Kills always credit player one, even in co-op.

@@ -458,9 +458,9 @@ namespace GarlaRa
             int roll = rand.Next(10);
             int platRoll = rand.Next(100);
             int steelRoll = rand.Next(100);
-            // Next(3, 4) excludes the upper bound, so this is always 3; joules range from 7 to 12.
-            int magnetRoll = rand.Next(3, 4);
-            int joulesRoll = rand.Next(7, 13);
+            // Next(3, 4) excludes the upper bound, so this is always 3; money ranges from 7 to 12.
+            int medals = rand.Next(3, 4);
+            int money = rand.Next(7, 13);
 
             // steel and platinum are only ever set, never cleared, so an unsuccessful roll leaves
             // them at zero.
@@ -478,7 +478,7 @@ namespace GarlaRa
             {
                 if (roll <= 5)
                 {
-                    this.Level.items.Add(new Item(level, new Vector2(BoundingRectangle.X, BoundingRectangle.Bottom - 22), magnetRoll, steel, platinum, joulesRoll));
+                    this.Level.items.Add(new Item(level, new Vector2(BoundingRectangle.X, BoundingRectangle.Bottom - 22), medals, steel, platinum, money));
                 }
             }
                 else

@@ -296,11 +296,11 @@ namespace GarlaRa
             {
                 platinum = 1;
             }
-            // Boost length is 9 or 10.
-            int speedBoostLength = random.Next(9, 11);
+            // Money is 9 or 10.
+            int money = random.Next(9, 11);
             if (itemChance <= 12)
             {
-                Level.items.Add(new Item(level, new Vector2(BoundingRectangle.X, BoundingRectangle.Bottom - 22), medals, steel, platinum, speedBoostLength));
+                Level.items.Add(new Item(level, new Vector2(BoundingRectangle.X, BoundingRectangle.Bottom - 22), medals, steel, platinum, money));
             }
 
             // The kill count only goes to player one.

@@ -464,7 +464,7 @@ namespace GarlaRa
 
             Random rnd = new Random();
             // The rolls give a 6 in 10 chance of a drop, an 86% chance of medals, 51% for steel
-            // and 51% for platinum. Steel is 2 or 3 and durability is 9 to 16.
+            // and 51% for platinum. Steel is 2 or 3 and money is 9 to 16.
             int dropChance = rnd.Next(10);
             int medalChance = rnd.Next(100);
             int platinumChance = rnd.Next(100);
@@ -485,13 +485,13 @@ namespace GarlaRa
                 platinum = 1;
             }
 
-            int durability = rnd.Next(9,17);
+            int money = rnd.Next(9,17);
 
             if (GameplayScreen.currentLevelNum != 12)
             {
                 if (dropChance <= 5)
                 {
-                    this.Level.items.Add(new Item(level, new Vector2(BoundingRectangle.X, BoundingRectangle.Bottom - 22), medals, steel, platinum, durability));
+                    this.Level.items.Add(new Item(level, new Vector2(BoundingRectangle.X, BoundingRectangle.Bottom - 22), medals, steel, platinum, money));
                 }
             }
             // On level 12 a drop still appears, but it carries no loot.

@@ -510,14 +510,14 @@ namespace GarlaRa
             {
                 platinum = 1;
             }
-            int speedBoostLength = random.Next(10, 15);
+            int money = random.Next(10, 15);
             // itemChance is 0..9, so an item drops on 6 of 10 kills; without a drop the amounts
             // rolled above go unused.
             if (itemChance <= 5)
             {
                 // The +96 puts the item back at ground level, matching the lift applied in the
                 // constructor.
-                Level.items.Add(new Item(level, new Vector2(BoundingRectangle.X, BoundingRectangle.Bottom - 22 + 96), medals, steel, platinum, speedBoostLength));
+                Level.items.Add(new Item(level, new Vector2(BoundingRectangle.X, BoundingRectangle.Bottom - 22 + 96), medals, steel, platinum, money));
             }
 
             // Kills are added to player one's count whichever player made the kill.

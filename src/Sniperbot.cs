@@ -515,7 +515,7 @@ namespace GarlaRa
             int item = randomItem.Next(20);
 
             int steelNum = randomItem.Next(100);
-            // medals is 2 or 3 and ammo 5 through 8, because upper bounds are exclusive; steel is
+            // medals is 2 or 3 and money 5 through 8, because upper bounds are exclusive; steel is
             // 1 when steelNum is 0 through 50, 51 in 100.
             int medals = randomItem.Next(2, 4);
             if (steelNum <= 50)
@@ -523,14 +523,14 @@ namespace GarlaRa
                 steel = 1;
             }
             int platinum = 0;
-            int ammo = randomItem.Next(5, 9);
+            int money = randomItem.Next(5, 9);
 
             // On level 3 the drop carries zero of everything, while its chance stays the same.
             if (GameplayScreen.currentLevelNum != 3)
             {
                 if (item <= 15)
                 {
-                    Item randomMedal = new Item(level, new Vector2(BoundingRectangle.X, BoundingRectangle.Bottom - 22), medals, steel, platinum, ammo);
+                    Item randomMedal = new Item(level, new Vector2(BoundingRectangle.X, BoundingRectangle.Bottom - 22), medals, steel, platinum, money);
                     Level.items.Add(randomMedal);
                 }
             }

@@ -362,14 +362,14 @@ namespace GarlaRa {
         public void OnKilled() {
             IsAlive = false;
             killedSound.Play();
-            // Drops: money with 16 of 20 chance, worth 6 or 7; steel 4 with 76 of 100; platinum 1
-            // with 51 of 100. Steel and platinum ride on the money item, so they are lost when no
-            // money drops.
+            // Drops: an item with 16 of 20 chance, with 6 or 7 medals; steel 4 with 76 of 100;
+            // platinum 1 with 51 of 100. Steel and platinum ride on the item, so they are lost when
+            // no item drops.
             Random rand = new Random();
-            int chanceOfMoney = rand.Next(20);
+            int chanceOfItem = rand.Next(20);
             int chanceOfPlatinum = rand.Next(100);
             int chanceOfSteel = rand.Next(100);
-            int moneyValue = rand.Next(6, 8);
+            int medals = rand.Next(6, 8);
 
             if (chanceOfSteel <= 75) {
                 steel = 4;
@@ -378,11 +378,11 @@ namespace GarlaRa {
                 platinum = 1;
             }
             // Random picks 15 or 16; the upper bound is exclusive.
-            int texture = rand.Next(15, 17);
+            int money = rand.Next(15, 17);
 
 
-            if (chanceOfMoney <= 15) {
-                Level.items.Add(new Item(level, new Vector2(BoundingRectangle.X, BoundingRectangle.Bottom - 22), moneyValue, steel, platinum, texture));
+            if (chanceOfItem <= 15) {
+                Level.items.Add(new Item(level, new Vector2(BoundingRectangle.X, BoundingRectangle.Bottom - 22), medals, steel, platinum, money));
             }
             // Kills are credited to player one even when player two made the kill.
             Level.Player.killCount++;

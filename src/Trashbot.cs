@@ -350,13 +350,13 @@ namespace GarlaRa
                 platinum = random.Next(1, 2);
             }
 
-            // Item type is 13, 14 or 15.
-            int randomItemType = random.Next(13, 16);
+            // Money is 13, 14 or 15.
+            int money = random.Next(13, 16);
 
             // An item drops on 16 of the 20 rolls, i.e. 80% of kills.
             if (randomItemNum <= 15)
             {
-                this.Level.items.Add(new Item(this.level, new Vector2(this.BoundingRectangle.X, this.BoundingRectangle.Bottom - 22), medals, steel, platinum, randomItemType));
+                this.Level.items.Add(new Item(this.level, new Vector2(this.BoundingRectangle.X, this.BoundingRectangle.Bottom - 22), medals, steel, platinum, money));
             }
 
             // Kills always credit player one, even in co-op.

@@ -455,32 +455,33 @@ namespace GarlaRa
             }
 
             Random rnd = new Random();
-            // random ranges 0 to 9, so random <= 5 drops an item 6 times in 10. random2 <= 65
-            // gives steel 66 times in 100. Next(2, 3) always returns 2, and random5 ranges 3 to 5.
-            int random = rnd.Next(10);
-            int random2 = rnd.Next(100);
-            int random3 = rnd.Next(2, 3);
+            // dropChance ranges 0 to 9, so dropChance <= 5 drops an item 6 times in 10.
+            // steelChance <= 65 gives steel 66 times in 100. Next(2, 3) always returns 2, and money
+            // ranges 3 to 5.
+            int dropChance = rnd.Next(10);
+            int steelChance = rnd.Next(100);
+            int medals = rnd.Next(2, 3);
 
-            if (random2 <= 65)
+            if (steelChance <= 65)
             {
                 steel = 1;
             }
 
             platinum = 0;
 
-            int random5 = rnd.Next(3, 6);
+            int money = rnd.Next(3, 6);
 
             if (GameplayScreen.currentLevelNum != 3)
             {
-                if (random <= 5)
+                if (dropChance <= 5)
                 {
-                    Level.items.Add(new Item(level, new Vector2(BoundingRectangle.X, BoundingRectangle.Bottom - 22), random3, steel, platinum, random5));
+                    Level.items.Add(new Item(level, new Vector2(BoundingRectangle.X, BoundingRectangle.Bottom - 22), medals, steel, platinum, money));
                 }
             }
             else
             {
                 // Level 3 drops an item with all amounts zero.
-                if (random <= 5)
+                if (dropChance <= 5)
                 {
                     Level.items.Add(new Item(level, new Vector2(BoundingRectangle.X, BoundingRectangle.Bottom - 22), 0, 0, 0, 0));
                 }
