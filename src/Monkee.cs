@@ -209,14 +209,14 @@ namespace GarlaRa
             // FOV is cut short against tiles 64 pixels wide and 48 high; Floor and Ceiling-1 give
             // the first and last tile index the rectangle overlaps, so a right edge of 128 covers
             // tiles up to index 1, not 2.
-            int leftortest = (int)Math.Floor(r.Left / 64f);
-            int rightortest = (int)Math.Ceiling(r.Right / 64f) - 1;
-            int topor = (int)Math.Floor(r.Top / 48f);
-            int bottomor = (int)Math.Ceiling(r.Bottom / 48f) - 1;
+            int leftTile = (int)Math.Floor(r.Left / 64f);
+            int rightTile = (int)Math.Ceiling(r.Right / 64f) - 1;
+            int topTile = (int)Math.Floor(r.Top / 48f);
+            int bottomTile = (int)Math.Ceiling(r.Bottom / 48f) - 1;
 
-            for (int y = topor; y <= bottomor; ++y)
+            for (int y = topTile; y <= bottomTile; ++y)
             {
-                for (int x = leftortest; x <= rightortest; ++x)
+                for (int x = leftTile; x <= rightTile; ++x)
                 {
                     TileCollision collision = Level.GetCollision(x, y);
                     if (collision == TileCollision.Impassable || collision == TileCollision.Platform)
@@ -226,14 +226,14 @@ namespace GarlaRa
                         // the scanned block narrows the view.
                         if (FOV.Intersects(r))
                         {
-                            // Both are reset each frame and leftortest is the same for every hit
+                            // Both are reset each frame and leftTile is the same for every hit
                             // of it, so a blocking tile in the cone narrows it by one tile.
-                            if (leftortest != previousTileNum)
+                            if (leftTile != previousTileNum)
 
                             {
                                 tileNum++;
                             }
-                            previousTileNum = leftortest;
+                            previousTileNum = leftTile;
 
                             if (direction == FaceDirection.Right)
                             {
