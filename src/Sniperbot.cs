@@ -277,10 +277,10 @@ namespace GarlaRa
             }
 
             //Check if Wolfman ran into wall
-            float x2 = Position.X + localBounds.Width / 2 * (int)direction;
+            float posX = Position.X + localBounds.Width / 2 * (int)direction;
             // Column of the leading body edge, shifted back one tile against the facing; the
             // probes below add the facing back.
-            int tileX = (int)Math.Floor(x2 / Tile.Width) - (int)direction;
+            int tileX = (int)Math.Floor(posX / Tile.Width) - (int)direction;
             int tileY = (int)Math.Floor(Position.Y / Tile.Height);
 
             // Only players that are not stealthed and alive can be seen; player one is checked

@@ -231,11 +231,10 @@ namespace GarlaRa
                 }
             }
 
-            //Test Moving Var.
-            float testMovement = Position.X + localBounds.Width / 2 * (int)direction;
+            float posX = Position.X + localBounds.Width / 2 * (int)direction;
             // A probe point half a body width ahead in the facing direction. This tile column and
             // the next one (+ direction) are used for the wall and ledge test below.
-            int tileXpos = (int)Math.Floor(testMovement / (float)Tile.Width) - (int)direction;
+            int tileXpos = (int)Math.Floor(posX / (float)Tile.Width) - (int)direction;
             int tileYpos = (int)Math.Floor(Position.Y / (float)Tile.Height);
 
             // Player one takes priority. Player two is only checked when player one is not
