@@ -198,17 +198,17 @@ namespace GarlaRa
             // time.
             deathTime = MaxDeathTime;
 
-             int currentPositionX = ((int)Math.Round(Position.X - sprite.Origin.X) + localBounds.X);
-            var currentPositionY = ((int)Math.Round(Position.Y - sprite.Origin.Y) + localBounds.Y);
+             int left = ((int)Math.Round(Position.X - sprite.Origin.X) + localBounds.X);
+            var top = ((int)Math.Round(Position.Y - sprite.Origin.Y) + localBounds.Y);
 
             if (direction == FaceDirection.Right)
             {
-                FOV = new Rectangle(currentPositionX + localBounds.Width, currentPositionY,
+                FOV = new Rectangle(left + localBounds.Width, top,
                                      level.spotlightTexture.Width - 100, level.spotlightTexture.Height / 2);
             }
             else
             {
-                FOV = new Rectangle(currentPositionX - level.spotlightTexture.Width + 100, currentPositionY,
+                FOV = new Rectangle(left - level.spotlightTexture.Width + 100, top,
                                      level.spotlightTexture.Width - 100, level.spotlightTexture.Height / 2);
             }
 
@@ -245,15 +245,15 @@ namespace GarlaRa
 
                             if (direction == FaceDirection.Right)
                             {
-                                FOV = new Rectangle(currentPositionX + localBounds.Width, currentPositionY,
+                                FOV = new Rectangle(left + localBounds.Width, top,
                                                      level.spotlightTexture.Width / 2 - (tileNum * 64), level.spotlightTexture.Height / 2);
                             }
                             else
                             {
                                 // Facing left, the left edge moves right by the same amount, so
                                 // the near edge stays at the body.
-                                FOV = new Rectangle(currentPositionX - level.spotlightTexture.Width / 2 + (tileNum * 64),
-                                                    currentPositionY, level.spotlightTexture.Width / 2 - (tileNum * 64),
+                                FOV = new Rectangle(left - level.spotlightTexture.Width / 2 + (tileNum * 64),
+                                                    top, level.spotlightTexture.Width / 2 - (tileNum * 64),
                                                     level.spotlightTexture.Height / 2);
                             }
                             
@@ -342,27 +342,27 @@ namespace GarlaRa
             // Play killed sound.
             killedSound.Play();
 
-            Random random1 = new Random(); 
+            Random random = new Random(); 
             // Next(20) gives 0-19, so <= 15 drops an item 80% of the time. Steel (2 or 3) comes
             // 76% of the time, platinum 81%, and money is 13-16.
-            int randomNumber1 = random1.Next(20);
-            int randomNumber2 = random1.Next(100);
-            int randomNumber3 = random1.Next(100);
+            int itemChance = random.Next(20);
+            int steelChance = random.Next(100);
+            int platinumChance = random.Next(100);
 
             medals = 6;
 
-            if (randomNumber2 <= 75)
+            if (steelChance <= 75)
             {
-                steel = random1.Next(2, 4);
+                steel = random.Next(2, 4);
             }
-            if (randomNumber3 <= 80)
+            if (platinumChance <= 80)
             {
                 platinum = 1;
             }
 
-            int money = random1.Next(13, 17);
+            int money = random.Next(13, 17);
 
-            if (randomNumber1 <= 15)
+            if (itemChance <= 15)
             {
                 // Item spawns at the body's left edge, 22 px above its bottom.
                 Level.items.Add(new Item(level, new Vector2(BoundingRectangle.X, BoundingRectangle.Bottom - 22),
