@@ -268,89 +268,89 @@ namespace GarlaRa {
             return -(float)Math.Atan2(sngXDiff, sngYDiff);
         }
         public void FireBullet(Player player) {
-            foreach (GameObject item in bullets) {
-                if (!item.alive) {
+            foreach (GameObject bullet in bullets) {
+                if (!bullet.alive) {
                     // Cooldown is restarted only when a free trident is actually launched.
                     attackTime = maxAttackTime;
-                    item.alive = true;
+                    bullet.alive = true;
                     if (direction == FaceDirection.Right) {
-                        item.position = new Vector2(position.X, position.Y - localBounds.Height - 5);
+                        bullet.position = new Vector2(position.X, position.Y - localBounds.Height - 5);
                     } else {
-                        item.position = new Vector2(position.X - localBounds.Width, position.Y - localBounds.Height - 5);
+                        bullet.position = new Vector2(position.X - localBounds.Width, position.Y - localBounds.Height - 5);
                     }
 
                     float sngRadianAngle = RadianAngleBetween2DPlayerTarget(position, player.Position);
                     // Unit direction scaled to 10 pixels per frame; speed depends on frame rate,
                     // not elapsed time.
-                    item.velocity = new Vector2((float)Math.Cos(sngRadianAngle + MathHelper.PiOver2), (float)Math.Sin(sngRadianAngle + MathHelper.PiOver2)) * 10;
+                    bullet.velocity = new Vector2((float)Math.Cos(sngRadianAngle + MathHelper.PiOver2), (float)Math.Sin(sngRadianAngle + MathHelper.PiOver2)) * 10;
                     break;
                 }
             }
         }
         public void FireBullet(Player2 player) {
-            foreach (GameObject item in bullets) {
-                if (!item.alive) {
+            foreach (GameObject bullet in bullets) {
+                if (!bullet.alive) {
                     attackTime = maxAttackTime;
-                    item.alive = true;
+                    bullet.alive = true;
                     if (direction == FaceDirection.Right) {
-                        item.position = new Vector2(position.X, position.Y - localBounds.Height - 5);
+                        bullet.position = new Vector2(position.X, position.Y - localBounds.Height - 5);
                     } else {
-                        item.position = new Vector2(position.X - localBounds.Width, position.Y - localBounds.Height - 5);
+                        bullet.position = new Vector2(position.X - localBounds.Width, position.Y - localBounds.Height - 5);
                     }
 
                     float sngRadianAngle = RadianAngleBetween2DPlayerTarget(position, player.Position);
-                    item.velocity = new Vector2((float)Math.Cos(sngRadianAngle + MathHelper.PiOver2), (float)Math.Sin(sngRadianAngle + MathHelper.PiOver2)) * 10;
+                    bullet.velocity = new Vector2((float)Math.Cos(sngRadianAngle + MathHelper.PiOver2), (float)Math.Sin(sngRadianAngle + MathHelper.PiOver2)) * 10;
                     break;
                 }
             }
         }
         public void UpdateBullets() {
-            foreach (GameObject item in bullets) {
-                if (item.alive) {
-                    item.position += item.velocity;
+            foreach (GameObject bullet in bullets) {
+                if (bullet.alive) {
+                    bullet.position += bullet.velocity;
                     // Tridents leaving the screen rectangle are retired so the single slot frees
                     // up.
-                    if (!Level.screenRect.Contains(new Point((int)item.position.X, (int)item.position.Y))) {
-                        item.alive = false;
+                    if (!Level.screenRect.Contains(new Point((int)bullet.position.X, (int)bullet.position.Y))) {
+                        bullet.alive = false;
                     } else {
 
-                        Rectangle itemBounds = new Rectangle((int)item.position.X, (int)item.position.Y, item.sprite.Width, item.sprite.Height);
+                        Rectangle bulletRect = new Rectangle((int)bullet.position.X, (int)bullet.position.Y, bullet.sprite.Width, bullet.sprite.Height);
                         // A hit costs one health, resets regeneration and starts the hit flash;
                         // stealthed and dead players are passed through.
-                        if (itemBounds.Intersects(Level.Player.BoundingRectangle) && !Level.Player.isStealth && Level.Player.IsAlive) {
+                        if (bulletRect.Intersects(Level.Player.BoundingRectangle) && !Level.Player.isStealth && Level.Player.IsAlive) {
                             Level.Player.regenTimer = 0f;
                             Level.Player.CurrentHealth--;
                             Player.hitByAttack = true;
                             Player.timer = .33f;
                             if (Level.Player.CurrentHealth < 1)
                                 Level.Player.OnKilled(true);
-                            item.alive = false;
+                            bullet.alive = false;
                             continue;
-                        } else if (Level.Player2 != null && itemBounds.Intersects(Level.Player2.BoundingRectangle) && !Level.Player2.isStealth && Level.Player2.IsAlive) {
+                        } else if (Level.Player2 != null && bulletRect.Intersects(Level.Player2.BoundingRectangle) && !Level.Player2.isStealth && Level.Player2.IsAlive) {
                             Level.Player2.regenTimer = 0f;
                             Level.Player2.CurrentHealth--;
                             Player2.hitByAttack = true;
                             Player2.timer = .33f;
                             if (Level.Player2.CurrentHealth < 1)
                                 Level.Player2.OnKilled(true);
-                            item.alive = false;
+                            bullet.alive = false;
                             continue;
                         }
 
                         // Small box about the trident's centre used against tiles, so grazing a
                         // wall with the sprite edge does not stop it.
-                        var itemtileBounds = new Rectangle(itemBounds.Center.X - 6, itemBounds.Center.Y - 6, itemBounds.Width / 4, itemBounds.Height / 4);
-                        int leftTile = (int)Math.Floor((float)itemtileBounds.Left / Tile.Width);
-                        int rightTile = (int)Math.Ceiling(((float)itemtileBounds.Right / Tile.Width)) - 1;
-                        int topTile = (int)Math.Floor((float)itemtileBounds.Top / Tile.Height);
-                        int bottomTile = (int)Math.Ceiling(((float)itemtileBounds.Bottom / Tile.Height)) - 1;
+                        var bulletBounds = new Rectangle(bulletRect.Center.X - 6, bulletRect.Center.Y - 6, bulletRect.Width / 4, bulletRect.Height / 4);
+                        int leftTile = (int)Math.Floor((float)bulletBounds.Left / Tile.Width);
+                        int rightTile = (int)Math.Ceiling(((float)bulletBounds.Right / Tile.Width)) - 1;
+                        int topTile = (int)Math.Floor((float)bulletBounds.Top / Tile.Height);
+                        int bottomTile = (int)Math.Ceiling(((float)bulletBounds.Bottom / Tile.Height)) - 1;
 
                         for (int y = topTile; y <= bottomTile; ++y) {
                             for (int x = leftTile; x <= rightTile; ++x) {
                                 TileCollision collision = Level.GetCollision(x, y);
                                 if (collision == TileCollision.Impassable || collision == TileCollision.Platform) {
-                                    if (itemBounds.Intersects(itemtileBounds)) {
-                                        item.alive = false;
+                                    if (bulletRect.Intersects(bulletBounds)) {
+                                        bullet.alive = false;
                                     }
                                 }
                             }
@@ -414,10 +414,10 @@ namespace GarlaRa {
             SpriteEffects effects = (int)direction > 0 ? SpriteEffects.FlipHorizontally : SpriteEffects.None;
             sprite.Draw(gameTime, spriteBatch, Position, effects);
 
-            foreach (GameObject item in bullets) {
+            foreach (GameObject bullet in bullets) {
                 // Tridents in flight vanish from view when the enemy dies.
-                if (item.alive && IsAlive) {
-                    spriteBatch.Draw(item.sprite, item.position, Color.White);
+                if (bullet.alive && IsAlive) {
+                    spriteBatch.Draw(bullet.sprite, bullet.position, Color.White);
                 }
 
             }
