@@ -146,7 +146,7 @@ namespace GarlaRa
         }
         #endregion
 
-        #region Monster Logout
+        #region Monster Logic
         public Monster(Level level, Vector2 position, string spriteSet, int contactDamage)
         {
             this.level = level;

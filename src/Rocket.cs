@@ -133,7 +133,7 @@ namespace GarlaRa
         }
         #endregion
 
-        #region Rocket Logout
+        #region Rocket Logic
         public Rocket(Level level, Vector2 position, string spriteSet, int contactDamage)
         {
             this.level = level;
