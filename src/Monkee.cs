@@ -309,11 +309,9 @@ namespace GarlaRa
         /// </summary>
         static float RadianAngleBetween2DPlayerTarget(Vector2 aPlayer, Vector2 aTarget)
         {
-            double angleRadians;
-            angleRadians = -(float)Math.Atan2(
+            return -(float)Math.Atan2(
                 (double)aTarget.X - aPlayer.X,   // ProjectileTarget - ProjectilePlayer Delta X
                 (double)aTarget.Y - aPlayer.Y);  // ProjectileTarget - ProjectilePlayer Delta Y
-            return (float)angleRadians;
         }
 
         public void FireBullet(Player player)

@@ -217,9 +217,8 @@ namespace GarlaRa
             float wantsToGo = Position.X + (localBounds.Width / 2 * (int)direction);
             int tileX = (int)Math.Floor((float)wantsToGo / 64f) - (int)direction;
             int tileY = (int)Math.Floor((float)Position.Y / 48f);
-            Rectangle rect = MeleeRectangle;
             // Player one is checked first; player two only when player one is not in reach.
-            if (rect.Intersects(Level.Player.BoundingRectangle) && !Level.Player.isStealth && Level.Player.IsAlive)
+            if (MeleeRectangle.Intersects(Level.Player.BoundingRectangle) && !Level.Player.isStealth && Level.Player.IsAlive)
             {
                 iSeeYou = true;
                 isAttacking = true;

@@ -348,11 +348,7 @@ namespace GarlaRa
         /// </summary>
         private static float RadianAngleBetween2DPlayerTarget(Vector2 aPlayer, Vector2 aTarget)
         {
-            float angleBetween;
-
-            angleBetween = -(float)Math.Atan2(aTarget.X - aPlayer.X, aTarget.Y - aPlayer.Y);
-
-            return angleBetween;
+            return -(float)Math.Atan2(aTarget.X - aPlayer.X, aTarget.Y - aPlayer.Y);
         }
 
         public void FireBullet(Player player)

@@ -351,8 +351,7 @@ namespace GarlaRa
         /// </summary>
         private static float RadianAngleBetween2DPlayerTarget(Vector2 aPlayer, Vector2 aTarget)
         {
-            float angle = -(float)System.Math.Atan2(aTarget.X - aPlayer.X, aTarget.Y - aPlayer.Y);
-            return angle;
+            return -(float)System.Math.Atan2(aTarget.X - aPlayer.X, aTarget.Y - aPlayer.Y);
         }
 
         /// <summary>
@@ -530,16 +529,14 @@ namespace GarlaRa
             {
                 if (item <= 15)
                 {
-                    Item randomMedal = new Item(level, new Vector2(BoundingRectangle.X, BoundingRectangle.Bottom - 22), medals, steel, platinum, money);
-                    Level.items.Add(randomMedal);
+                    Level.items.Add(new Item(level, new Vector2(BoundingRectangle.X, BoundingRectangle.Bottom - 22), medals, steel, platinum, money));
                 }
             }
             else
             {
                 if (item <= 15)
                 {
-                    Item randomMedal = new Item(level, new Vector2(BoundingRectangle.X, BoundingRectangle.Bottom - 22), 0, 0, 0, 0);
-                    Level.items.Add(randomMedal);
+                    Level.items.Add(new Item(level, new Vector2(BoundingRectangle.X, BoundingRectangle.Bottom - 22), 0, 0, 0, 0));
                 }
             }
 

@@ -260,12 +260,9 @@ namespace GarlaRa {
             }
         }
         private static float RadianAngleBetween2DPlayerTarget(Vector2 aPlayer, Vector2 aTarget) {
-            var sngXDiff = aTarget.X - aPlayer.X;
-            var sngYDiff = aTarget.Y - aPlayer.Y;
-
             // Atan2 takes X then Y here, so 0 points down the screen; FireBullet adds PiOver2 to
             // get the aim direction back.
-            return -(float)Math.Atan2(sngXDiff, sngYDiff);
+            return -(float)Math.Atan2(aTarget.X - aPlayer.X, aTarget.Y - aPlayer.Y);
         }
         public void FireBullet(Player player) {
             foreach (GameObject bullet in bullets) {
