@@ -259,7 +259,7 @@ namespace GarlaRa
             // is used as -1 or +1.
             float enemyLookX = Position.X + localBounds.Width / 2 * (int)direction;
             int tileEnemyCheckX = (int)Math.Floor(enemyLookX / Tile.Width) - (int)direction;
-            int tileEnemyCheckY = (int)Math.Floor((float)Position.Y / Tile.Height);
+            int tileEnemyCheckY = (int)Math.Floor(Position.Y / Tile.Height);
 
             // Player one is checked first; player two only matters when player one is not seen.
             if (this.FOV.Intersects(this.Level.Player.BoundingRectangle) && !this.Level.Player.isStealth && this.Level.Player.IsAlive)

@@ -278,8 +278,8 @@ namespace GarlaRa
             float wantsToGo = Position.X + (localBounds.Width / 2 * (int)direction);
             // tileX is the column under the leading edge, pulled back by one step; the ground
             // checks below add direction again to look at the column being entered.
-            int tileX = (int)Math.Floor((float)wantsToGo / 64f) - (int)direction;
-            int tileY = (int)Math.Floor((float)Position.Y / 48f);
+            int tileX = (int)Math.Floor(wantsToGo / 64f) - (int)direction;
+            int tileY = (int)Math.Floor(Position.Y / 48f);
 
             // Player one is checked first; player two is only looked at when player one is not
             // seen, so at most one target is fired on each frame.

@@ -297,10 +297,10 @@ namespace GarlaRa
             previousTileNum = int.MinValue;
             // Tile range covered by the view; Ceiling then -1 keeps an edge lying exactly on a
             // tile border out of the next tile.
-            int leftTile = (int)Math.Floor((float)bounds.Left / (float)Tile.Width);
-            int rightTile = (int)Math.Ceiling(((float)bounds.Right / (float)Tile.Width)) - 1;
+            int leftTile = (int)Math.Floor((float)bounds.Left / Tile.Width);
+            int rightTile = (int)Math.Ceiling(((float)bounds.Right / Tile.Width)) - 1;
             int topTile = (int)Math.Floor((float)bounds.Top / Tile.Height);
-            int bottomTile = (int)Math.Ceiling(((float)bounds.Bottom / (float)Tile.Height)) - 1;
+            int bottomTile = (int)Math.Ceiling(((float)bounds.Bottom / Tile.Height)) - 1;
 
             // For each potentially colliding tile,
             for (int y = topTile; y <= bottomTile; ++y)

@@ -234,8 +234,8 @@ namespace GarlaRa
             float posX = Position.X + localBounds.Width / 2 * (int)direction;
             // A probe point half a body width ahead in the facing direction. This tile column and
             // the next one (+ direction) are used for the wall and ledge test below.
-            int tileXpos = (int)Math.Floor(posX / (float)Tile.Width) - (int)direction;
-            int tileYpos = (int)Math.Floor(Position.Y / (float)Tile.Height);
+            int tileXpos = (int)Math.Floor(posX / Tile.Width) - (int)direction;
+            int tileYpos = (int)Math.Floor(Position.Y / Tile.Height);
 
             // Player one takes priority. Player two is only checked when player one is not
             // visible. A player in stealth or dead is never seen.
