@@ -132,8 +132,8 @@ namespace GarlaRa
             deathTime = MaxDeathTime;
 
             float wantsToGo = Position.X + (localBounds.Width / 2 * (int)direction);
-            int tileX = (int)Math.Floor(wantsToGo / 64f) - (int)direction;
-            int tileY = (int)Math.Floor(Position.Y / 48f);
+            int tileX = (int)Math.Floor(wantsToGo / Tile.Width) - (int)direction;
+            int tileY = (int)Math.Floor(Position.Y / Tile.Height);
 
             if (waitTime > 0)
             {

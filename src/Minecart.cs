@@ -241,14 +241,14 @@ namespace GarlaRa
                             {
                                 // Each counted tile cuts 64 pixels off the cone: with a 300-wide
                                 // texture and tileNum 1 the width is 300 + 200 - 64 = 436.
-                                this.FOV.Width = level.spotlightTexture.Width + 200 - (tileNum * 64);
+                                this.FOV.Width = level.spotlightTexture.Width + 200 - (tileNum * Tile.Width);
                             }
                             else
                             {
-                                this.FOV.Width = level.spotlightTexture.Width + 200 - (tileNum * 64);
+                                this.FOV.Width = level.spotlightTexture.Width + 200 - (tileNum * Tile.Width);
                                 // Facing left the cone is trimmed at its far left end, so the
                                 // start moves right by the same 64 per tile.
-                                this.FOV.X = left - level.spotlightTexture.Width - 200 + (tileNum * 64);
+                                this.FOV.X = left - level.spotlightTexture.Width - 200 + (tileNum * Tile.Width);
                          }
                         }
                     }

@@ -209,10 +209,10 @@ namespace GarlaRa
             // FOV is cut short against tiles 64 pixels wide and 48 high; Floor and Ceiling-1 give
             // the first and last tile index the rectangle overlaps, so a right edge of 128 covers
             // tiles up to index 1, not 2.
-            int leftTile = (int)Math.Floor(r.Left / 64f);
-            int rightTile = (int)Math.Ceiling(r.Right / 64f) - 1;
-            int topTile = (int)Math.Floor(r.Top / 48f);
-            int bottomTile = (int)Math.Ceiling(r.Bottom / 48f) - 1;
+            int leftTile = (int)Math.Floor((float)r.Left / Tile.Width);
+            int rightTile = (int)Math.Ceiling((float)r.Right / Tile.Width) - 1;
+            int topTile = (int)Math.Floor((float)r.Top / Tile.Height);
+            int bottomTile = (int)Math.Ceiling((float)r.Bottom / Tile.Height) - 1;
 
             for (int y = topTile; y <= bottomTile; ++y)
             {
@@ -241,15 +241,15 @@ namespace GarlaRa
                                 // Facing right, each counted tile removes 64 pixels from the far
                                 // end of the cone; with a half-texture width of 256 and tileNum 1
                                 // the width becomes 192.
-                                FOV.Width = (level.spotlightTexture.Width / 2) - tileNum * 64;
+                                FOV.Width = (level.spotlightTexture.Width / 2) - tileNum * Tile.Width;
 
                             }
                             else
                             {
-                                FOV.Width = (level.spotlightTexture.Width / 2) - tileNum * 64;
+                                FOV.Width = (level.spotlightTexture.Width / 2) - tileNum * Tile.Width;
                                 // Facing left, X moves right by the same 64 pixels per tile so the
                                 // near edge stays against the body.
-                                FOV.X = left - (level.spotlightTexture.Width / 2) + tileNum * 64;
+                                FOV.X = left - (level.spotlightTexture.Width / 2) + tileNum * Tile.Width;
                             }
                         }
                     }
@@ -416,10 +416,10 @@ namespace GarlaRa
                             // Tile tests use a small box near the coconut's center, so grazing the
                             // edge of a wall does not stop it.
                             Rectangle r = new Rectangle(br.Center.X - 6, br.Center.Y - 6, br.Width / 4, br.Height / 4);
-                        int left = (int)Math.Floor(r.Left / 64f);
-                        int right = (int)Math.Ceiling(r.Right / 64f) - 1;
-                        int top = (int)Math.Floor(r.Top / 48f);
-                        int bottom = (int)Math.Ceiling(r.Bottom / 48f) - 1;
+                        int left = (int)Math.Floor((float)r.Left / Tile.Width);
+                        int right = (int)Math.Ceiling((float)r.Right / Tile.Width) - 1;
+                        int top = (int)Math.Floor((float)r.Top / Tile.Height);
+                        int bottom = (int)Math.Ceiling((float)r.Bottom / Tile.Height) - 1;
 
 
                         for (int y = top; y <= bottom; ++y)

@@ -215,8 +215,8 @@ namespace GarlaRa
             attackTime = MathHelper.Clamp(attackTime, -maxAttackTime, maxAttackTime);
 
             float wantsToGo = Position.X + (localBounds.Width / 2 * (int)direction);
-            int tileX = (int)Math.Floor(wantsToGo / 64f) - (int)direction;
-            int tileY = (int)Math.Floor(Position.Y / 48f);
+            int tileX = (int)Math.Floor(wantsToGo / Tile.Width) - (int)direction;
+            int tileY = (int)Math.Floor(Position.Y / Tile.Height);
             // Player one is checked first; player two only when player one is not in reach.
             if (MeleeRectangle.Intersects(Level.Player.BoundingRectangle) && !Level.Player.isStealth && Level.Player.IsAlive)
             {

@@ -229,11 +229,11 @@ namespace GarlaRa
 
                             if (direction == FaceDirection.Right)
                             {
-                                FOV = new Rectangle(left + localBounds.Width, top, level.spotlightTexture.Width / 2 - tileNum * 64, level.spotlightTexture.Height / 2);
+                                FOV = new Rectangle(left + localBounds.Width, top, level.spotlightTexture.Width / 2 - tileNum * Tile.Width, level.spotlightTexture.Height / 2);
                             }
                             else
                             {
-                                FOV = new Rectangle(left - level.spotlightTexture.Width / 2 + tileNum * 64, top, level.spotlightTexture.Width / 2 - tileNum * 64, level.spotlightTexture.Height / 2);
+                                FOV = new Rectangle(left - level.spotlightTexture.Width / 2 + tileNum * Tile.Width, top, level.spotlightTexture.Width / 2 - tileNum * Tile.Width, level.spotlightTexture.Height / 2);
                             }
                         }
                     }

@@ -139,7 +139,7 @@ namespace GarlaRa
             this.level = level;
             // The spawn point is lifted by two 48-pixel tile rows (96 pixels); Update and OnKilled
             // add the same 96 back when they work with the ground.
-            this.position = new Vector2(position.X, position.Y - (48 * 2));
+            this.position = new Vector2(position.X, position.Y - (Tile.Height * 2));
             this.IsAlive = true;
             this.contactDamage = contactDamage;
             this.currentHealth = 4;
@@ -206,7 +206,7 @@ namespace GarlaRa
             int left = (int)Math.Round(Position.X - sprite.Origin.X) + localBounds.X;
             // The extra 96 undoes the lift from the constructor, so the sight box lines up with
             // the ground the rocket stands on.
-            int top = (int)Math.Round(Position.Y - sprite.Origin.Y) + localBounds.Y + (48 * 2);
+            int top = (int)Math.Round(Position.Y - sprite.Origin.Y) + localBounds.Y + (Tile.Height * 2);
             // The sight box is as wide as the spotlight texture and half its height, placed just
             // ahead of the body in the facing direction.
             if (direction == FaceDirection.Right)
@@ -228,10 +228,10 @@ namespace GarlaRa
             previousTileNum = int.MinValue;
             // Pixel to tile: tiles are 64 wide and 48 high; subtracting one from the ceiling keeps
             // an edge that lands exactly on a tile border out of the range.
-            int leftTile = (int)Math.Floor((float)rect.Left / 64f);
-            int rightTile = (int)Math.Ceiling(((float)rect.Right / 64f)) - 1;
-            int topTile = (int)Math.Floor((float)rect.Top / 48f);
-            int bottomTile = (int)Math.Ceiling(((float)rect.Bottom / 48f)) - 1;
+            int leftTile = (int)Math.Floor((float)rect.Left / Tile.Width);
+            int rightTile = (int)Math.Ceiling(((float)rect.Right / Tile.Width)) - 1;
+            int topTile = (int)Math.Floor((float)rect.Top / Tile.Height);
+            int bottomTile = (int)Math.Ceiling(((float)rect.Bottom / Tile.Height)) - 1;
 
             // Shorten the field of view when a blocking tile is inside it
             for (int y = topTile; y <= bottomTile; y++)
@@ -258,16 +258,16 @@ namespace GarlaRa
                                 // with tileNum 2 leaves a 192-wide box.
                                 FOV = new Rectangle(left + localBounds.Width,
                                                               top,
-                                                              level.spotlightTexture.Width - (tileNum * 64),
+                                                              level.spotlightTexture.Width - (tileNum * Tile.Width),
                                                               level.spotlightTexture.Height / 2);
                             }
                             else
                             {
                                 // When facing left the box keeps its right edge beside the rocket,
                                 // so the left edge moves right by the trimmed amount.
-                                FOV = new Rectangle(left - level.spotlightTexture.Width + (tileNum * 64),
+                                FOV = new Rectangle(left - level.spotlightTexture.Width + (tileNum * Tile.Width),
                                                               top,
-                                                              level.spotlightTexture.Width - (tileNum * 64),
+                                                              level.spotlightTexture.Width - (tileNum * Tile.Width),
                                                               level.spotlightTexture.Height / 2);
                             }
                         }
@@ -278,8 +278,8 @@ namespace GarlaRa
             float wantsToGo = Position.X + (localBounds.Width / 2 * (int)direction);
             // tileX is the column under the leading edge, pulled back by one step; the ground
             // checks below add direction again to look at the column being entered.
-            int tileX = (int)Math.Floor(wantsToGo / 64f) - (int)direction;
-            int tileY = (int)Math.Floor(Position.Y / 48f);
+            int tileX = (int)Math.Floor(wantsToGo / Tile.Width) - (int)direction;
+            int tileY = (int)Math.Floor(Position.Y / Tile.Height);
 
             // Player one is checked first; player two is only looked at when player one is not
             // seen, so at most one target is fired on each frame.
@@ -451,10 +451,10 @@ namespace GarlaRa
                         // grazing a wall with the sprite edge does not destroy it.
                         Rectangle rect2 = new Rectangle(rect.Center.X - 6, rect.Center.Y - 6, rect.Width / 4, rect.Height / 4);
 
-                        int leftTile = (int)Math.Floor((float)rect2.Left / 64f);
-                        int rightTile = (int)Math.Ceiling(((float)rect2.Right / 64f)) - 1;
-                        int topTile = (int)Math.Floor((float)rect2.Top / 48f);
-                        int bottomTile = (int)Math.Ceiling(((float)rect2.Bottom / 48f)) - 1;
+                        int leftTile = (int)Math.Floor((float)rect2.Left / Tile.Width);
+                        int rightTile = (int)Math.Ceiling(((float)rect2.Right / Tile.Width)) - 1;
+                        int topTile = (int)Math.Floor((float)rect2.Top / Tile.Height);
+                        int bottomTile = (int)Math.Ceiling(((float)rect2.Bottom / Tile.Height)) - 1;
 
                         // Destroy the bullet when it hits a solid tile
                         for (int y = topTile; y <= bottomTile; y++)

@@ -218,10 +218,10 @@ namespace GarlaRa
             previousTileNum = int.MinValue;
             // Tiles are 64 wide and 48 high. Ceiling minus one keeps an edge lying exactly on a
             // tile boundary out of the next tile; for example, Right 128 gives tile 1.
-            int leftTile = (int)Math.Floor((float)bounds.Left / 64);
-            int rightTile = (int)Math.Ceiling((float)bounds.Right / 64) - 1;
-            int topTile = (int)Math.Floor((float)bounds.Top / 48);
-            int bottomTile = (int)Math.Ceiling((float)bounds.Bottom / 48) - 1;
+            int leftTile = (int)Math.Floor((float)bounds.Left / Tile.Width);
+            int rightTile = (int)Math.Ceiling((float)bounds.Right / Tile.Width) - 1;
+            int topTile = (int)Math.Floor((float)bounds.Top / Tile.Height);
+            int bottomTile = (int)Math.Ceiling((float)bounds.Bottom / Tile.Height) - 1;
             for (int y = topTile; y <= bottomTile; ++y)
             {
                 for (int x = leftTile; x <= rightTile; ++x)
@@ -246,14 +246,14 @@ namespace GarlaRa
                             if (direction == FaceDirection.Right)
                             {
                                 FOV = new Rectangle(left + localBounds.Width, top,
-                                                     level.spotlightTexture.Width / 2 - (tileNum * 64), level.spotlightTexture.Height / 2);
+                                                     level.spotlightTexture.Width / 2 - (tileNum * Tile.Width), level.spotlightTexture.Height / 2);
                             }
                             else
                             {
                                 // Facing left, the left edge moves right by the same amount, so
                                 // the near edge stays at the body.
-                                FOV = new Rectangle(left - level.spotlightTexture.Width / 2 + (tileNum * 64),
-                                                    top, level.spotlightTexture.Width / 2 - (tileNum * 64),
+                                FOV = new Rectangle(left - level.spotlightTexture.Width / 2 + (tileNum * Tile.Width),
+                                                    top, level.spotlightTexture.Width / 2 - (tileNum * Tile.Width),
                                                     level.spotlightTexture.Height / 2);
                             }
                             
@@ -268,8 +268,8 @@ namespace GarlaRa
             float posX = Position.X + localBounds.Width / 2 * (int)direction;
             // The direction acts as a signed step, picking the tile column just ahead of the
             // leading edge.
-            int tileX = (int)Math.Floor(posX / 64) - (int)direction;
-            int tileY = (int)Math.Floor(Position.Y / 48);
+            int tileX = (int)Math.Floor(posX / Tile.Width) - (int)direction;
+            int tileY = (int)Math.Floor(Position.Y / Tile.Height);
 
 
             // Player 1 is checked first; player 2 only if player 1 isn't seen. Hidden or dead

@@ -262,14 +262,14 @@ namespace GarlaRa
                                 // Each counted wall tile shortens the view by 64 pixels from its
                                 // far end.
                                 FOV = new Rectangle(left + 96, top,
-                                                     ((level.spotlightTexture.Width - 100) - (tileNum * 64)), (level.spotlightTexture.Height / 2));
+                                                     ((level.spotlightTexture.Width - 100) - (tileNum * Tile.Width)), (level.spotlightTexture.Height / 2));
                             }
                             else
                             {
                                 // Facing left, the left edge moves right by the same 64 pixels,
                                 // so the near edge stays where the unclipped view has it.
-                                FOV = new Rectangle(left - level.spotlightTexture.Width + 96 + (tileNum * 64), top,
-                                             ((level.spotlightTexture.Width - 100) - (tileNum * 64)), (level.spotlightTexture.Height / 2));
+                                FOV = new Rectangle(left - level.spotlightTexture.Width + 96 + (tileNum * Tile.Width), top,
+                                             ((level.spotlightTexture.Width - 100) - (tileNum * Tile.Width)), (level.spotlightTexture.Height / 2));
                             }
                         }
                     }

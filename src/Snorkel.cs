@@ -204,9 +204,9 @@ namespace GarlaRa {
                                 // Each counted tile takes 64 pixels off the sight range; facing
                                 // left, the left edge moves right to keep the near edge against
                                 // the enemy.
-                                FOV = new Rectangle(left + localBounds.Width, top, Level.spotlightTexture.Width / 2 - (tileNum * 64), Level.spotlightTexture.Height / 2);
+                                FOV = new Rectangle(left + localBounds.Width, top, Level.spotlightTexture.Width / 2 - (tileNum * Tile.Width), Level.spotlightTexture.Height / 2);
                             } else {
-                                FOV = new Rectangle(left - Level.spotlightTexture.Width / 2 + (tileNum * 64), top, (Level.spotlightTexture.Width / 2 - (tileNum * 64)), Level.spotlightTexture.Height / 2);
+                                FOV = new Rectangle(left - Level.spotlightTexture.Width / 2 + (tileNum * Tile.Width), top, (Level.spotlightTexture.Width / 2 - (tileNum * Tile.Width)), Level.spotlightTexture.Height / 2);
                             }
                         }
                     }

@@ -326,13 +326,13 @@ namespace GarlaRa
 
                             if (direction == FaceDirection.Right)
                             {
-                                FOV = new Rectangle(left + 137, top, level.spotlightTexture.Width - 100 - (tileNum * 64), level.spotlightTexture.Height);
+                                FOV = new Rectangle(left + 137, top, level.spotlightTexture.Width - 100 - (tileNum * Tile.Width), level.spotlightTexture.Height);
                             } 
                             else
                             {
                                 // Facing left, the left edge moves right by the same 64 pixels per
                                 // counted tile, keeping the edge near the enemy fixed.
-                                FOV = new Rectangle(left - level.spotlightTexture.Width + 237 + ( tileNum * 64), top, level.spotlightTexture.Width - 100 - (tileNum * 64), level.spotlightTexture.Height);
+                                FOV = new Rectangle(left - level.spotlightTexture.Width + 237 + ( tileNum * Tile.Width), top, level.spotlightTexture.Width - 100 - (tileNum * Tile.Width), level.spotlightTexture.Height);
                             }
                                                  
                         }
