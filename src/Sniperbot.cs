@@ -510,8 +510,8 @@ namespace GarlaRa
 
             // Seeded from the clock, so kills in the same tick can roll the same loot.
             Random randomItem = new Random();
-            // item is 0 through 19, so item <= 15 drops loot 16 times in 20.
-            int item = randomItem.Next(20);
+            // itemChance is 0 through 19, so itemChance <= 15 drops loot 16 times in 20.
+            int itemChance = randomItem.Next(20);
 
             int steelNum = randomItem.Next(100);
             // medals is 2 or 3 and money 5 through 8, because upper bounds are exclusive; steel is
@@ -527,14 +527,14 @@ namespace GarlaRa
             // On level 3 the drop carries zero of everything, while its chance stays the same.
             if (GameplayScreen.currentLevelNum != 3)
             {
-                if (item <= 15)
+                if (itemChance <= 15)
                 {
                     Level.items.Add(new Item(level, new Vector2(BoundingRectangle.X, BoundingRectangle.Bottom - 22), medals, steel, platinum, money));
                 }
             }
             else
             {
-                if (item <= 15)
+                if (itemChance <= 15)
                 {
                     Level.items.Add(new Item(level, new Vector2(BoundingRectangle.X, BoundingRectangle.Bottom - 22), 0, 0, 0, 0));
                 }
