@@ -427,8 +427,8 @@ namespace GarlaRa
 
             //Drops
             Random rand = new Random();
-            // droppers 0 to 12 out of 0 to 19 gives 13 in 20 chance of a drop.
-            int droppers = rand.Next(20);
+            // dropChance 0 to 12 out of 0 to 19 gives 13 in 20 chance of a drop.
+            int dropChance = rand.Next(20);
             // Chance rolls are 0 to 99, so "<= 80" passes 81 times in 100 and "<= 75" 76 times.
             int medalChance = rand.Next(100);
             int steelChance = rand.Next(100);
@@ -457,7 +457,7 @@ namespace GarlaRa
             // Levels 12 and 18 use fixed drops: level 18 a richer item, level 12 an empty one.
             if (GameplayScreen.currentLevelNum != 12 && GameplayScreen.currentLevelNum != 18)
             {
-                if (droppers <= 12)
+                if (dropChance <= 12)
                 {
                     this.Level.items.Add(new Item(level, new Vector2(BoundingRectangle.X, BoundingRectangle.Bottom - 22), medals, steel, platinum, money));
                 }
@@ -467,7 +467,7 @@ namespace GarlaRa
             {
                 if (GameplayScreen.currentLevelNum == 18)
                 {
-                    if (droppers <= 12)
+                    if (dropChance <= 12)
                     {
                         this.Level.items.Add(new Item(level, new Vector2(BoundingRectangle.X, BoundingRectangle.Bottom - 22), 4, 2, 1, 16));
                     }
@@ -475,7 +475,7 @@ namespace GarlaRa
 
                 else
                 {
-                    if (droppers <= 12)
+                    if (dropChance <= 12)
                     {
                         this.Level.items.Add(new Item(level, new Vector2(BoundingRectangle.X, BoundingRectangle.Bottom - 22), 0, 0, 0, 0));
                     }
