@@ -209,14 +209,14 @@ namespace GarlaRa
             // FOV is cut short against tiles 64 pixels wide and 48 high; Floor and Ceiling-1 give
             // the first and last tile index the rectangle overlaps, so a right edge of 128 covers
             // tiles up to index 1, not 2.
-            int leftortest = (int)Math.Floor(r.Left / 64f);
-            int rightortest = (int)Math.Ceiling(r.Right / 64f) - 1;
-            int topor = (int)Math.Floor(r.Top / 48f);
-            int bottomor = (int)Math.Ceiling(r.Bottom / 48f) - 1;
+            int leftTile = (int)Math.Floor((float)r.Left / Tile.Width);
+            int rightTile = (int)Math.Ceiling((float)r.Right / Tile.Width) - 1;
+            int topTile = (int)Math.Floor((float)r.Top / Tile.Height);
+            int bottomTile = (int)Math.Ceiling((float)r.Bottom / Tile.Height) - 1;
 
-            for (int y = topor; y <= bottomor; ++y)
+            for (int y = topTile; y <= bottomTile; ++y)
             {
-                for (int x = leftortest; x <= rightortest; ++x)
+                for (int x = leftTile; x <= rightTile; ++x)
                 {
                     TileCollision collision = Level.GetCollision(x, y);
                     if (collision == TileCollision.Impassable || collision == TileCollision.Platform)
@@ -226,14 +226,14 @@ namespace GarlaRa
                         // the scanned block narrows the view.
                         if (FOV.Intersects(r))
                         {
-                            // Both are reset each frame and leftortest is the same for every hit
+                            // Both are reset each frame and leftTile is the same for every hit
                             // of it, so a blocking tile in the cone narrows it by one tile.
-                            if (leftortest != previousTileNum)
+                            if (leftTile != previousTileNum)
 
                             {
                                 tileNum++;
                             }
-                            previousTileNum = leftortest;
+                            previousTileNum = leftTile;
 
                             if (direction == FaceDirection.Right)
                             {
@@ -241,15 +241,15 @@ namespace GarlaRa
                                 // Facing right, each counted tile removes 64 pixels from the far
                                 // end of the cone; with a half-texture width of 256 and tileNum 1
                                 // the width becomes 192.
-                                FOV.Width = (level.spotlightTexture.Width / 2) - tileNum * 64;
+                                FOV.Width = (level.spotlightTexture.Width / 2) - tileNum * Tile.Width;
 
                             }
                             else
                             {
-                                FOV.Width = (level.spotlightTexture.Width / 2) - tileNum * 64;
+                                FOV.Width = (level.spotlightTexture.Width / 2) - tileNum * Tile.Width;
                                 // Facing left, X moves right by the same 64 pixels per tile so the
                                 // near edge stays against the body.
-                                FOV.X = left - (level.spotlightTexture.Width / 2) + tileNum * 64;
+                                FOV.X = left - (level.spotlightTexture.Width / 2) + tileNum * Tile.Width;
                             }
                         }
                     }
@@ -309,11 +309,9 @@ namespace GarlaRa
         /// </summary>
         static float RadianAngleBetween2DPlayerTarget(Vector2 aPlayer, Vector2 aTarget)
         {
-            double angleRadians;
-            angleRadians = -(float)Math.Atan2(
+            return -(float)Math.Atan2(
                 (double)aTarget.X - aPlayer.X,   // ProjectileTarget - ProjectilePlayer Delta X
                 (double)aTarget.Y - aPlayer.Y);  // ProjectileTarget - ProjectilePlayer Delta Y
-            return (float)angleRadians;
         }
 
         public void FireBullet(Player player)
@@ -418,10 +416,10 @@ namespace GarlaRa
                             // Tile tests use a small box near the coconut's center, so grazing the
                             // edge of a wall does not stop it.
                             Rectangle r = new Rectangle(br.Center.X - 6, br.Center.Y - 6, br.Width / 4, br.Height / 4);
-                        int left = (int)Math.Floor(r.Left / 64f);
-                        int right = (int)Math.Ceiling(r.Right / 64f) - 1;
-                        int top = (int)Math.Floor(r.Top / 48f);
-                        int bottom = (int)Math.Ceiling(r.Bottom / 48f) - 1;
+                        int left = (int)Math.Floor((float)r.Left / Tile.Width);
+                        int right = (int)Math.Ceiling((float)r.Right / Tile.Width) - 1;
+                        int top = (int)Math.Floor((float)r.Top / Tile.Height);
+                        int bottom = (int)Math.Ceiling((float)r.Bottom / Tile.Height) - 1;
 
 
                         for (int y = top; y <= bottom; ++y)
@@ -458,9 +456,9 @@ namespace GarlaRa
             int roll = rand.Next(10);
             int platRoll = rand.Next(100);
             int steelRoll = rand.Next(100);
-            // Next(3, 4) excludes the upper bound, so this is always 3; joules range from 7 to 12.
-            int magnetRoll = rand.Next(3, 4);
-            int joulesRoll = rand.Next(7, 13);
+            // Next(3, 4) excludes the upper bound, so this is always 3; money ranges from 7 to 12.
+            int medals = rand.Next(3, 4);
+            int money = rand.Next(7, 13);
 
             // steel and platinum are only ever set, never cleared, so an unsuccessful roll leaves
             // them at zero.
@@ -478,7 +476,7 @@ namespace GarlaRa
             {
                 if (roll <= 5)
                 {
-                    this.Level.items.Add(new Item(level, new Vector2(BoundingRectangle.X, BoundingRectangle.Bottom - 22), magnetRoll, steel, platinum, joulesRoll));
+                    this.Level.items.Add(new Item(level, new Vector2(BoundingRectangle.X, BoundingRectangle.Bottom - 22), medals, steel, platinum, money));
                 }
             }
                 else

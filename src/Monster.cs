@@ -146,7 +146,7 @@ namespace GarlaRa
         }
         #endregion
 
-        #region Monster Logout
+        #region Monster Logic
         public Monster(Level level, Vector2 position, string spriteSet, int contactDamage)
         {
             this.level = level;
@@ -215,11 +215,10 @@ namespace GarlaRa
             attackTime = MathHelper.Clamp(attackTime, -maxAttackTime, maxAttackTime);
 
             float wantsToGo = Position.X + (localBounds.Width / 2 * (int)direction);
-            int tileX = (int)Math.Floor((float)wantsToGo / 64f) - (int)direction;
-            int tileY = (int)Math.Floor((float)Position.Y / 48f);
-            Rectangle rect = MeleeRectangle;
+            int tileX = (int)Math.Floor(wantsToGo / Tile.Width) - (int)direction;
+            int tileY = (int)Math.Floor(Position.Y / Tile.Height);
             // Player one is checked first; player two only when player one is not in reach.
-            if (rect.Intersects(Level.Player.BoundingRectangle) && !Level.Player.isStealth && Level.Player.IsAlive)
+            if (MeleeRectangle.Intersects(Level.Player.BoundingRectangle) && !Level.Player.isStealth && Level.Player.IsAlive)
             {
                 iSeeYou = true;
                 isAttacking = true;
@@ -296,11 +295,11 @@ namespace GarlaRa
             {
                 platinum = 1;
             }
-            // Boost length is 9 or 10.
-            int speedBoostLength = random.Next(9, 11);
+            // Money is 9 or 10.
+            int money = random.Next(9, 11);
             if (itemChance <= 12)
             {
-                Level.items.Add(new Item(level, new Vector2(BoundingRectangle.X, BoundingRectangle.Bottom - 22), medals, steel, platinum, speedBoostLength));
+                Level.items.Add(new Item(level, new Vector2(BoundingRectangle.X, BoundingRectangle.Bottom - 22), medals, steel, platinum, money));
             }
 
             // The kill count only goes to player one.

@@ -262,14 +262,14 @@ namespace GarlaRa
                                 // Each counted wall tile shortens the view by 64 pixels from its
                                 // far end.
                                 FOV = new Rectangle(left + 96, top,
-                                                     ((level.spotlightTexture.Width - 100) - (tileNum * 64)), (level.spotlightTexture.Height / 2));
+                                                     ((level.spotlightTexture.Width - 100) - (tileNum * Tile.Width)), (level.spotlightTexture.Height / 2));
                             }
                             else
                             {
                                 // Facing left, the left edge moves right by the same 64 pixels,
                                 // so the near edge stays where the unclipped view has it.
-                                FOV = new Rectangle(left - level.spotlightTexture.Width + 96 + (tileNum * 64), top,
-                                             ((level.spotlightTexture.Width - 100) - (tileNum * 64)), (level.spotlightTexture.Height / 2));
+                                FOV = new Rectangle(left - level.spotlightTexture.Width + 96 + (tileNum * Tile.Width), top,
+                                             ((level.spotlightTexture.Width - 100) - (tileNum * Tile.Width)), (level.spotlightTexture.Height / 2));
                             }
                         }
                     }
@@ -277,10 +277,10 @@ namespace GarlaRa
             }
 
             //Check if Wolfman ran into wall
-            float x2 = Position.X + localBounds.Width / 2 * (int)direction;
+            float posX = Position.X + localBounds.Width / 2 * (int)direction;
             // Column of the leading body edge, shifted back one tile against the facing; the
             // probes below add the facing back.
-            int tileX = (int)Math.Floor(x2 / Tile.Width) - (int)direction;
+            int tileX = (int)Math.Floor(posX / Tile.Width) - (int)direction;
             int tileY = (int)Math.Floor(Position.Y / Tile.Height);
 
             // Only players that are not stealthed and alive can be seen; player one is checked
@@ -351,8 +351,7 @@ namespace GarlaRa
         /// </summary>
         private static float RadianAngleBetween2DPlayerTarget(Vector2 aPlayer, Vector2 aTarget)
         {
-            float angle = -(float)System.Math.Atan2(aTarget.X - aPlayer.X, aTarget.Y - aPlayer.Y);
-            return angle;
+            return -(float)System.Math.Atan2(aTarget.X - aPlayer.X, aTarget.Y - aPlayer.Y);
         }
 
         /// <summary>
@@ -511,11 +510,11 @@ namespace GarlaRa
 
             // Seeded from the clock, so kills in the same tick can roll the same loot.
             Random randomItem = new Random();
-            // item is 0 through 19, so item <= 15 drops loot 16 times in 20.
-            int item = randomItem.Next(20);
+            // itemChance is 0 through 19, so itemChance <= 15 drops loot 16 times in 20.
+            int itemChance = randomItem.Next(20);
 
             int steelNum = randomItem.Next(100);
-            // medals is 2 or 3 and ammo 5 through 8, because upper bounds are exclusive; steel is
+            // medals is 2 or 3 and money 5 through 8, because upper bounds are exclusive; steel is
             // 1 when steelNum is 0 through 50, 51 in 100.
             int medals = randomItem.Next(2, 4);
             if (steelNum <= 50)
@@ -523,23 +522,21 @@ namespace GarlaRa
                 steel = 1;
             }
             int platinum = 0;
-            int ammo = randomItem.Next(5, 9);
+            int money = randomItem.Next(5, 9);
 
             // On level 3 the drop carries zero of everything, while its chance stays the same.
             if (GameplayScreen.currentLevelNum != 3)
             {
-                if (item <= 15)
+                if (itemChance <= 15)
                 {
-                    Item randomMedal = new Item(level, new Vector2(BoundingRectangle.X, BoundingRectangle.Bottom - 22), medals, steel, platinum, ammo);
-                    Level.items.Add(randomMedal);
+                    Level.items.Add(new Item(level, new Vector2(BoundingRectangle.X, BoundingRectangle.Bottom - 22), medals, steel, platinum, money));
                 }
             }
             else
             {
-                if (item <= 15)
+                if (itemChance <= 15)
                 {
-                    Item randomMedal = new Item(level, new Vector2(BoundingRectangle.X, BoundingRectangle.Bottom - 22), 0, 0, 0, 0);
-                    Level.items.Add(randomMedal);
+                    Level.items.Add(new Item(level, new Vector2(BoundingRectangle.X, BoundingRectangle.Bottom - 22), 0, 0, 0, 0));
                 }
             }
 

@@ -241,14 +241,14 @@ namespace GarlaRa
                             {
                                 // The counted tile cuts 64 pixels off the cone: with a 300-wide
                                 // texture the width is 300 + 200 - 64 = 436.
-                                this.FOV.Width = level.spotlightTexture.Width + 200 - (tileNum * 64);
+                                this.FOV.Width = level.spotlightTexture.Width + 200 - (tileNum * Tile.Width);
                             }
                             else
                             {
-                                this.FOV.Width = level.spotlightTexture.Width + 200 - (tileNum * 64);
+                                this.FOV.Width = level.spotlightTexture.Width + 200 - (tileNum * Tile.Width);
                                 // Facing left the cone is trimmed at its far left end, so the
                                 // start moves right by the same 64 per tile.
-                                this.FOV.X = left - level.spotlightTexture.Width - 200 + (tileNum * 64);
+                                this.FOV.X = left - level.spotlightTexture.Width - 200 + (tileNum * Tile.Width);
                             }
                         }
                     }
@@ -259,7 +259,7 @@ namespace GarlaRa
             // is used as -1 or +1.
             float enemyLookX = Position.X + localBounds.Width / 2 * (int)direction;
             int tileEnemyCheckX = (int)Math.Floor(enemyLookX / Tile.Width) - (int)direction;
-            int tileEnemyCheckY = (int)Math.Floor((float)Position.Y / Tile.Height);
+            int tileEnemyCheckY = (int)Math.Floor(Position.Y / Tile.Height);
 
             // Player one is checked first; player two only matters when player one is not seen.
             if (this.FOV.Intersects(this.Level.Player.BoundingRectangle) && !this.Level.Player.isStealth && this.Level.Player.IsAlive)
@@ -350,13 +350,13 @@ namespace GarlaRa
                 platinum = random.Next(1, 2);
             }
 
-            // Item type is 13, 14 or 15.
-            int randomItemType = random.Next(13, 16);
+            // Money is 13, 14 or 15.
+            int money = random.Next(13, 16);
 
             // An item drops on 16 of the 20 rolls, i.e. 80% of kills.
             if (randomItemNum <= 15)
             {
-                this.Level.items.Add(new Item(this.level, new Vector2(this.BoundingRectangle.X, this.BoundingRectangle.Bottom - 22), medals, steel, platinum, randomItemType));
+                this.Level.items.Add(new Item(this.level, new Vector2(this.BoundingRectangle.X, this.BoundingRectangle.Bottom - 22), medals, steel, platinum, money));
             }
 
             // Kills always credit player one, even in co-op.
