@@ -527,15 +527,15 @@ namespace GarlaRa
             Random random = new Random();
             int dropHeart = random.Next(0, 10);
 
-            int itemType = 8;
-            int itemDamage = 5;
-            int itemImpact = 0;
+            int medals = 8;
+            int steel = 5;
+            int platinum = 0;
 
-            int dropWidth = 125;
+            int money = 125;
 
             // The item appears 400 px above the boss's position.
-            Level.specialItems.Add(new SpecialItem(level, level.Content.Load<Texture2D>("Gui/waterBreather"), new Vector2(position.X, position.Y - 400), itemType, itemDamage,
-                 itemImpact, dropWidth));
+            Level.specialItems.Add(new SpecialItem(level, level.Content.Load<Texture2D>("Gui/waterBreather"), new Vector2(position.X, position.Y - 400), medals, steel,
+                 platinum, money));
 
             // Only Player 1's kill count is increased.
             this.Level.Player.killCount++;

@@ -348,13 +348,13 @@ namespace GarlaRa
         {
             this.IsAlive = false;
             this.killedSound.Play();
-            int maxWalk = 12;
-            int maxJumps = 4;
-            int stealthFramesMax = 1;
-            int glideFramesMax = 150;
+            int medals = 12;
+            int steel = 4;
+            int platinum = 1;
+            int money = 150;
             this.level.specialItems.Add(new SpecialItem(
-                level, this.level.Content.Load<Texture2D>("Gui/snowCleats"), new Vector2(600, 400), maxWalk,
-                maxJumps, stealthFramesMax, glideFramesMax));
+                level, this.level.Content.Load<Texture2D>("Gui/snowCleats"), new Vector2(600, 400), medals,
+                steel, platinum, money));
             this.Level.Player.killCount++;
         }
 

@@ -178,12 +178,12 @@ namespace GarlaRa
         {
             IsAlive = false;
             killedSound.Play();
-            int x = 15;
-            int y = 12;
-            int r = 3;
-            int v = 200;
+            int medals = 15;
+            int steel = 12;
+            int platinum = 3;
+            int money = 200;
             // The double-jump item appears 400 px above the boss.
-            Level.specialItems.Add(new SpecialItem(level, level.Content.Load<Texture2D>("Gui/doubleJump"), new Vector2(position.X, position.Y - 400), x, y, r, v));
+            Level.specialItems.Add(new SpecialItem(level, level.Content.Load<Texture2D>("Gui/doubleJump"), new Vector2(position.X, position.Y - 400), medals, steel, platinum, money));
             Level.Player.killCount++;
         }
 

@@ -454,14 +454,14 @@ namespace GarlaRa
             Random rand = new Random();
             int randomNumber = rand.Next(0, 10);
 
-            int spawnMoneyAmount = 25;
-            int spawnEnergyAmount = 15;
-            int spawnHealthAmount = 6;
-            int spawnAmmoAmount = 325;
+            int medals = 25;
+            int steel = 15;
+            int platinum = 6;
+            int money = 325;
 
             // The reward spawns at tile (18, 5), shifted by half a tile toward the tile centre,
             // whatever the boss position.
-            Item moneyPickup = new Item(level, new Vector2(18, 5) * Tile.Size - Tile.Size / 2, spawnMoneyAmount, spawnEnergyAmount, spawnHealthAmount, spawnAmmoAmount);
+            Item moneyPickup = new Item(level, new Vector2(18, 5) * Tile.Size - Tile.Size / 2, medals, steel, platinum, money);
             Level.items.Add(moneyPickup);
 
             // The kill is always credited to player one, even in two-player games.

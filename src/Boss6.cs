@@ -576,14 +576,14 @@ namespace GarlaRa
             steel = 15;
             platinum = 6;
 
-            int experience = 325;
+            int money = 325;
 
             if (chance <= 5)
             {
                 // The item spawns at the hitbox's left edge, 22 px above its bottom.
                 level.items.Add(new Item(level, new Vector2(
                     (float)this.BoundingRectangle.X, (float)this.BoundingRectangle.Bottom - 22),
-                    medals, steel, platinum, experience));
+                    medals, steel, platinum, money));
             }
 
             level.Player.killCount++;

@@ -532,14 +532,14 @@ namespace GarlaRa
             }
             if (steelNum <= 85)
             {
-                // Upper bound is exclusive, so steel is 2 or 3; ammo below is 11 or 12.
+                // Upper bound is exclusive, so steel is 2 or 3; money below is 11 or 12.
                 steel = randomItem.Next(2, 4);
             }
             if (platinumNum <= 5)
             {
                 platinum = 1;
             }
-            int ammo = randomItem.Next(11, 13);
+            int money = randomItem.Next(11, 13);
 
             // On level 18 the drop is a fixed bundle instead of the rolled amounts; the drop
             // chance is the same.
@@ -556,7 +556,7 @@ namespace GarlaRa
             {
                 if (item <= 5)
                 {
-                    Item randomMedal = new Item(level, new Vector2(BoundingRectangle.X, BoundingRectangle.Bottom - 22), medals, steel, platinum, ammo);
+                    Item randomMedal = new Item(level, new Vector2(BoundingRectangle.X, BoundingRectangle.Bottom - 22), medals, steel, platinum, money);
                     Level.items.Add(randomMedal);
                 }
             }

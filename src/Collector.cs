@@ -502,20 +502,20 @@ namespace GarlaRa
             Random rand = new Random();
             // An item drops for itemPool 0 to 5, 6 in 10. steelInt 0 to 70 gives 3 steel, 71 in
             // 100. platInt 0 to 40 gives one platinum, 41 in 100. The medal count is always 2, and
-            // itemtile is 14 to 17.
+            // money is 14 to 17.
             int itemPool = rand.Next(10);
             int steelInt = rand.Next(100);
             int platInt = rand.Next(100);
-            int medalInt = 2;
+            int medals = 2;
             
             if (steelInt <= 70)
                 steel = 3;
             if (platInt <= 40)
                 platinum = 1;
 
-            int itemtile = rand.Next(14, 18);
+            int money = rand.Next(14, 18);
             if (itemPool <= 5)
-                Level.items.Add(new Item(level, new Vector2(BoundingRectangle.X, BoundingRectangle.Bottom - 22), medalInt, steel, platinum, itemtile));
+                Level.items.Add(new Item(level, new Vector2(BoundingRectangle.X, BoundingRectangle.Bottom - 22), medals, steel, platinum, money));
 
             // The kill is always credited to Level.Player.
             Level.Player.killCount++;

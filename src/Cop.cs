@@ -509,11 +509,11 @@ namespace GarlaRa
             IsAlive = false;
             killedSound.Play();
             Random ra = new Random();
-            int type = 1;
-            int money = 1;
-            int minLives = 0;
+            int medals = 1;
+            int steel = 1;
+            int platinum = 0;
             // Next(2, 4) gives 2 or 3; the upper bound is exclusive.
-            int maxLives = ra.Next(2, 4);
+            int money = ra.Next(2, 4);
 
             // Level 18 drops a fixed, better item instead of the random one.
             if (GameplayScreen.currentLevelNum == 18)
@@ -522,7 +522,7 @@ namespace GarlaRa
             }
             else
             {
-                Level.items.Add(new Item(level, new Vector2(BoundingRectangle.X, BoundingRectangle.Bottom - 22), type, money, minLives, maxLives));
+                Level.items.Add(new Item(level, new Vector2(BoundingRectangle.X, BoundingRectangle.Bottom - 22), medals, steel, platinum, money));
             }
             Level.Player.killCount++;
         }

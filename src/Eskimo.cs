@@ -451,12 +451,12 @@ namespace GarlaRa
             Random ran = new Random();
 
             // Next(10) ≤ 5 drops an item 6 times in 10. Steel ≤ 90 gives 91 in 100, platinum ≤ 5
-            // gives 6 in 100, and wood is 5 to 8.
+            // gives 6 in 100, and money is 5 to 8.
             int drop = ran.Next(10);
             int steelRand = ran.Next(100);
             int platinumRand = ran.Next(100);
 
-            int copper = 3;
+            int medals = 3;
             if (steelRand <= 90)
             {
                 steel = 1;
@@ -467,12 +467,12 @@ namespace GarlaRa
                 platinum = 1;
                 
             }
-            int wood = ran.Next(5, 9);
+            int money = ran.Next(5, 9);
 
             if (drop <= 5)
             {
                 // The item is placed at the left edge of the body, 22 pixels above its bottom.
-                this.Level.items.Add(new Item(level, new Vector2(BoundingRectangle.X, BoundingRectangle.Bottom - 22), copper, steel, platinum, wood));
+                this.Level.items.Add(new Item(level, new Vector2(BoundingRectangle.X, BoundingRectangle.Bottom - 22), medals, steel, platinum, money));
 
             }
             // The kill is always credited to Level.Player, whoever landed it.

@@ -473,7 +473,7 @@ namespace GarlaRa
                 platinum = 1;
 
             // Next(10, 15) gives 10 to 14.
-            int seconds = r.Next(10, 15);
+            int money = r.Next(10, 15);
 
             // Level 18 drops a fixed reward instead of the rolled one.
             if (GameplayScreen.currentLevelNum == 18)
@@ -484,7 +484,7 @@ namespace GarlaRa
             else
             {
                 if (rand <= 5)
-                    this.Level.items.Add(new Item(level, new Vector2(this.BoundingRectangle.X, this.BoundingRectangle.Bottom - 22 + 96), medals, steel, platinum, seconds));
+                    this.Level.items.Add(new Item(level, new Vector2(this.BoundingRectangle.X, this.BoundingRectangle.Bottom - 22 + 96), medals, steel, platinum, money));
             }
             // Every kill is credited to player one.
             this.Level.Player.killCount++;

@@ -514,7 +514,7 @@ namespace GarlaRa
             killedSound.Play();
             Random rand = new Random();
             // itemPool 0 to 5 drops an item, 6 in 10. platInt 0 to 15 adds one platinum, 16 in
-            // 100. itemtile ranges from 11 to 15.
+            // 100. money ranges from 11 to 15.
             int itemPool = rand.Next(10);
             int steelInt = rand.Next(100);
             int platInt = rand.Next(100);
@@ -527,9 +527,9 @@ namespace GarlaRa
             if (platInt <= 15)
                 platinum = 1;
 
-            int itemtile = rand.Next(11, 16);
+            int money = rand.Next(11, 16);
             if (itemPool <= 5)
-                Level.items.Add(new Item(level, new Vector2(BoundingRectangle.X, BoundingRectangle.Bottom - 22), medals, steel, platinum, itemtile));
+                Level.items.Add(new Item(level, new Vector2(BoundingRectangle.X, BoundingRectangle.Bottom - 22), medals, steel, platinum, money));
 
             // The kill is always counted on Level.Player.
             Level.Player.killCount++;

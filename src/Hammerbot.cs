@@ -336,22 +336,22 @@ namespace GarlaRa
             Random rand = new Random();
             int num = rand.Next(20);
             int num2 = rand.Next(100);
-            // Upper bounds are exclusive: gold is always 2, steel always 1, ammo 7 to 10; platinum
+            // Upper bounds are exclusive: medals always 2, steel always 1, money 7 to 10; platinum
             // drops on 6 of 100 rolls.
-            int gold = rand.Next(2, 3);
+            int medals = rand.Next(2, 3);
             steel = rand.Next(1, 2);
             if (num2 <= 5)
             {
                 platinum = 1;
             }
-            int ammo = rand.Next(7, 11);
+            int money = rand.Next(7, 11);
 
             if (GameplayScreen.currentLevelNum != 3 && GameplayScreen.currentLevelNum != 18)
             {
                 // A drop happens when num is 0 to 12, 13 in 20.
                 if (num <= 12)
                 {
-                    Level.items.Add(new Item(level, new Vector2(this.BoundingRectangle.X, this.BoundingRectangle.Bottom - 22), gold, steel, platinum, ammo));
+                    Level.items.Add(new Item(level, new Vector2(this.BoundingRectangle.X, this.BoundingRectangle.Bottom - 22), medals, steel, platinum, money));
                 }
             }
             else if (GameplayScreen.currentLevelNum == 18)
