@@ -265,7 +265,7 @@ namespace GarlaRa
 
                     // Velocity is a unit vector times 10, applied per frame rather than per
                     // second, so shot speed depends on frame rate.
-                    bullet.velocity = new Vector2((float)Math.Cos(angle + (MathHelper.Pi / 2)), (float)Math.Sin(angle + (MathHelper.Pi / 2))) * 10;
+                    bullet.velocity = new Vector2((float)Math.Cos(angle + MathHelper.PiOver2), (float)Math.Sin(angle + MathHelper.PiOver2)) * 10;
                     break;
                 }
             }
@@ -283,7 +283,7 @@ namespace GarlaRa
                     float angle;
                     angle = RadianAngleBetween2DPlayerTarget(new Vector2(position.X, position.Y), new Vector2(player.Position.X, player.Position.Y + 15));
 
-                    bullet.velocity = new Vector2((float)Math.Cos(angle + (MathHelper.Pi / 2)), (float)Math.Sin(angle + (MathHelper.Pi / 2))) * 10;
+                    bullet.velocity = new Vector2((float)Math.Cos(angle + MathHelper.PiOver2), (float)Math.Sin(angle + MathHelper.PiOver2)) * 10;
                     break;
                 }
             }

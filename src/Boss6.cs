@@ -467,10 +467,10 @@ namespace GarlaRa
                 {
                     attackTime = maxAttackTime;
                     element.alive = true;
-                    element.position = new Vector2(arm.position.X + 50 * (float)Math.Cos(arm.rotation + (float)(Math.PI / 2)),
-                        arm.position.Y + 50 * (float)Math.Sin(arm.rotation + (float)(Math.PI / 2)));
-                    element.velocity = new Vector2((float)Math.Cos((arm.rotation + spreadOffset + (float)Math.PI / 2)),
-                        (float)Math.Sin((arm.rotation + spreadOffset + (float)Math.PI / 2))) * 10;
+                    element.position = new Vector2(arm.position.X + 50 * (float)Math.Cos(arm.rotation + MathHelper.PiOver2),
+                        arm.position.Y + 50 * (float)Math.Sin(arm.rotation + MathHelper.PiOver2));
+                    element.velocity = new Vector2((float)Math.Cos((arm.rotation + spreadOffset + MathHelper.PiOver2)),
+                        (float)Math.Sin((arm.rotation + spreadOffset + MathHelper.PiOver2))) * 10;
                     break;
                 }
             }

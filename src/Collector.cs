@@ -373,7 +373,7 @@ namespace GarlaRa
                     var angle = RadianAngleBetween2DPlayerTarget(position, player.Position);
                   
                     // setting up bullet properties
-                    bullet.velocity = new Vector2((float)Math.Cos(angle + 1.5707964f), (float)Math.Sin(angle + 1.5707964f)) * 10.0f;  
+                    bullet.velocity = new Vector2((float)Math.Cos(angle + MathHelper.PiOver2), (float)Math.Sin(angle + MathHelper.PiOver2)) * 10.0f;  
                                         // One bullet per call. Velocity is applied once per
                                         // Update, not per second, and follows the line from
                                         // Position to the player's Position.
@@ -399,7 +399,7 @@ namespace GarlaRa
                     var angle = RadianAngleBetween2DPlayerTarget(position, player.Position);
 
                     // setting up bullet properties
-                    bullet.velocity = new Vector2((float)Math.Cos(angle + 1.5707964f), (float)Math.Sin(angle + 1.5707964f)) * 10.0f;
+                    bullet.velocity = new Vector2((float)Math.Cos(angle + MathHelper.PiOver2), (float)Math.Sin(angle + MathHelper.PiOver2)) * 10.0f;
                     break;
                 }
             }

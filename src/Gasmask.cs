@@ -386,7 +386,7 @@ namespace GarlaRa
                     var angle = RadianAngleBetween2DPlayerTarget(position, player.Position);
                   
                     // setting up bullet properties
-                    bullet.velocity = new Vector2((float)Math.Cos(angle + 1.5707964f), (float)Math.Sin(angle + 1.5707964f)) * 10.0f;  
+                    bullet.velocity = new Vector2((float)Math.Cos(angle + MathHelper.PiOver2), (float)Math.Sin(angle + MathHelper.PiOver2)) * 10.0f;  
                                         // Only one bullet launches per call. Its velocity is added
                                         // once per Update call, not scaled by elapsed time. It
                                         // aims along the line from Position to the player's
@@ -413,7 +413,7 @@ namespace GarlaRa
                     var angle = RadianAngleBetween2DPlayerTarget(position, player.Position);
 
                     // setting up bullet properties
-                    bullet.velocity = new Vector2((float)Math.Cos(angle + 1.5707964f), (float)Math.Sin(angle + 1.5707964f)) * 10.0f;
+                    bullet.velocity = new Vector2((float)Math.Cos(angle + MathHelper.PiOver2), (float)Math.Sin(angle + MathHelper.PiOver2)) * 10.0f;
                     break;
                 }
             }
