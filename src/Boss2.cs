@@ -109,8 +109,8 @@ namespace GarlaRa
             healthBarBorder = this.Level.Content.Load<Texture2D>("Sprites/Level1Boss/boss_lifebar");
 
             this.shard = new GameObject(this.Level.Content.Load<Texture2D>("Sprites/Level2boss/shard"));
-            this.shard.position = new Vector2((float)this.BoundingRectangle.Center.X, 
-                (float)this.BoundingRectangle.Bottom);
+            this.shard.position = new Vector2(this.BoundingRectangle.Center.X, 
+                this.BoundingRectangle.Bottom);
             this.shard.alive = false;
 
             this.pipeTopLeft = new GameObject(this.Level.Content.Load<Texture2D>("Sprites/Level2boss/pipe_iced"));
@@ -469,13 +469,13 @@ namespace GarlaRa
 
             // The head stage is ceil(health / 10). For example, 40 to 31 gives head1, 30 to 21
             // gives head2, 10 to 1 gives head4, and 0 or below gives head5.
-            if (Math.Ceiling((float)currentHealth / 10f) == 4)
+            if (Math.Ceiling(currentHealth / 10f) == 4)
                 spriteBatch.Draw(this.head1Texture, headPos, Color.White);
-            else if (Math.Ceiling((float)currentHealth / 10f) == 3)
+            else if (Math.Ceiling(currentHealth / 10f) == 3)
                 spriteBatch.Draw(this.head2Texture, headPos, Color.White);
-            else if (Math.Ceiling((float)currentHealth / 10f) == 2)
+            else if (Math.Ceiling(currentHealth / 10f) == 2)
                 spriteBatch.Draw(this.head3Texture, headPos, Color.White);
-            else if (Math.Ceiling((float)currentHealth / 10f) == 1)
+            else if (Math.Ceiling(currentHealth / 10f) == 1)
                 spriteBatch.Draw(this.head4Texture, headPos, Color.White);
             else
                 spriteBatch.Draw(this.head5Texture, headPos, Color.White);
@@ -525,7 +525,7 @@ namespace GarlaRa
             Rectangle destScale = new Rectangle(0, 0, (int)xSclae, 50);
             // The bar is hidden once health reaches 0 or below, even in the frame before IsAlive
             // turns false.
-            if (IsAlive && Math.Ceiling((float)currentHealth / 10f) > 0)
+            if (IsAlive && Math.Ceiling(currentHealth / 10f) > 0)
             {
                 spriteBatch.Draw(this.healthBar, new Vector2(hbarPos.X + 400, 
                     hbarPos.Y), destScale, Color.Red);

@@ -214,7 +214,7 @@ namespace GarlaRa
             float healthWidth = 0;
 
             // Scales a 400 px bar by remaining health, cropping the texture to that width.
-            healthWidth = (float)400 * (float)currentHealth / (float)maxHealth;
+            healthWidth = 400f * currentHealth / maxHealth;
 
             Rectangle source = new Rectangle(0, 0, (int)healthWidth, 50);
 

@@ -323,7 +323,7 @@ namespace GarlaRa
                             // hitByAttack and timer are set on the Player type, not on the
                             // instance, so the flag is shared state.
                             Player.hitByAttack = true;
-                            Player.timer = (float)0.33;
+                            Player.timer = 0.33f;
                             // Health below 1 triggers OnKilled(true); this block only subtracts,
                             // so health can also reach zero without going negative.
                             if (Level.Player.CurrentHealth < 1)
@@ -338,7 +338,7 @@ namespace GarlaRa
                             Level.Player2.regenTimer = 0;
                             Level.Player2.CurrentHealth -= 1;
                             Player2.hitByAttack = true;
-                            Player2.timer = (float)0.33;
+                            Player2.timer = 0.33f;
                             if (Level.Player2.CurrentHealth < 1)
                             {
                                 Level.Player2.OnKilled(true);
@@ -397,7 +397,7 @@ namespace GarlaRa
                             Level.Player.regenTimer = 0;
                             Level.Player.CurrentHealth -= 1;
                             Player.hitByAttack = true;
-                            Player.timer = (float)0.33;
+                            Player.timer = 0.33f;
                             if (Level.Player.CurrentHealth < 1)
                             {
                                 Level.Player.OnKilled(true);
@@ -410,7 +410,7 @@ namespace GarlaRa
                             Level.Player2.regenTimer = 0;
                             Level.Player2.CurrentHealth -= 1;
                             Player2.hitByAttack = true;
-                            Player2.timer = (float)0.33;
+                            Player2.timer = 0.33f;
                             if (Level.Player2.CurrentHealth < 1)
                             {
                                 Level.Player2.OnKilled(true);

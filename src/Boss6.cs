@@ -582,7 +582,7 @@ namespace GarlaRa
             {
                 // The item spawns at the hitbox's left edge, 22 px above its bottom.
                 level.items.Add(new Item(level, new Vector2(
-                    (float)this.BoundingRectangle.X, (float)this.BoundingRectangle.Bottom - 22),
+                    this.BoundingRectangle.X, this.BoundingRectangle.Bottom - 22),
                     medals, steel, platinum, money));
             }
 
@@ -645,7 +645,7 @@ namespace GarlaRa
 
             // Scales a 400 px bar by remaining health. For example, 60 of 100 gives 240 px, and
             // the source rectangle crops the texture to that width.
-            healthWidth = (float)400 * (float)currentHealth / (float)maxHealth;
+            healthWidth = 400f * currentHealth / maxHealth;
             
             Rectangle source = new Rectangle(0, 0, (int)healthWidth, 50);
 

@@ -361,7 +361,7 @@ namespace GarlaRa
         {
             // Atan2 is given (dx, dy), not (dy, dx), and the result is negated; the 90 degrees
             // added in FireBullet turn this into a heading toward the target.
-            return -(float)Math.Atan2((double)(aTarget.X - aPlayer.X), (double)(aTarget.Y - aPlayer.Y));
+            return -(float)Math.Atan2(aTarget.X - aPlayer.X, aTarget.Y - aPlayer.Y);
         }
         /// <summary>
         /// Function to fire a bullet

@@ -193,9 +193,9 @@ namespace GarlaRa
             int bLeft = (int)Math.Floor(bounds.Left / (float)Tile.Width);
             // Ceiling minus one keeps a right edge lying exactly on a tile boundary from pulling
             // in the next column. An edge at exactly two tile widths gives column 1.
-            int bRight = (int)Math.Ceiling(((float)bounds.Right / (float)Tile.Width)) - 1;
+            int bRight = (int)Math.Ceiling(((float)bounds.Right / Tile.Width)) - 1;
             int bTop = (int)Math.Floor(bounds.Top / (float)Tile.Height);
-            int bBottom = (int)Math.Ceiling(((float)bounds.Bottom / (float)Tile.Height)) - 1;
+            int bBottom = (int)Math.Ceiling(((float)bounds.Bottom / Tile.Height)) - 1;
 
             for (int y = bTop; y <= bBottom; ++y)
                 for (int x = bLeft; x <= bRight; ++x)
@@ -231,8 +231,8 @@ namespace GarlaRa
             float posX = Position.X + localBounds.Width / 2 * (int)direction;
             // direction is used as a signed unit whose int value multiplies offsets and speed.
             // Negating it turns the enemy around.
-            int tileX = (int)Math.Floor(posX / (float)Tile.Width) - (int)direction;
-            int tileY = (int)Math.Floor(Position.Y / (float)Tile.Height);
+            int tileX = (int)Math.Floor(posX / Tile.Width) - (int)direction;
+            int tileY = (int)Math.Floor(Position.Y / Tile.Height);
 
 
 
@@ -424,9 +424,9 @@ namespace GarlaRa
                         Rectangle collisionCenter = new Rectangle(bounds.Center.X - 6, bounds.Center.Y - 6, (int)(bounds.Width / (float)4), bounds.Height / 4);
                         var bBounds = collisionCenter;
                         int bLeft = (int)Math.Floor(bBounds.Left / (float)Tile.Width);
-                        int bRight = (int)Math.Ceiling(((float)bBounds.Right / (float)Tile.Width)) - 1;
+                        int bRight = (int)Math.Ceiling(((float)bBounds.Right / Tile.Width)) - 1;
                         int bTop = (int)Math.Floor(bBounds.Top / (float)Tile.Height);
-                        int bBottom = (int)Math.Ceiling(((float)bBounds.Bottom / (float)Tile.Height)) - 1;
+                        int bBottom = (int)Math.Ceiling(((float)bBounds.Bottom / Tile.Height)) - 1;
 
                         for (int y = bTop; y <= bBottom; ++y)
                             for (int x = bLeft; x <= bRight; ++x)

@@ -405,8 +405,8 @@ namespace GarlaRa
                     // near its centre. A 32-pixel sprite gives an 8-pixel box starting 6 left of
                     // and above the centre.
                     Rectangle localBullet = new Rectangle(
-                        bulletRectangle.Center.X - (int)12 / 2,
-                           bulletRectangle.Center.Y - (int)12 / 2,
+                        bulletRectangle.Center.X - 12 / 2,
+                           bulletRectangle.Center.Y - 12 / 2,
                            bulletRectangle.Width / 4,
                            bulletRectangle.Height / 4);
 
