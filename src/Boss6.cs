@@ -204,7 +204,7 @@ namespace GarlaRa
 
             // Fixed pool of five bullets that are revived rather than allocated. At most five can
             // be live at once.
-            bullets = new GameObject[5];
+            bullets = new GameObject[maxBullets];
 
             for (int i = 0; i < maxBullets; i++)
             {

@@ -275,15 +275,15 @@ namespace GarlaRa
                                 // view. For example, a half-texture width of 320 with tileNum 1
                                 // leaves a view 256 wide.
                                 FOV = new Rectangle(left + localBounds.Width, top,
-                                                     ((level.spotlightTexture.Width / 2) - (tileNum * 64)), (level.spotlightTexture.Height / 2));
+                                                     ((level.spotlightTexture.Width / 2) - (tileNum * Tile.Width)), (level.spotlightTexture.Height / 2));
                             }
                             else
                             {
                                 // Facing left, the near edge stays fixed next to the body, so the
                                 // left edge moves right by the same 64 per tile that the width
                                 // loses.
-                                FOV =  new Rectangle(left - level.spotlightTexture.Width / 2  + (tileNum * 64), top,
-                                             ((level.spotlightTexture.Width / 2) - (tileNum * 64) ), (level.spotlightTexture.Height / 2));
+                                FOV =  new Rectangle(left - level.spotlightTexture.Width / 2  + (tileNum * Tile.Width), top,
+                                             ((level.spotlightTexture.Width / 2) - (tileNum * Tile.Width) ), (level.spotlightTexture.Height / 2));
                             }
                         }
                     }

@@ -211,7 +211,7 @@ namespace GarlaRa
             float elapsed = (float)gameTime.ElapsedGameTime.TotalSeconds;
             // Calculate tile position based on the side we are walking towards.
             float posX = Position.X + localBounds.Width / 2 * (int)direction;
-            int tileX = (int)Math.Floor(posX / (float)64) - (int)direction;
+            int tileX = (int)Math.Floor(posX / Tile.Width) - (int)direction;
             int tileY = (int)Math.Floor(Position.Y / Tile.Height);
             // Topped up every living frame so Draw's death countdown begins at MaxDeathTime.
             deathTime = MaxDeathTime;
@@ -236,8 +236,8 @@ namespace GarlaRa
             tileNum = 0;
             previousTileNum = int.MinValue;
             
-            int leftTile = (int)Math.Floor(rect.Left / MoveSpeed);
-            int rightTile = (int)Math.Ceiling(rect.Right / MoveSpeed) - 1;
+            int leftTile = (int)Math.Floor(rect.Left / (float)Tile.Width);
+            int rightTile = (int)Math.Ceiling(rect.Right / (float)Tile.Width) - 1;
             // Ceiling minus one stops a bottom edge lying on a tile boundary from adding the row
             // below.
             int boundTopTile = (int)Math.Floor(rect.Top / (float)Tile.Height);
@@ -462,8 +462,8 @@ namespace GarlaRa
                         Rectangle bulletCollisionRect = new Rectangle(bulletRectangle.Center.X-6, bulletRectangle.Center.Y-6, 
                             bulletRectangle.Width / 4, bulletRectangle.Height / 4);
                         // check collision with walls
-                        int leftTile = (int)Math.Floor(bulletCollisionRect.Left / MoveSpeed);
-                        int rightTile = (int)Math.Ceiling(bulletCollisionRect.Right / MoveSpeed) - 1;
+                        int leftTile = (int)Math.Floor(bulletCollisionRect.Left / (float)Tile.Width);
+                        int rightTile = (int)Math.Ceiling(bulletCollisionRect.Right / (float)Tile.Width) - 1;
                         int topTile = (int)Math.Floor(bulletCollisionRect.Top / (float)Tile.Height);
                         int bottomTile = (int)Math.Ceiling(bulletCollisionRect.Bottom / (float)Tile.Height) - 1;
 

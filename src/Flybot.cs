@@ -288,7 +288,7 @@ namespace GarlaRa
             {
                 // walk
                 if (Level.GetCollision(tileX + (int)direction, tileY + 1) == TileCollision.Impassable ||
-                    (int)Level.GetCollision(tileX + (int)direction, tileY + 2) == 0)
+                    Level.GetCollision(tileX + (int)direction, tileY + 2) == TileCollision.Passable)
                 { 
                     // Reached a wall or abyss, so wait.
                     waitTime = MaxWaitTime;

@@ -215,12 +215,12 @@ namespace GarlaRa
             tileNum = 0;
             previousTileNum = int.MinValue;
 
-            int leftTile = (int)Math.Floor(enemyBounds.Left / 64f);
+            int leftTile = (int)Math.Floor(enemyBounds.Left / (float)Tile.Width);
             // Tiles are 64 wide and 48 high; the scan skips the last two columns and the last row
             // the FOV touches.
-            int rightTile = (int)Math.Ceiling(((float)enemyBounds.Right / 64f)) - 2;
-            int topTile = (int)Math.Floor(enemyBounds.Top / 48f);
-            int bottomTile = (int)Math.Ceiling(((float)enemyBounds.Bottom / 48f)) - 1;
+            int rightTile = (int)Math.Ceiling(((float)enemyBounds.Right / Tile.Width)) - 2;
+            int topTile = (int)Math.Floor(enemyBounds.Top / (float)Tile.Height);
+            int bottomTile = (int)Math.Ceiling(((float)enemyBounds.Bottom / Tile.Height)) - 1;
 
             //Until there's a collision, keeps making the FOV shorter by the tile length
             for (int x = topTile; x <= bottomTile; ++x)
@@ -245,13 +245,13 @@ namespace GarlaRa
                             previousTileNum = leftTile;
                             if (direction == FaceDirection.Right)
                             {
-                                FOV = new Rectangle(left + 137, top, level.spotlightTexture.Width - 100 - (tileNum * 64), level.spotlightTexture.Height);
+                                FOV = new Rectangle(left + 137, top, level.spotlightTexture.Width - 100 - (tileNum * Tile.Width), level.spotlightTexture.Height);
                             }
                             else
                             {
                                 // Adding to X what is taken from width keeps the near edge at X -
                                 // 7.
-                                FOV = new Rectangle(left - level.spotlightTexture.Width + 237 + (tileNum * 64), top, level.spotlightTexture.Width - 100 - (tileNum * 64), level.spotlightTexture.Height);
+                                FOV = new Rectangle(left - level.spotlightTexture.Width + 237 + (tileNum * Tile.Width), top, level.spotlightTexture.Width - 100 - (tileNum * Tile.Width), level.spotlightTexture.Height);
                             }
 
                         }
@@ -262,8 +262,8 @@ namespace GarlaRa
 
             // direction's integer value is a signed step; this probes half the body width ahead.
             float posX = Position.X + localBounds.Width / 2 * (int)direction;
-            int tileX = (int)Math.Floor(posX / 64f) - (int)direction;
-            int tileY = (int)Math.Floor(Position.Y / 48f);
+            int tileX = (int)Math.Floor(posX / Tile.Width) - (int)direction;
+            int tileY = (int)Math.Floor(Position.Y / Tile.Height);
 
 
 
@@ -307,7 +307,7 @@ namespace GarlaRa
             {
                 // walking
                 if (Level.GetCollision(tileX + (int)direction, tileY - 1) == TileCollision.Impassable ||
-                    (int)(Level.GetCollision(tileX + (int)direction, tileY)) == 0)
+                    Level.GetCollision(tileX + (int)direction, tileY) == TileCollision.Passable)
                 {
                     waitTime = MaxWaitTime;
                 }
