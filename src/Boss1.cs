@@ -434,9 +434,9 @@ namespace GarlaRa
                     else
                     {
                         //Bounds of the bullet
-                        Rectangle simonRect = new Rectangle((int)gameObj.position.X, (int)gameObj.position.Y, gameObj.sprite.Width, gameObj.sprite.Height);
+                        Rectangle bulletRect = new Rectangle((int)gameObj.position.X, (int)gameObj.position.Y, gameObj.sprite.Width, gameObj.sprite.Height);
                         //if the bullet hits a player, it takes life and isn't alive anymore
-                        if (IntersectPixels(simonRect, laserTextureData, level.Player.BoundingRectangle, simonTextureData) && !level.Player.isStealth && Level.Player.IsAlive)
+                        if (IntersectPixels(bulletRect, laserTextureData, level.Player.BoundingRectangle, simonTextureData) && !level.Player.isStealth && Level.Player.IsAlive)
                         {
                             // Each hit costs one health point. Player 1 is checked first, so one
                             // bullet damages at most one player and is then retired.
@@ -452,7 +452,7 @@ namespace GarlaRa
                         }
                         else if (level.Player2 != null)
                         {
-                            if (IntersectPixels(simonRect, laserTextureData, level.Player2.BoundingRectangle, simonTextureData))
+                            if (IntersectPixels(bulletRect, laserTextureData, level.Player2.BoundingRectangle, simonTextureData))
                             {
                                 if (!level.Player2.isStealth && Level.Player2.IsAlive)
                                 {
@@ -484,9 +484,9 @@ namespace GarlaRa
                     else
                     {
                         //Bounds of the bullet
-                        Rectangle simonRect = new Rectangle((int)gameObj.position.X, (int)gameObj.position.Y, laserStraightTexture.Width, laserStraightTexture.Height);
+                        Rectangle bulletRect = new Rectangle((int)gameObj.position.X, (int)gameObj.position.Y, laserStraightTexture.Width, laserStraightTexture.Height);
                         //if the bullet hits a player, it takes life and isn't alive anymore
-                        if (simonRect.Intersects(level.Player.BoundingRectangle) && !level.Player.isStealth && Level.Player.IsAlive)
+                        if (bulletRect.Intersects(level.Player.BoundingRectangle) && !level.Player.isStealth && Level.Player.IsAlive)
                         {
                             Level.Player.regenTimer = 0;
                             Level.Player.CurrentHealth -= 1;
@@ -498,7 +498,7 @@ namespace GarlaRa
                         }
                         else if (level.Player2 != null)
                         {
-                            if (simonRect.Intersects(level.Player2.BoundingRectangle))
+                            if (bulletRect.Intersects(level.Player2.BoundingRectangle))
                             {
                                 if (!level.Player2.isStealth && Level.Player2.IsAlive)
                                 {

@@ -515,20 +515,20 @@ namespace GarlaRa
             Vector2 hbarPos = new Vector2(this.Level.cameraPositionX + this.Level.ScreenManager.TitleSafe.X
                 + 60, this.Level.cameraPositionY + this.Level.ScreenManager.TitleSafe.Y + 30);
 
-            float xSclae = 0f;
+            float healthWidth = 0f;
             // This is integer arithmetic before it is assigned to the float. For example, 30
             // health of 40 gives 400 * 30 / 40 = 300 px.
-            xSclae = (400 * this.currentHealth / MaxHealth);
+            healthWidth = (400 * this.currentHealth / MaxHealth);
 
             // The bar is cropped from the left of the texture rather than scaled, so the texture
             // needs to be at least 400 px wide.
-            Rectangle destScale = new Rectangle(0, 0, (int)xSclae, 50);
+            Rectangle source = new Rectangle(0, 0, (int)healthWidth, 50);
             // The bar is hidden once health reaches 0 or below, even in the frame before IsAlive
             // turns false.
             if (IsAlive && Math.Ceiling(currentHealth / 10f) > 0)
             {
                 spriteBatch.Draw(this.healthBar, new Vector2(hbarPos.X + 400, 
-                    hbarPos.Y), destScale, Color.Red);
+                    hbarPos.Y), source, Color.Red);
                 spriteBatch.Draw(this.healthBarBorder, new Vector2(hbarPos.X + 400,
                     hbarPos.Y), Color.Red);
             }

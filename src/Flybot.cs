@@ -237,11 +237,11 @@ namespace GarlaRa
 
             // Edge probe sits half a hitbox ahead in the facing direction. Integer division runs
             // first: width 33 gives an offset of 16.
-            float neahrAbyss= position.X + localBounds.Width / 2 *
+            float posX = position.X + localBounds.Width / 2 *
                 (int)direction;
             // Stepping back one tile here and forward one in the ledge test means the checked
             // column is the one under the probe.
-            int tileX = (int)Math.Floor(neahrAbyss / Tile.Width)
+            int tileX = (int)Math.Floor(posX / Tile.Width)
                 - (int)direction;
             int tileY = (int)Math.Floor(Position.Y / Tile.Height);
 

@@ -516,13 +516,13 @@ namespace GarlaRa
             // itemPool 0 to 5 drops an item, 6 in 10. platInt 0 to 15 adds one platinum, 16 in
             // 100. money ranges from 11 to 15.
             int itemPool = rand.Next(10);
-            int steelInt = rand.Next(100);
-            int platInt = rand.Next(100);
             int medalInt = rand.Next(100);
+            int platInt = rand.Next(100);
+            int steelInt = rand.Next(100);
             
-            if (steelInt <= 85)
-                medals = 2;
             if (medalInt <= 85)
+                medals = 2;
+            if (steelInt <= 85)
                 steel = rand.Next(2, 4);
             if (platInt <= 15)
                 platinum = 1;

@@ -223,12 +223,11 @@ namespace GarlaRa
             int bottomTile = (int)Math.Ceiling(((float)enemyBounds.Bottom / Tile.Height)) - 1;
 
             //Until there's a collision, keeps making the FOV shorter by the tile length
-            for (int x = topTile; x <= bottomTile; ++x)
+            for (int y = topTile; y <= bottomTile; ++y)
             {
-                for (int y = leftTile; y <= rightTile; ++y)
+                for (int x = leftTile; x <= rightTile; ++x)
                 {
-                    // x walks rows and y columns; GetCollision takes column first.
-                    TileCollision collision = Level.GetCollision(y, x);
+                    TileCollision collision = Level.GetCollision(x, y);
 
                     if (collision == TileCollision.Impassable ||
                         collision == TileCollision.Platform)
