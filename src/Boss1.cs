@@ -351,12 +351,10 @@ namespace GarlaRa
                     attackTime = maxAttackTime;
 
                     gameObj.alive = true;
-                    Vector2 bulletPosition = new Vector2(position.X - localBounds.Width + 32.0f, position.Y - localBounds.Height);
-                    gameObj.position = bulletPosition;
+                    gameObj.position = new Vector2(position.X - localBounds.Width + 32.0f, position.Y - localBounds.Height);
                     // Velocity is per Update and not scaled by elapsed time: 10 px left each call,
                     // which is 600 px/s at 60 updates per second.
-                    Vector2 bulletVelocity = new Vector2(-10.0f, 0.0f);
-                    gameObj.velocity = bulletVelocity;
+                    gameObj.velocity = new Vector2(-10.0f, 0.0f);
                     break;
                 }
             }
@@ -371,11 +369,9 @@ namespace GarlaRa
                     attackTime = maxAttackTime;
 
                     gameObj.alive = true;
-                    Vector2 bulletPosition = new Vector2(position.X - localBounds.Width + 64.0f, position.Y - localBounds.Height - 100.0f);
-                    gameObj.position = bulletPosition;
+                    gameObj.position = new Vector2(position.X - localBounds.Width + 64.0f, position.Y - localBounds.Height - 100.0f);
                     // Moves 12 px left and 4 px down each Update, a 3:1 diagonal.
-                    Vector2 bulletVelocity = new Vector2(-12.0f, 4.0f);
-                    gameObj.velocity = bulletVelocity;
+                    gameObj.velocity = new Vector2(-12.0f, 4.0f);
                     break;
                 }
             }

@@ -302,10 +302,9 @@ namespace GarlaRa
                 if (bullet.alive)
                 {
                     bullet.position += bullet.velocity;
-                    Rectangle screenRect = Level.screenRect;
                     // Only the bullet's top-left point is tested, so a shot is removed as soon as
                     // that corner leaves Level.screenRect.
-                    if (!screenRect.Contains(new Point((int)bullet.position.X, (int)bullet.position.Y)))
+                    if (!Level.screenRect.Contains(new Point((int)bullet.position.X, (int)bullet.position.Y)))
                     {
                         bullet.alive = false;
                     }
@@ -384,8 +383,7 @@ namespace GarlaRa
                 if (bullet.alive)
                 {
                     bullet.position += bullet.velocity;
-                    Rectangle screenRect = Level.screenRect;
-                    if (!screenRect.Contains(new Point((int)bullet.position.X, (int)bullet.position.Y)))
+                    if (!Level.screenRect.Contains(new Point((int)bullet.position.X, (int)bullet.position.Y)))
                     {
                         bullet.alive = false;
                     }
@@ -461,8 +459,7 @@ namespace GarlaRa
 
             // The reward spawns at tile (18, 5), shifted by half a tile toward the tile centre,
             // whatever the boss position.
-            Item moneyPickup = new Item(level, new Vector2(18, 5) * Tile.Size - Tile.Size / 2, medals, steel, platinum, money);
-            Level.items.Add(moneyPickup);
+            Level.items.Add(new Item(level, new Vector2(18, 5) * Tile.Size - Tile.Size / 2, medals, steel, platinum, money));
 
             // The kill is always credited to player one, even in two-player games.
             Level.Player.killCount++;

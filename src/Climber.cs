@@ -367,8 +367,7 @@ namespace GarlaRa
         /// </summary>
         private static float RadianAngleBetween2DPlayerTarget(Vector2 aPlayer, Vector2 aTarget)
         {
-            float angle = -(float)System.Math.Atan2(aTarget.X - aPlayer.X, aTarget.Y - aPlayer.Y);
-            return angle;
+            return -(float)System.Math.Atan2(aTarget.X - aPlayer.X, aTarget.Y - aPlayer.Y);
         }
 
         /// <summary>
@@ -548,16 +547,14 @@ namespace GarlaRa
                 if (item <= 5)
                 {
                     // Drop is placed at the left edge of the body, 22 pixels above its feet.
-                    Item randomMedal = new Item(level, new Vector2(BoundingRectangle.X, BoundingRectangle.Bottom - 22), 5, 2, 1, 14);
-                    Level.items.Add(randomMedal);
+                    Level.items.Add(new Item(level, new Vector2(BoundingRectangle.X, BoundingRectangle.Bottom - 22), 5, 2, 1, 14));
                 }
             }
             else
             {
                 if (item <= 5)
                 {
-                    Item randomMedal = new Item(level, new Vector2(BoundingRectangle.X, BoundingRectangle.Bottom - 22), medals, steel, platinum, money);
-                    Level.items.Add(randomMedal);
+                    Level.items.Add(new Item(level, new Vector2(BoundingRectangle.X, BoundingRectangle.Bottom - 22), medals, steel, platinum, money));
                 }
             }
 

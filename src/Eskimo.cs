@@ -422,11 +422,10 @@ namespace GarlaRa
                         // Only a small box tests against tiles. For a 24×24 sprite it is 6×6,
                         // running from center−6 to center on each axis.
                         Rectangle collisionCenter = new Rectangle(bounds.Center.X - 6, bounds.Center.Y - 6, (int)(bounds.Width / (float)4), bounds.Height / 4);
-                        var bBounds = collisionCenter;
-                        int bLeft = (int)Math.Floor(bBounds.Left / (float)Tile.Width);
-                        int bRight = (int)Math.Ceiling(((float)bBounds.Right / Tile.Width)) - 1;
-                        int bTop = (int)Math.Floor(bBounds.Top / (float)Tile.Height);
-                        int bBottom = (int)Math.Ceiling(((float)bBounds.Bottom / Tile.Height)) - 1;
+                        int bLeft = (int)Math.Floor(collisionCenter.Left / (float)Tile.Width);
+                        int bRight = (int)Math.Ceiling(((float)collisionCenter.Right / Tile.Width)) - 1;
+                        int bTop = (int)Math.Floor(collisionCenter.Top / (float)Tile.Height);
+                        int bBottom = (int)Math.Ceiling(((float)collisionCenter.Bottom / Tile.Height)) - 1;
 
                         for (int y = bTop; y <= bBottom; ++y)
                             for (int x = bLeft; x <= bRight; ++x)
