@@ -351,12 +351,10 @@ namespace GarlaRa
                     attackTime = maxAttackTime;
 
                     gameObj.alive = true;
-                    Vector2 bulletPosition = new Vector2(position.X - localBounds.Width + 32.0f, position.Y - localBounds.Height);
-                    gameObj.position = bulletPosition;
+                    gameObj.position = new Vector2(position.X - localBounds.Width + 32.0f, position.Y - localBounds.Height);
                     // Velocity is per Update and not scaled by elapsed time: 10 px left each call,
                     // which is 600 px/s at 60 updates per second.
-                    Vector2 bulletVelocity = new Vector2(-10.0f, 0.0f);
-                    gameObj.velocity = bulletVelocity;
+                    gameObj.velocity = new Vector2(-10.0f, 0.0f);
                     break;
                 }
             }
@@ -371,11 +369,9 @@ namespace GarlaRa
                     attackTime = maxAttackTime;
 
                     gameObj.alive = true;
-                    Vector2 bulletPosition = new Vector2(position.X - localBounds.Width + 64.0f, position.Y - localBounds.Height - 100.0f);
-                    gameObj.position = bulletPosition;
+                    gameObj.position = new Vector2(position.X - localBounds.Width + 64.0f, position.Y - localBounds.Height - 100.0f);
                     // Moves 12 px left and 4 px down each Update, a 3:1 diagonal.
-                    Vector2 bulletVelocity = new Vector2(-12.0f, 4.0f);
-                    gameObj.velocity = bulletVelocity;
+                    gameObj.velocity = new Vector2(-12.0f, 4.0f);
                     break;
                 }
             }
@@ -434,9 +430,9 @@ namespace GarlaRa
                     else
                     {
                         //Bounds of the bullet
-                        Rectangle simonRect = new Rectangle((int)gameObj.position.X, (int)gameObj.position.Y, gameObj.sprite.Width, gameObj.sprite.Height);
+                        Rectangle bulletRect = new Rectangle((int)gameObj.position.X, (int)gameObj.position.Y, gameObj.sprite.Width, gameObj.sprite.Height);
                         //if the bullet hits a player, it takes life and isn't alive anymore
-                        if (IntersectPixels(simonRect, laserTextureData, level.Player.BoundingRectangle, simonTextureData) && !level.Player.isStealth && Level.Player.IsAlive)
+                        if (IntersectPixels(bulletRect, laserTextureData, level.Player.BoundingRectangle, simonTextureData) && !level.Player.isStealth && Level.Player.IsAlive)
                         {
                             // Each hit costs one health point. Player 1 is checked first, so one
                             // bullet damages at most one player and is then retired.
@@ -452,7 +448,7 @@ namespace GarlaRa
                         }
                         else if (level.Player2 != null)
                         {
-                            if (IntersectPixels(simonRect, laserTextureData, level.Player2.BoundingRectangle, simonTextureData))
+                            if (IntersectPixels(bulletRect, laserTextureData, level.Player2.BoundingRectangle, simonTextureData))
                             {
                                 if (!level.Player2.isStealth && Level.Player2.IsAlive)
                                 {
@@ -484,9 +480,9 @@ namespace GarlaRa
                     else
                     {
                         //Bounds of the bullet
-                        Rectangle simonRect = new Rectangle((int)gameObj.position.X, (int)gameObj.position.Y, laserStraightTexture.Width, laserStraightTexture.Height);
+                        Rectangle bulletRect = new Rectangle((int)gameObj.position.X, (int)gameObj.position.Y, laserStraightTexture.Width, laserStraightTexture.Height);
                         //if the bullet hits a player, it takes life and isn't alive anymore
-                        if (simonRect.Intersects(level.Player.BoundingRectangle) && !level.Player.isStealth && Level.Player.IsAlive)
+                        if (bulletRect.Intersects(level.Player.BoundingRectangle) && !level.Player.isStealth && Level.Player.IsAlive)
                         {
                             Level.Player.regenTimer = 0;
                             Level.Player.CurrentHealth -= 1;
@@ -498,7 +494,7 @@ namespace GarlaRa
                         }
                         else if (level.Player2 != null)
                         {
-                            if (simonRect.Intersects(level.Player2.BoundingRectangle))
+                            if (bulletRect.Intersects(level.Player2.BoundingRectangle))
                             {
                                 if (!level.Player2.isStealth && Level.Player2.IsAlive)
                                 {
@@ -527,15 +523,15 @@ namespace GarlaRa
             Random random = new Random();
             int dropHeart = random.Next(0, 10);
 
-            int itemType = 8;
-            int itemDamage = 5;
-            int itemImpact = 0;
+            int medals = 8;
+            int steel = 5;
+            int platinum = 0;
 
-            int dropWidth = 125;
+            int money = 125;
 
             // The item appears 400 px above the boss's position.
-            Level.specialItems.Add(new SpecialItem(level, level.Content.Load<Texture2D>("Gui/waterBreather"), new Vector2(position.X, position.Y - 400), itemType, itemDamage,
-                 itemImpact, dropWidth));
+            Level.specialItems.Add(new SpecialItem(level, level.Content.Load<Texture2D>("Gui/waterBreather"), new Vector2(position.X, position.Y - 400), medals, steel,
+                 platinum, money));
 
             // Only Player 1's kill count is increased.
             this.Level.Player.killCount++;

@@ -265,7 +265,7 @@ namespace GarlaRa
 
                     // Velocity is a unit vector times 10, applied per frame rather than per
                     // second, so shot speed depends on frame rate.
-                    bullet.velocity = new Vector2((float)Math.Cos(angle + (MathHelper.Pi / 2)), (float)Math.Sin(angle + (MathHelper.Pi / 2))) * 10;
+                    bullet.velocity = new Vector2((float)Math.Cos(angle + MathHelper.PiOver2), (float)Math.Sin(angle + MathHelper.PiOver2)) * 10;
                     break;
                 }
             }
@@ -283,7 +283,7 @@ namespace GarlaRa
                     float angle;
                     angle = RadianAngleBetween2DPlayerTarget(new Vector2(position.X, position.Y), new Vector2(player.Position.X, player.Position.Y + 15));
 
-                    bullet.velocity = new Vector2((float)Math.Cos(angle + (MathHelper.Pi / 2)), (float)Math.Sin(angle + (MathHelper.Pi / 2))) * 10;
+                    bullet.velocity = new Vector2((float)Math.Cos(angle + MathHelper.PiOver2), (float)Math.Sin(angle + MathHelper.PiOver2)) * 10;
                     break;
                 }
             }
@@ -302,10 +302,9 @@ namespace GarlaRa
                 if (bullet.alive)
                 {
                     bullet.position += bullet.velocity;
-                    Rectangle screenRect = Level.screenRect;
                     // Only the bullet's top-left point is tested, so a shot is removed as soon as
                     // that corner leaves Level.screenRect.
-                    if (!screenRect.Contains(new Point((int)bullet.position.X, (int)bullet.position.Y)))
+                    if (!Level.screenRect.Contains(new Point((int)bullet.position.X, (int)bullet.position.Y)))
                     {
                         bullet.alive = false;
                     }
@@ -323,7 +322,7 @@ namespace GarlaRa
                             // hitByAttack and timer are set on the Player type, not on the
                             // instance, so the flag is shared state.
                             Player.hitByAttack = true;
-                            Player.timer = (float)0.33;
+                            Player.timer = 0.33f;
                             // Health below 1 triggers OnKilled(true); this block only subtracts,
                             // so health can also reach zero without going negative.
                             if (Level.Player.CurrentHealth < 1)
@@ -338,7 +337,7 @@ namespace GarlaRa
                             Level.Player2.regenTimer = 0;
                             Level.Player2.CurrentHealth -= 1;
                             Player2.hitByAttack = true;
-                            Player2.timer = (float)0.33;
+                            Player2.timer = 0.33f;
                             if (Level.Player2.CurrentHealth < 1)
                             {
                                 Level.Player2.OnKilled(true);
@@ -384,8 +383,7 @@ namespace GarlaRa
                 if (bullet.alive)
                 {
                     bullet.position += bullet.velocity;
-                    Rectangle screenRect = Level.screenRect;
-                    if (!screenRect.Contains(new Point((int)bullet.position.X, (int)bullet.position.Y)))
+                    if (!Level.screenRect.Contains(new Point((int)bullet.position.X, (int)bullet.position.Y)))
                     {
                         bullet.alive = false;
                     }
@@ -397,7 +395,7 @@ namespace GarlaRa
                             Level.Player.regenTimer = 0;
                             Level.Player.CurrentHealth -= 1;
                             Player.hitByAttack = true;
-                            Player.timer = (float)0.33;
+                            Player.timer = 0.33f;
                             if (Level.Player.CurrentHealth < 1)
                             {
                                 Level.Player.OnKilled(true);
@@ -410,7 +408,7 @@ namespace GarlaRa
                             Level.Player2.regenTimer = 0;
                             Level.Player2.CurrentHealth -= 1;
                             Player2.hitByAttack = true;
-                            Player2.timer = (float)0.33;
+                            Player2.timer = 0.33f;
                             if (Level.Player2.CurrentHealth < 1)
                             {
                                 Level.Player2.OnKilled(true);
@@ -454,15 +452,14 @@ namespace GarlaRa
             Random rand = new Random();
             int randomNumber = rand.Next(0, 10);
 
-            int spawnMoneyAmount = 25;
-            int spawnEnergyAmount = 15;
-            int spawnHealthAmount = 6;
-            int spawnAmmoAmount = 325;
+            int medals = 25;
+            int steel = 15;
+            int platinum = 6;
+            int money = 325;
 
             // The reward spawns at tile (18, 5), shifted by half a tile toward the tile centre,
             // whatever the boss position.
-            Item moneyPickup = new Item(level, new Vector2(18, 5) * Tile.Size - Tile.Size / 2, spawnMoneyAmount, spawnEnergyAmount, spawnHealthAmount, spawnAmmoAmount);
-            Level.items.Add(moneyPickup);
+            Level.items.Add(new Item(level, new Vector2(18, 5) * Tile.Size - Tile.Size / 2, medals, steel, platinum, money));
 
             // The kill is always credited to player one, even in two-player games.
             Level.Player.killCount++;

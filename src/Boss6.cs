@@ -204,7 +204,7 @@ namespace GarlaRa
 
             // Fixed pool of five bullets that are revived rather than allocated. At most five can
             // be live at once.
-            bullets = new GameObject[5];
+            bullets = new GameObject[maxBullets];
 
             for (int i = 0; i < maxBullets; i++)
             {
@@ -467,10 +467,10 @@ namespace GarlaRa
                 {
                     attackTime = maxAttackTime;
                     element.alive = true;
-                    element.position = new Vector2(arm.position.X + 50 * (float)Math.Cos(arm.rotation + (float)(Math.PI / 2)),
-                        arm.position.Y + 50 * (float)Math.Sin(arm.rotation + (float)(Math.PI / 2)));
-                    element.velocity = new Vector2((float)Math.Cos((arm.rotation + spreadOffset + (float)Math.PI / 2)),
-                        (float)Math.Sin((arm.rotation + spreadOffset + (float)Math.PI / 2))) * 10;
+                    element.position = new Vector2(arm.position.X + 50 * (float)Math.Cos(arm.rotation + MathHelper.PiOver2),
+                        arm.position.Y + 50 * (float)Math.Sin(arm.rotation + MathHelper.PiOver2));
+                    element.velocity = new Vector2((float)Math.Cos((arm.rotation + spreadOffset + MathHelper.PiOver2)),
+                        (float)Math.Sin((arm.rotation + spreadOffset + MathHelper.PiOver2))) * 10;
                     break;
                 }
             }
@@ -576,14 +576,14 @@ namespace GarlaRa
             steel = 15;
             platinum = 6;
 
-            int experience = 325;
+            int money = 325;
 
             if (chance <= 5)
             {
                 // The item spawns at the hitbox's left edge, 22 px above its bottom.
                 level.items.Add(new Item(level, new Vector2(
-                    (float)this.BoundingRectangle.X, (float)this.BoundingRectangle.Bottom - 22),
-                    medals, steel, platinum, experience));
+                    this.BoundingRectangle.X, this.BoundingRectangle.Bottom - 22),
+                    medals, steel, platinum, money));
             }
 
             level.Player.killCount++;
@@ -645,7 +645,7 @@ namespace GarlaRa
 
             // Scales a 400 px bar by remaining health. For example, 60 of 100 gives 240 px, and
             // the source rectangle crops the texture to that width.
-            healthWidth = (float)400 * (float)currentHealth / (float)maxHealth;
+            healthWidth = 400f * currentHealth / maxHealth;
             
             Rectangle source = new Rectangle(0, 0, (int)healthWidth, 50);
 

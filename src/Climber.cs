@@ -275,15 +275,15 @@ namespace GarlaRa
                                 // view. For example, a half-texture width of 320 with tileNum 1
                                 // leaves a view 256 wide.
                                 FOV = new Rectangle(left + localBounds.Width, top,
-                                                     ((level.spotlightTexture.Width / 2) - (tileNum * 64)), (level.spotlightTexture.Height / 2));
+                                                     ((level.spotlightTexture.Width / 2) - (tileNum * Tile.Width)), (level.spotlightTexture.Height / 2));
                             }
                             else
                             {
                                 // Facing left, the near edge stays fixed next to the body, so the
                                 // left edge moves right by the same 64 per tile that the width
                                 // loses.
-                                FOV =  new Rectangle(left - level.spotlightTexture.Width / 2  + (tileNum * 64), top,
-                                             ((level.spotlightTexture.Width / 2) - (tileNum * 64) ), (level.spotlightTexture.Height / 2));
+                                FOV =  new Rectangle(left - level.spotlightTexture.Width / 2  + (tileNum * Tile.Width), top,
+                                             ((level.spotlightTexture.Width / 2) - (tileNum * Tile.Width) ), (level.spotlightTexture.Height / 2));
                             }
                         }
                     }
@@ -367,8 +367,7 @@ namespace GarlaRa
         /// </summary>
         private static float RadianAngleBetween2DPlayerTarget(Vector2 aPlayer, Vector2 aTarget)
         {
-            float angle = -(float)System.Math.Atan2(aTarget.X - aPlayer.X, aTarget.Y - aPlayer.Y);
-            return angle;
+            return -(float)System.Math.Atan2(aTarget.X - aPlayer.X, aTarget.Y - aPlayer.Y);
         }
 
         /// <summary>
@@ -532,14 +531,14 @@ namespace GarlaRa
             }
             if (steelNum <= 85)
             {
-                // Upper bound is exclusive, so steel is 2 or 3; ammo below is 11 or 12.
+                // Upper bound is exclusive, so steel is 2 or 3; money below is 11 or 12.
                 steel = randomItem.Next(2, 4);
             }
             if (platinumNum <= 5)
             {
                 platinum = 1;
             }
-            int ammo = randomItem.Next(11, 13);
+            int money = randomItem.Next(11, 13);
 
             // On level 18 the drop is a fixed bundle instead of the rolled amounts; the drop
             // chance is the same.
@@ -548,16 +547,14 @@ namespace GarlaRa
                 if (item <= 5)
                 {
                     // Drop is placed at the left edge of the body, 22 pixels above its feet.
-                    Item randomMedal = new Item(level, new Vector2(BoundingRectangle.X, BoundingRectangle.Bottom - 22), 5, 2, 1, 14);
-                    Level.items.Add(randomMedal);
+                    Level.items.Add(new Item(level, new Vector2(BoundingRectangle.X, BoundingRectangle.Bottom - 22), 5, 2, 1, 14));
                 }
             }
             else
             {
                 if (item <= 5)
                 {
-                    Item randomMedal = new Item(level, new Vector2(BoundingRectangle.X, BoundingRectangle.Bottom - 22), medals, steel, platinum, ammo);
-                    Level.items.Add(randomMedal);
+                    Level.items.Add(new Item(level, new Vector2(BoundingRectangle.X, BoundingRectangle.Bottom - 22), medals, steel, platinum, money));
                 }
             }
 

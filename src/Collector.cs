@@ -211,7 +211,7 @@ namespace GarlaRa
             float elapsed = (float)gameTime.ElapsedGameTime.TotalSeconds;
             // Calculate tile position based on the side we are walking towards.
             float posX = Position.X + localBounds.Width / 2 * (int)direction;
-            int tileX = (int)Math.Floor(posX / (float)64) - (int)direction;
+            int tileX = (int)Math.Floor(posX / Tile.Width) - (int)direction;
             int tileY = (int)Math.Floor(Position.Y / Tile.Height);
             // Topped up every living frame so Draw's death countdown begins at MaxDeathTime.
             deathTime = MaxDeathTime;
@@ -236,8 +236,8 @@ namespace GarlaRa
             tileNum = 0;
             previousTileNum = int.MinValue;
             
-            int leftTile = (int)Math.Floor(rect.Left / MoveSpeed);
-            int rightTile = (int)Math.Ceiling(rect.Right / MoveSpeed) - 1;
+            int leftTile = (int)Math.Floor(rect.Left / (float)Tile.Width);
+            int rightTile = (int)Math.Ceiling(rect.Right / (float)Tile.Width) - 1;
             // Ceiling minus one stops a bottom edge lying on a tile boundary from adding the row
             // below.
             int boundTopTile = (int)Math.Floor(rect.Top / (float)Tile.Height);
@@ -373,7 +373,7 @@ namespace GarlaRa
                     var angle = RadianAngleBetween2DPlayerTarget(position, player.Position);
                   
                     // setting up bullet properties
-                    bullet.velocity = new Vector2((float)Math.Cos(angle + 1.5707964f), (float)Math.Sin(angle + 1.5707964f)) * 10.0f;  
+                    bullet.velocity = new Vector2((float)Math.Cos(angle + MathHelper.PiOver2), (float)Math.Sin(angle + MathHelper.PiOver2)) * 10.0f;  
                                         // One bullet per call. Velocity is applied once per
                                         // Update, not per second, and follows the line from
                                         // Position to the player's Position.
@@ -399,7 +399,7 @@ namespace GarlaRa
                     var angle = RadianAngleBetween2DPlayerTarget(position, player.Position);
 
                     // setting up bullet properties
-                    bullet.velocity = new Vector2((float)Math.Cos(angle + 1.5707964f), (float)Math.Sin(angle + 1.5707964f)) * 10.0f;
+                    bullet.velocity = new Vector2((float)Math.Cos(angle + MathHelper.PiOver2), (float)Math.Sin(angle + MathHelper.PiOver2)) * 10.0f;
                     break;
                 }
             }
@@ -462,8 +462,8 @@ namespace GarlaRa
                         Rectangle bulletCollisionRect = new Rectangle(bulletRectangle.Center.X-6, bulletRectangle.Center.Y-6, 
                             bulletRectangle.Width / 4, bulletRectangle.Height / 4);
                         // check collision with walls
-                        int leftTile = (int)Math.Floor(bulletCollisionRect.Left / MoveSpeed);
-                        int rightTile = (int)Math.Ceiling(bulletCollisionRect.Right / MoveSpeed) - 1;
+                        int leftTile = (int)Math.Floor(bulletCollisionRect.Left / (float)Tile.Width);
+                        int rightTile = (int)Math.Ceiling(bulletCollisionRect.Right / (float)Tile.Width) - 1;
                         int topTile = (int)Math.Floor(bulletCollisionRect.Top / (float)Tile.Height);
                         int bottomTile = (int)Math.Ceiling(bulletCollisionRect.Bottom / (float)Tile.Height) - 1;
 
@@ -502,20 +502,20 @@ namespace GarlaRa
             Random rand = new Random();
             // An item drops for itemPool 0 to 5, 6 in 10. steelInt 0 to 70 gives 3 steel, 71 in
             // 100. platInt 0 to 40 gives one platinum, 41 in 100. The medal count is always 2, and
-            // itemtile is 14 to 17.
+            // money is 14 to 17.
             int itemPool = rand.Next(10);
             int steelInt = rand.Next(100);
             int platInt = rand.Next(100);
-            int medalInt = 2;
+            int medals = 2;
             
             if (steelInt <= 70)
                 steel = 3;
             if (platInt <= 40)
                 platinum = 1;
 
-            int itemtile = rand.Next(14, 18);
+            int money = rand.Next(14, 18);
             if (itemPool <= 5)
-                Level.items.Add(new Item(level, new Vector2(BoundingRectangle.X, BoundingRectangle.Bottom - 22), medalInt, steel, platinum, itemtile));
+                Level.items.Add(new Item(level, new Vector2(BoundingRectangle.X, BoundingRectangle.Bottom - 22), medals, steel, platinum, money));
 
             // The kill is always credited to Level.Player.
             Level.Player.killCount++;

@@ -193,9 +193,9 @@ namespace GarlaRa
             int bLeft = (int)Math.Floor(bounds.Left / (float)Tile.Width);
             // Ceiling minus one keeps a right edge lying exactly on a tile boundary from pulling
             // in the next column. An edge at exactly two tile widths gives column 1.
-            int bRight = (int)Math.Ceiling(((float)bounds.Right / (float)Tile.Width)) - 1;
+            int bRight = (int)Math.Ceiling(((float)bounds.Right / Tile.Width)) - 1;
             int bTop = (int)Math.Floor(bounds.Top / (float)Tile.Height);
-            int bBottom = (int)Math.Ceiling(((float)bounds.Bottom / (float)Tile.Height)) - 1;
+            int bBottom = (int)Math.Ceiling(((float)bounds.Bottom / Tile.Height)) - 1;
 
             for (int y = bTop; y <= bBottom; ++y)
                 for (int x = bLeft; x <= bRight; ++x)
@@ -231,8 +231,8 @@ namespace GarlaRa
             float posX = Position.X + localBounds.Width / 2 * (int)direction;
             // direction is used as a signed unit whose int value multiplies offsets and speed.
             // Negating it turns the enemy around.
-            int tileX = (int)Math.Floor(posX / (float)Tile.Width) - (int)direction;
-            int tileY = (int)Math.Floor(Position.Y / (float)Tile.Height);
+            int tileX = (int)Math.Floor(posX / Tile.Width) - (int)direction;
+            int tileY = (int)Math.Floor(Position.Y / Tile.Height);
 
 
 
@@ -422,11 +422,10 @@ namespace GarlaRa
                         // Only a small box tests against tiles. For a 24×24 sprite it is 6×6,
                         // running from center−6 to center on each axis.
                         Rectangle collisionCenter = new Rectangle(bounds.Center.X - 6, bounds.Center.Y - 6, (int)(bounds.Width / (float)4), bounds.Height / 4);
-                        var bBounds = collisionCenter;
-                        int bLeft = (int)Math.Floor(bBounds.Left / (float)Tile.Width);
-                        int bRight = (int)Math.Ceiling(((float)bBounds.Right / (float)Tile.Width)) - 1;
-                        int bTop = (int)Math.Floor(bBounds.Top / (float)Tile.Height);
-                        int bBottom = (int)Math.Ceiling(((float)bBounds.Bottom / (float)Tile.Height)) - 1;
+                        int bLeft = (int)Math.Floor(collisionCenter.Left / (float)Tile.Width);
+                        int bRight = (int)Math.Ceiling(((float)collisionCenter.Right / Tile.Width)) - 1;
+                        int bTop = (int)Math.Floor(collisionCenter.Top / (float)Tile.Height);
+                        int bBottom = (int)Math.Ceiling(((float)collisionCenter.Bottom / Tile.Height)) - 1;
 
                         for (int y = bTop; y <= bBottom; ++y)
                             for (int x = bLeft; x <= bRight; ++x)
@@ -451,12 +450,12 @@ namespace GarlaRa
             Random ran = new Random();
 
             // Next(10) ≤ 5 drops an item 6 times in 10. Steel ≤ 90 gives 91 in 100, platinum ≤ 5
-            // gives 6 in 100, and wood is 5 to 8.
+            // gives 6 in 100, and money is 5 to 8.
             int drop = ran.Next(10);
             int steelRand = ran.Next(100);
             int platinumRand = ran.Next(100);
 
-            int copper = 3;
+            int medals = 3;
             if (steelRand <= 90)
             {
                 steel = 1;
@@ -467,12 +466,12 @@ namespace GarlaRa
                 platinum = 1;
                 
             }
-            int wood = ran.Next(5, 9);
+            int money = ran.Next(5, 9);
 
             if (drop <= 5)
             {
                 // The item is placed at the left edge of the body, 22 pixels above its bottom.
-                this.Level.items.Add(new Item(level, new Vector2(BoundingRectangle.X, BoundingRectangle.Bottom - 22), copper, steel, platinum, wood));
+                this.Level.items.Add(new Item(level, new Vector2(BoundingRectangle.X, BoundingRectangle.Bottom - 22), medals, steel, platinum, money));
 
             }
             // The kill is always credited to Level.Player, whoever landed it.

@@ -237,11 +237,11 @@ namespace GarlaRa
 
             // Edge probe sits half a hitbox ahead in the facing direction. Integer division runs
             // first: width 33 gives an offset of 16.
-            float neahrAbyss= position.X + localBounds.Width / 2 *
+            float posX = position.X + localBounds.Width / 2 *
                 (int)direction;
             // Stepping back one tile here and forward one in the ledge test means the checked
             // column is the one under the probe.
-            int tileX = (int)Math.Floor(neahrAbyss / Tile.Width)
+            int tileX = (int)Math.Floor(posX / Tile.Width)
                 - (int)direction;
             int tileY = (int)Math.Floor(Position.Y / Tile.Height);
 
@@ -288,7 +288,7 @@ namespace GarlaRa
             {
                 // walk
                 if (Level.GetCollision(tileX + (int)direction, tileY + 1) == TileCollision.Impassable ||
-                    (int)Level.GetCollision(tileX + (int)direction, tileY + 2) == 0)
+                    Level.GetCollision(tileX + (int)direction, tileY + 2) == TileCollision.Passable)
                 { 
                     // Reached a wall or abyss, so wait.
                     waitTime = MaxWaitTime;
@@ -405,8 +405,8 @@ namespace GarlaRa
                     // near its centre. A 32-pixel sprite gives an 8-pixel box starting 6 left of
                     // and above the centre.
                     Rectangle localBullet = new Rectangle(
-                        bulletRectangle.Center.X - (int)12 / 2,
-                           bulletRectangle.Center.Y - (int)12 / 2,
+                        bulletRectangle.Center.X - 12 / 2,
+                           bulletRectangle.Center.Y - 12 / 2,
                            bulletRectangle.Width / 4,
                            bulletRectangle.Height / 4);
 
@@ -473,7 +473,7 @@ namespace GarlaRa
                 platinum = 1;
 
             // Next(10, 15) gives 10 to 14.
-            int seconds = r.Next(10, 15);
+            int money = r.Next(10, 15);
 
             // Level 18 drops a fixed reward instead of the rolled one.
             if (GameplayScreen.currentLevelNum == 18)
@@ -484,7 +484,7 @@ namespace GarlaRa
             else
             {
                 if (rand <= 5)
-                    this.Level.items.Add(new Item(level, new Vector2(this.BoundingRectangle.X, this.BoundingRectangle.Bottom - 22 + 96), medals, steel, platinum, seconds));
+                    this.Level.items.Add(new Item(level, new Vector2(this.BoundingRectangle.X, this.BoundingRectangle.Bottom - 22 + 96), medals, steel, platinum, money));
             }
             // Every kill is credited to player one.
             this.Level.Player.killCount++;

@@ -386,7 +386,7 @@ namespace GarlaRa
                     var angle = RadianAngleBetween2DPlayerTarget(position, player.Position);
                   
                     // setting up bullet properties
-                    bullet.velocity = new Vector2((float)Math.Cos(angle + 1.5707964f), (float)Math.Sin(angle + 1.5707964f)) * 10.0f;  
+                    bullet.velocity = new Vector2((float)Math.Cos(angle + MathHelper.PiOver2), (float)Math.Sin(angle + MathHelper.PiOver2)) * 10.0f;  
                                         // Only one bullet launches per call. Its velocity is added
                                         // once per Update call, not scaled by elapsed time. It
                                         // aims along the line from Position to the player's
@@ -413,7 +413,7 @@ namespace GarlaRa
                     var angle = RadianAngleBetween2DPlayerTarget(position, player.Position);
 
                     // setting up bullet properties
-                    bullet.velocity = new Vector2((float)Math.Cos(angle + 1.5707964f), (float)Math.Sin(angle + 1.5707964f)) * 10.0f;
+                    bullet.velocity = new Vector2((float)Math.Cos(angle + MathHelper.PiOver2), (float)Math.Sin(angle + MathHelper.PiOver2)) * 10.0f;
                     break;
                 }
             }
@@ -514,22 +514,22 @@ namespace GarlaRa
             killedSound.Play();
             Random rand = new Random();
             // itemPool 0 to 5 drops an item, 6 in 10. platInt 0 to 15 adds one platinum, 16 in
-            // 100. itemtile ranges from 11 to 15.
+            // 100. money ranges from 11 to 15.
             int itemPool = rand.Next(10);
-            int steelInt = rand.Next(100);
-            int platInt = rand.Next(100);
             int medalInt = rand.Next(100);
+            int platInt = rand.Next(100);
+            int steelInt = rand.Next(100);
             
-            if (steelInt <= 85)
-                medals = 2;
             if (medalInt <= 85)
+                medals = 2;
+            if (steelInt <= 85)
                 steel = rand.Next(2, 4);
             if (platInt <= 15)
                 platinum = 1;
 
-            int itemtile = rand.Next(11, 16);
+            int money = rand.Next(11, 16);
             if (itemPool <= 5)
-                Level.items.Add(new Item(level, new Vector2(BoundingRectangle.X, BoundingRectangle.Bottom - 22), medals, steel, platinum, itemtile));
+                Level.items.Add(new Item(level, new Vector2(BoundingRectangle.X, BoundingRectangle.Bottom - 22), medals, steel, platinum, money));
 
             // The kill is always counted on Level.Player.
             Level.Player.killCount++;
