@@ -47,7 +47,7 @@ namespace GarlaRa
             {
                 // The callback stores the result in Engine.loadData, so the fields are copied only
                 // after Load has returned.
-                Engine.SaveDevice.Load(Engine.fileName1, this.DeserializeTest);
+                Engine.SaveDevice.Load(Engine.fileName1, this.DeserializeSaveData);
                 this.awardComplete = Engine.loadData.awardComplete;
                 this.awardNoDeath = Engine.loadData.awardNoDeath;
                 this.awardNoShoot = Engine.loadData.awardNoShoot;
@@ -59,7 +59,7 @@ namespace GarlaRa
         /// <summary>
         /// Replaces Engine.loadData with the deserialized object, which the caller then reads.
         /// </summary>
-        private void DeserializeTest(System.IO.Stream stream)
+        private void DeserializeSaveData(System.IO.Stream stream)
         {
             // Loading from a file
             XmlSerializer xmlSerializer = new XmlSerializer(typeof(SaveGameDataNew));

@@ -717,11 +717,11 @@ namespace GarlaRa
 
             try
             {
-                // This auto-saves after every level load. SerializeTest writes currentLevelNum,
+                // This auto-saves after every level load. SerializeSaveData writes currentLevelNum,
                 // which has already been incremented above, so the file records the level being
                 // entered. If the save throws, the screen restarts to the press-start screen
                 // rather than continuing with unsaved progress.
-                Engine.SaveDevice.Save(Engine.fileName1, SerializeTest);
+                Engine.SaveDevice.Save(Engine.fileName1, SerializeSaveData);
             }catch{
                 Restart();
             }
@@ -730,7 +730,7 @@ namespace GarlaRa
 
         }
 
-        private void SerializeTest(Stream stream)
+        private void SerializeSaveData(Stream stream)
         {
             XmlSerializer serializer = new XmlSerializer(typeof(SaveGameDataNew));
 

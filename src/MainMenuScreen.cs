@@ -146,7 +146,7 @@ namespace GarlaRa
         /// <summary>
         /// Event handler deserializes the saved game stored in the SaveGameDevice.
         /// </summary>
-        void DeserializeTest(Stream stream)
+        void DeserializeSaveData(Stream stream)
         {
             XmlSerializer serializer = new XmlSerializer(typeof(SaveGameDataNew));
             // Replaces Engine.loadData with whatever the save file holds.
@@ -158,7 +158,7 @@ namespace GarlaRa
             //Get the saved games
             if (Engine.SaveDevice != null && Engine.SaveDevice.FileExists(Engine.fileName1))
             {
-                Engine.SaveDevice.Load(Engine.fileName1, DeserializeTest);
+                Engine.SaveDevice.Load(Engine.fileName1, DeserializeSaveData);
                 // With no save on the device, levelToLoad keeps the value it already had.
                 levelToLoad = Engine.loadData.currentLevel;
             }
@@ -176,7 +176,7 @@ namespace GarlaRa
             {
                 if (Engine.SaveDevice.FileExists(Engine.fileName1))
                 {
-                    Engine.SaveDevice.Load(Engine.fileName1, DeserializeTest);
+                    Engine.SaveDevice.Load(Engine.fileName1, DeserializeSaveData);
                     levelToLoad = Engine.loadData.currentLevel;
                 }
             }

@@ -50,15 +50,15 @@ namespace GarlaRa
             // With no save device or no file, both counts stay at zero.
             if (Engine.SaveDevice != null && Engine.SaveDevice.FileExists(Engine.fileName1))
             {
-                // The counts are copied from Engine.loadData, which DeserializeTest fills from the
+                // The counts are copied from Engine.loadData, which DeserializeSaveData fills from the
                 // stream EasyStorage passes in.
-                Engine.SaveDevice.Load(Engine.fileName1, DeserializeTest);
+                Engine.SaveDevice.Load(Engine.fileName1, DeserializeSaveData);
                 killCount = Engine.loadData.killCount;
                 deathCount = Engine.loadData.deathCount;
             }
         }
 
-        void DeserializeTest(System.IO.Stream stream)
+        void DeserializeSaveData(System.IO.Stream stream)
         {
             XmlSerializer serializer = new XmlSerializer(typeof(SaveGameDataNew));
             // Replaces the shared Engine.loadData rather than a copy local to this screen.
