@@ -126,7 +126,7 @@ namespace GarlaRa
             imageColors[5] = Color.DarkSlateBlue;
 
             spriteBatch.Begin();
-            spriteBatch.Draw(this.background, new Vector2(0f, 0f), Color.White);
+            spriteBatch.Draw(this.background, Vector2.Zero, Color.White);
 
             // Screen coordinates of each award's top-left corner, because the origin passed to
             // Draw is zero. Rotation and the 0.75 scale are applied around that corner.
@@ -141,12 +141,12 @@ namespace GarlaRa
                 // Each angle is given in degrees and converted to radians, so PI / 180 * 2 is a
                 // tilt of about 0.035 radians. The lookup names must match the names held by
                 // ScreenManager.awards.
-                spriteBatch.Draw(this.ScreenManager.awards.GetAwardByName("25 Kills").Texture, positions[0], null, imageColors[0], (float)Math.PI / 180 * 2, new Vector2((float)0, (float)0), 0.75f, SpriteEffects.FlipHorizontally, 0f);
-                spriteBatch.Draw(this.ScreenManager.awards.GetAwardByName("Upgrade").Texture, positions[1], null, imageColors[1], (float)Math.PI / 180 * 5, new Vector2((float)0, (float)0), 0.75f, SpriteEffects.None, 0f);
-                spriteBatch.Draw(this.ScreenManager.awards.GetAwardByName("Complete").Texture, positions[2], null, imageColors[2], (float)-Math.PI / 180 * 5, new Vector2((float)0, (float)0), 0.75f, SpriteEffects.None, 0f);
-                spriteBatch.Draw(this.ScreenManager.awards.GetAwardByName("No Deaths!").Texture, positions[3], null, imageColors[3], (float)-Math.PI / 180 * 5, new Vector2((float)0, (float)0), 0.75f, SpriteEffects.None, 0f);
-                spriteBatch.Draw(this.ScreenManager.awards.GetAwardByName("No Shots").Texture, positions[4], null, imageColors[4], (float)-Math.PI / 180 * 10, new Vector2((float)0, (float)0), 0.75f, SpriteEffects.None, 0f);
-                spriteBatch.Draw(this.ScreenManager.awards.GetAwardByName("Credits").Texture, positions[5], null, imageColors[5], (float)-Math.PI / 180 * 5, new Vector2((float)0, (float)0), 0.75f, SpriteEffects.None, 0f);
+                spriteBatch.Draw(this.ScreenManager.awards.GetAwardByName("25 Kills").Texture, positions[0], null, imageColors[0], MathHelper.Pi / 180 * 2, Vector2.Zero, 0.75f, SpriteEffects.FlipHorizontally, 0f);
+                spriteBatch.Draw(this.ScreenManager.awards.GetAwardByName("Upgrade").Texture, positions[1], null, imageColors[1], MathHelper.Pi / 180 * 5, Vector2.Zero, 0.75f, SpriteEffects.None, 0f);
+                spriteBatch.Draw(this.ScreenManager.awards.GetAwardByName("Complete").Texture, positions[2], null, imageColors[2], -MathHelper.Pi / 180 * 5, Vector2.Zero, 0.75f, SpriteEffects.None, 0f);
+                spriteBatch.Draw(this.ScreenManager.awards.GetAwardByName("No Deaths!").Texture, positions[3], null, imageColors[3], -MathHelper.Pi / 180 * 5, Vector2.Zero, 0.75f, SpriteEffects.None, 0f);
+                spriteBatch.Draw(this.ScreenManager.awards.GetAwardByName("No Shots").Texture, positions[4], null, imageColors[4], -MathHelper.Pi / 180 * 10, Vector2.Zero, 0.75f, SpriteEffects.None, 0f);
+                spriteBatch.Draw(this.ScreenManager.awards.GetAwardByName("Credits").Texture, positions[5], null, imageColors[5], -MathHelper.Pi / 180 * 5, Vector2.Zero, 0.75f, SpriteEffects.None, 0f);
 
             // Anchors the Back prompt at the bottom edge of the title-safe area, at a fixed x of
             // 1000.

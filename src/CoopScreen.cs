@@ -187,8 +187,8 @@ namespace GarlaRa
 
             spriteBatch.Begin();
 
-            spriteBatch.Draw(this.background, new Vector2(0, 0), Color.White);
-            spriteBatch.Draw(this.coopBack, new Vector2(0, 0), Color.White);
+            spriteBatch.Draw(this.background, Vector2.Zero, Color.White);
+            spriteBatch.Draw(this.coopBack, Vector2.Zero, Color.White);
             if (ReadyFlag[0] == true)
             {
                 if (playersInGame <= maxPlayersInGame)

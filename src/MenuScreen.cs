@@ -409,7 +409,7 @@ namespace GarlaRa
             }
             if(showMenu && !multipleColumns && !showDescription)
             {
-                spriteBatch.Draw(ScreenManager.MenuFront, new Vector2(0, 0), Color.White);
+                spriteBatch.Draw(ScreenManager.MenuFront, Vector2.Zero, Color.White);
             }
             if (playIntro)
             {

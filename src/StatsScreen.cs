@@ -96,7 +96,7 @@ namespace GarlaRa
 
             spriteBatch.Begin();
 
-            spriteBatch.Draw(background, new Vector2(0, 0), Color.White);
+            spriteBatch.Draw(background, Vector2.Zero, Color.White);
 
             spriteBatch.DrawString(font, "Kills: " + killCount, new Vector2(200, 300), Color.Black);
             spriteBatch.DrawString(font, "Deaths: " + deathCount, new Vector2(200, 400), Color.Black);

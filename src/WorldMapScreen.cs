@@ -801,7 +801,7 @@ namespace GarlaRa
 
             spriteBatch.Begin();
 
-            spriteBatch.Draw(this.worldMap, new Vector2(0f, 0f), Color.White);
+            spriteBatch.Draw(this.worldMap, Vector2.Zero, Color.White);
             // An island whose threshold maxLevel has passed is drawn black, or yellow when it is
             // the current target. Locked islands are drawn grey.
             if (Engine.loadData.maxLevel > 0)
