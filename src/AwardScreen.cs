@@ -150,7 +150,7 @@ namespace GarlaRa
 
             // Anchors the Back prompt at the bottom edge of the title-safe area, at a fixed x of
             // 1000.
-            this.x360TxtGlyph.Position = new Vector2(1000f, (float)(this.ScreenManager.TitleSafe.Y + this.ScreenManager.TitleSafe.Height));
+            this.x360TxtGlyph.Position = new Vector2(1000f, this.ScreenManager.TitleSafe.Y + this.ScreenManager.TitleSafe.Height);
             // The button backdrop starts 3 pixels above the glyph text and is 135 by 100 pixels.
             spriteBatch.Draw(this.buttonBack, new Rectangle((int)x360TxtGlyph.Position.X, (int)x360TxtGlyph.Position.Y - 3, 135, 100), null, Color.White);
             this.x360TxtGlyph.Draw(Color.Black);

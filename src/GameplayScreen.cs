@@ -947,8 +947,8 @@ namespace GarlaRa
 
             if (introTimer < 5)
             {
-                float levelMeasureX = (float)ScreenManager.Font.MeasureString(CalculateLevel(currentLevelNum)).X;
-                float levelMeasureY = (float)ScreenManager.Font.MeasureString(CalculateLevel(currentLevelNum)).Y;
+                float levelMeasureX = ScreenManager.Font.MeasureString(CalculateLevel(currentLevelNum)).X;
+                float levelMeasureY = ScreenManager.Font.MeasureString(CalculateLevel(currentLevelNum)).Y;
 
                 spriteBatch.DrawString(ScreenManager.Font, CalculateLevel(currentLevelNum), new Vector2(introRect.X + introRect.Width / 2 - levelMeasureX / 2 + 5, introRect.Y + introRect.Height / 2 - levelMeasureY / 2), Color.Black);
             }

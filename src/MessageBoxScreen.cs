@@ -516,7 +516,7 @@ namespace GarlaRa
                     if (Accepted != null)
                         Accepted(this, new PlayerIndexEventArgs(playerIndex));
                     // Every accept sets Player.jumpDelay to 1 just before the box exits.
-                    Player.jumpDelay = (float)1f;
+                    Player.jumpDelay = 1f;
 
                     ExitScreen();
                 }

@@ -102,7 +102,7 @@ namespace GarlaRa
             // Frames are 385 px wide and laid out side by side, so frame 3 starts at x 1155. From
             // frame 10 onward, the source rectangle stays on frame 9.
             if (framenum < 10) { smallRect = new Rectangle(framenum * 385, 0, 385, 385); }
-            framenum = (int)MathHelper.Clamp(framenum, 0, 25);
+            framenum = MathHelper.Clamp(framenum, 0, 25);
             // The play flag makes the sound fire only once, at frame 2, about 0.25 s in.
             if (framenum == 2 && play) { sound.Play(); play = false; }
             // Frame 25 arrives at about 3.1 s. The clamp holds it at 25, so every later draw sets

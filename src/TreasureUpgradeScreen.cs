@@ -146,7 +146,7 @@ namespace GarlaRa {
 
             ScreenManager.SpriteBatch.Draw(ScreenManager.ShopScreenTexture, Vector2.Zero, Color.White);
             Viewport Viewport = ScreenManager.Game.GraphicsDevice.Viewport;
-            Vector2 position = new Vector2((int)(Viewport.Width / 2 + 20), (ScreenManager.Game.GraphicsDevice.Viewport.Height / 2 - 260));
+            Vector2 position = new Vector2(Viewport.Width / 2 + 20, (ScreenManager.Game.GraphicsDevice.Viewport.Height / 2 - 260));
 
             // After a purchase removes the last entry the selection would be out of range; one
             // step back keeps it valid.

@@ -643,7 +643,7 @@ namespace GarlaRa
                     this.destinationReached = true;
                     // destReached is capped at 1, so it is 1 while docked and 0 while sailing.
                     this.destReached++;
-                    this.destReached = (int)MathHelper.Clamp(this.destReached, 0, 1);
+                    this.destReached = MathHelper.Clamp(this.destReached, 0, 1);
                 }
                 else
                 {
@@ -660,7 +660,7 @@ namespace GarlaRa
                 {
                     this.destinationReached = true;
                     this.destReached++;
-                    this.destReached = (int)MathHelper.Clamp(this.destReached, 0, 1);
+                    this.destReached = MathHelper.Clamp(this.destReached, 0, 1);
                 }
                 else
                 {
@@ -677,7 +677,7 @@ namespace GarlaRa
                 {
                     this.destinationReached = true;
                     this.destReached++;
-                    this.destReached = (int)MathHelper.Clamp(this.destReached, 0, 1);
+                    this.destReached = MathHelper.Clamp(this.destReached, 0, 1);
                 }
                 else
                 {
@@ -694,7 +694,7 @@ namespace GarlaRa
                 {
                     this.destinationReached = true;
                     this.destReached++;
-                    this.destReached = (int)MathHelper.Clamp(this.destReached, 0, 1);
+                    this.destReached = MathHelper.Clamp(this.destReached, 0, 1);
                 }
                 else
                 {
@@ -711,7 +711,7 @@ namespace GarlaRa
                 {
                     this.destinationReached = true;
                     this.destReached++;
-                    this.destReached = (int)MathHelper.Clamp(this.destReached, 0, 1);
+                    this.destReached = MathHelper.Clamp(this.destReached, 0, 1);
                 }
                 else
                 {
@@ -728,7 +728,7 @@ namespace GarlaRa
                 {
                     this.destinationReached = true;
                     this.destReached++;
-                    this.destReached = (int)MathHelper.Clamp(this.destReached, 0, 1);
+                    this.destReached = MathHelper.Clamp(this.destReached, 0, 1);
                 }
                 else
                 {
@@ -745,7 +745,7 @@ namespace GarlaRa
                 {
                     this.destinationReached = true;
                     this.destReached++;
-                    this.destReached = (int)MathHelper.Clamp(this.destReached, 0, 1);
+                    this.destReached = MathHelper.Clamp(this.destReached, 0, 1);
                 }
                 else
                 {
@@ -762,7 +762,7 @@ namespace GarlaRa
                 {
                     this.destinationReached = true;
                     this.destReached++;
-                    this.destReached = (int)MathHelper.Clamp(this.destReached, 0, 1);
+                    this.destReached = MathHelper.Clamp(this.destReached, 0, 1);
                 }
                 else
                 {
