@@ -242,7 +242,7 @@ namespace GarlaRa
                     Accepted(this, new PlayerIndexEventArgs(playerIndex));
                 }
 
-                if ((int)currentWeapon == 0)
+                if (currentWeapon == CurrentWeapon.Pistol)
                     UpgradePistolSelected();
                 else if (currentWeapon == CurrentWeapon.Shotgun)
                     UpgradeShotgunSelected();
@@ -440,7 +440,7 @@ namespace GarlaRa
             }
 
             //description of the next upgrade for the weapon being viewed
-            if ((int)currentWeapon == 0)    //or pistol
+            if (currentWeapon == CurrentWeapon.Pistol)    //or pistol
             {
                 if (player.pistolLevel == 0)
                     descriptionText = "Upgrade description:\nLevel 2 upgrade\nLaser sight \n(Increased player accuracy)";
@@ -472,7 +472,7 @@ namespace GarlaRa
             spriteBatch.DrawString(font, descriptionText, new Vector2(descriptionRect.X, descriptionRect.Y), Color.Black);
 
             //weapon rectangle, can have things in it as well
-            if ((int)currentWeapon == 0) //pistol
+            if (currentWeapon == CurrentWeapon.Pistol) //pistol
                 spriteBatch.Draw(pistolTexture, new Rectangle(weaponRect.X + 75, weaponRect.Y + 50, weaponRect.Width - 150, weaponRect.Height - 100), Color.White);
             else if (currentWeapon == CurrentWeapon.Shotgun) //shotgun
                 spriteBatch.Draw(shotgunTexture, new Rectangle(weaponRect.X + 75, weaponRect.Y + 50, weaponRect.Width - 150, weaponRect.Height - 100), Color.White);
@@ -485,7 +485,7 @@ namespace GarlaRa
             // wide with 21 pixel gaps.
             int levelRectSpacing = levelRect.Width/5-24;
 
-            if ((int)currentWeapon == 0) //pistol
+            if (currentWeapon == CurrentWeapon.Pistol) //pistol
             {
                 for (int i = 0; i < levelRects.Length; i++)
                 {
@@ -559,7 +559,7 @@ namespace GarlaRa
         /// </summary>
         int CurrentLevel(CurrentWeapon weapon)
         {
-            if ((int)weapon == 0)   //pistol
+            if (weapon == CurrentWeapon.Pistol)   //pistol
                 return player.pistolLevel;
             else
                 return player.shotgunLevel;
@@ -576,7 +576,7 @@ namespace GarlaRa
             int level = CurrentLevel(weapon);
 
             //tells cost for the next upgrade depending on what weapon
-            if ((int)weapon == 0)   //pistol
+            if (weapon == CurrentWeapon.Pistol)   //pistol
             {
                 if (level == 0)
                 {
