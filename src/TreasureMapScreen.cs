@@ -228,7 +228,7 @@ namespace GarlaRa
                             // trip parses. The size uses integer division by the 64x48 level cell:
                             // a 128-wide texture covers two map cells, and one narrower than 64
                             // gets zero width.
-                            Rectangle rec = new Rectangle(int.Parse(position.X.ToString()), int.Parse(position.Y.ToString()), tileWidth * (tiles[x, layer].Texture.Width / 64), tileHeight * (tiles[x, layer].Texture.Height / 48));
+                            Rectangle rec = new Rectangle(int.Parse(position.X.ToString()), int.Parse(position.Y.ToString()), tileWidth * (tiles[x, layer].Texture.Width / Tile.Width), tileHeight * (tiles[x, layer].Texture.Height / Tile.Height));
 
                             // A tile is kept if either its top-left or bottom-right corner lies in
                             // the viewport, so edge tiles can overhang it. Anim tiles, artifacts
@@ -261,7 +261,7 @@ namespace GarlaRa
                 {
                     // World pixels go to map cells via the 64x48 level cell, truncated to whole
                     // cells, plus the same 3-cell margin as the tiles.
-                    Vector2 pos = new Vector2((a.Position.X / 64) + 3, (a.Position.Y / 48) + 3);
+                    Vector2 pos = new Vector2((a.Position.X / Tile.Width) + 3, (a.Position.Y / Tile.Height) + 3);
                     Rectangle r = new Rectangle(((int)pos.X * tileWidth) + (int)mapPosition.X, ((int)pos.Y * tileHeight) + (int)mapPosition.Y, tileWidth, tileHeight);
 
                     if (viewportRect.Contains(r))
@@ -271,7 +271,7 @@ namespace GarlaRa
                 // draw artifacts
                 foreach (Artifact a in player.Level.artifacts)
                 {
-                    Vector2 pos = new Vector2((a.Position.X / 64) + 3, (a.Position.Y / 48) + 3);
+                    Vector2 pos = new Vector2((a.Position.X / Tile.Width) + 3, (a.Position.Y / Tile.Height) + 3);
                     Rectangle r = new Rectangle(((int)pos.X * tileWidth) + (int)mapPosition.X, ((int)pos.Y * tileHeight) + (int)mapPosition.Y, tileWidth, tileHeight);
 
                     if (viewportRect.Contains(r))
@@ -282,7 +282,7 @@ namespace GarlaRa
                 }
 
                 // draw player
-                Vector2 playerPosition = new Vector2((player.Position.X / 64) + 3, (player.Position.Y / 48) + 1);
+                Vector2 playerPosition = new Vector2((player.Position.X / Tile.Width) + 3, (player.Position.Y / Tile.Height) + 1);
                 Rectangle playerRect = new Rectangle(((int)playerPosition.X * tileWidth) + (int)mapPosition.X, ((int)playerPosition.Y * tileHeight) + (int)mapPosition.Y, tileWidth, tileHeight * 2);
 
                 if (viewportRect.Contains(playerRect))
@@ -296,7 +296,7 @@ namespace GarlaRa
                 // Player2 is null in single-player levels, so its marker is skipped.
                 if (player.Level.Player2 != null)
                 {
-                    Vector2 playerPosition2 = new Vector2((player.Level.Player2.Position.X / 64) + 3, (player.Level.Player2.Position.Y / 48) + 1);
+                    Vector2 playerPosition2 = new Vector2((player.Level.Player2.Position.X / Tile.Width) + 3, (player.Level.Player2.Position.Y / Tile.Height) + 1);
                     Rectangle player2Rect = new Rectangle(((int)playerPosition2.X * tileWidth) + (int)mapPosition.X, ((int)playerPosition2.Y * tileHeight) + (int)mapPosition.Y, tileWidth, tileHeight * 2);
 
                     if (viewportRect.Contains(player2Rect))
