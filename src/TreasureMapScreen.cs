@@ -89,7 +89,7 @@ namespace GarlaRa
 
             // This is evaluated once at load, so a purchase made while the screen is open is not
             // shown until it is reopened.
-            showCurrentMap = CurrentLevel(GameplayScreen.currentLevelNum);
+            showCurrentMap = IsMapPurchased(GameplayScreen.currentLevelNum);
 
             // The screen keeps a reference to the level's tile grid. Columns are dimension 0 and
             // rows are dimension 1.
@@ -350,7 +350,7 @@ namespace GarlaRa
         /// <summary>
         /// Returns true if the map for the given level has been purchased.
         /// </summary>
-        private bool CurrentLevel(int curLevel)
+        private bool IsMapPurchased(int curLevel)
         {
 
             bool ret = false;
