@@ -28,7 +28,7 @@ namespace GarlaRa
         private float cloud2Position = 0;
         public bool playMusic = false;
         public bool isPauseMenu = false;
-        public bool debug = false;
+        public bool showHelp = false;
         GamePadState prevGps = GamePad.GetState(LogicalGamer.GetPlayerIndex(LogicalGamerIndex.One), GamePadDeadZone.Circular);
 
         private Texture2D buttonBack;
@@ -160,17 +160,17 @@ namespace GarlaRa
         /// </summary>
         public override void HandleInput(InputState input)
         {
-            // Each new press of X flips debug; no sound plays for it.
+            // Each new press of X flips showHelp; no sound plays for it.
             PlayerIndex playerIndex;
             if (input.IsNewButtonPress(Buttons.X, ControllingPlayer, out playerIndex))
             {
-                if (!debug)
+                if (!showHelp)
                 {
-                    debug = true;
+                    showHelp = true;
                 }
                 else
                 {
-                    debug = false;
+                    showHelp = false;
                 }
             }
             

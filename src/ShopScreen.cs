@@ -239,7 +239,7 @@ namespace GarlaRa
             textGlyphX.Draw(Color.Blue);
 
             // The help overlay is drawn last inside this batch, so it covers the shop art.
-            if (debug == true)
+            if (showHelp == true)
             {
                 ScreenManager.SpriteBatch.Draw(helpTexture, Vector2.Zero, Color.White);
             }

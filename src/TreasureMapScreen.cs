@@ -24,7 +24,7 @@ namespace GarlaRa
         Texture2D animTexture;
         Texture2D helpTexture;
         Texture2D buttonBack;
-        bool debug = false;
+        bool showHelp = false;
 
         XBox360TextGlyph x360TxtGlyphB;
         XBox360TextGlyph x360TxtGlyphX;
@@ -159,8 +159,8 @@ namespace GarlaRa
             // x button
             if (input.IsNewButtonPress(Buttons.X, ControllingPlayer, out playerIndex))
             {
-                if (debug) debug = false;
-                else debug = true;
+                if (showHelp) showHelp = false;
+                else showHelp = true;
             }
 
             // back
@@ -314,8 +314,8 @@ namespace GarlaRa
                 x360TxtGlyphX.Draw(Color.Black);
                 x360TxtGlyphLS.Draw(Color.Black);
 
-                // help / debug
-                if (debug)
+                // help
+                if (showHelp)
                     spriteBatch.Draw(helpTexture, new Vector2(500, 0), Color.White);
             }
             else

@@ -44,7 +44,7 @@ namespace GarlaRa
 
         bool[] upgrade;
 
-        bool debugMode;
+        bool showHelp;
 
         XBox360TextGlyph x360TxtGlyphLB;
         XBox360TextGlyph x360TxtGlyphRB;
@@ -180,16 +180,16 @@ namespace GarlaRa
         public override void HandleInput(InputState input)
         {
             PlayerIndex playerIndex;
-            //toggles debug mode for help screen button
+            //toggles the help screen for the help button
             if (input.IsNewButtonPress(Buttons.X, ControllingPlayer, out playerIndex))
             {
-                if (debugMode == true)
+                if (showHelp == true)
                 {
-                    debugMode = false;
+                    showHelp = false;
                 }
                 else
                 {
-                    debugMode = true;
+                    showHelp = true;
                 }
             }
 
@@ -546,7 +546,7 @@ namespace GarlaRa
             spriteBatch.DrawString(font, "Current Level", new Vector2(levelRect.X + 20, levelRect.Y + 20), Color.Black); //level text
 
             // Drawn last so the help image covers everything else.
-            if (debugMode == true)
+            if (showHelp == true)
             {
                 spriteBatch.Draw(helpTexture, Vector2.Zero, Color.White);
             }

@@ -77,7 +77,7 @@ namespace GarlaRa
         /// <summary>
         /// Determines if the help overlay is shown.
         /// </summary>
-        private bool debug;
+        private bool showHelp;
 
         /// <summary>
         /// Defines the worldMap texture.
@@ -336,13 +336,13 @@ namespace GarlaRa
             PlayerIndex playerIndex;
             if (input.IsNewButtonPress(Buttons.X, this.ControllingPlayer, out playerIndex))
             {
-                if (!debug)
+                if (!showHelp)
                 {
-                    debug = true;
+                    showHelp = true;
                 }
                 else
                 {
-                    debug = false;
+                    showHelp = false;
                 }
             }
 
@@ -953,7 +953,7 @@ namespace GarlaRa
             this.x360TxtGlyphBack.Draw(Color.Black);
 
             // The help overlay is drawn last so it covers the map and the glyphs.
-            if (debug)
+            if (showHelp)
             {
                 spriteBatch.Draw(this.helpTexture, Vector2.Zero, Color.White);
             }
