@@ -150,19 +150,19 @@ namespace GarlaRa
         private XBox360TextGlyph x360TxtGlyphBack;
 
         /// <summary>
-        /// Defines the x360TxtGlyphX.
-        /// </summary>
-        private XBox360TextGlyph x360TxtGlyphX;
-
-        /// <summary>
-        /// Defines the x360TxtGlyphY.
-        /// </summary>
-        private XBox360TextGlyph x360TxtGlyphY;
-
-        /// <summary>
         /// Defines the x360TxtGlyphRT.
         /// </summary>
         private XBox360TextGlyph x360TxtGlyphRT;
+
+        /// <summary>
+        /// Defines the x360TxtGlyphLT.
+        /// </summary>
+        private XBox360TextGlyph x360TxtGlyphLT;
+
+        /// <summary>
+        /// Defines the x360TxtGlyphX.
+        /// </summary>
+        private XBox360TextGlyph x360TxtGlyphX;
 
         /// <summary>
         /// Defines the shipPosition.
@@ -285,13 +285,13 @@ namespace GarlaRa
                     this.ScreenManager.GraphicsDevice.Viewport.Width - 300,
                     this.ScreenManager.GraphicsDevice.Viewport.Height - 200);
 
-            this.x360TxtGlyphRT = new XBox360TextGlyph(
+            this.x360TxtGlyphX = new XBox360TextGlyph(
                    this.ScreenManager.SpriteBatch,
                    this.ScreenManager.Font, this.ScreenManager.Game.Content);
-            this.x360TxtGlyphRT.LoadContent();
-            this.x360TxtGlyphRT.Scale = Vector2.One;
-            this.x360TxtGlyphRT.Text = "$XBOX360_X$ Help";
-            this.x360TxtGlyphRT.Position = new Vector2(
+            this.x360TxtGlyphX.LoadContent();
+            this.x360TxtGlyphX.Scale = Vector2.One;
+            this.x360TxtGlyphX.Text = "$XBOX360_X$ Help";
+            this.x360TxtGlyphX.Position = new Vector2(
                 this.ScreenManager.GraphicsDevice.Viewport.Width - 300,
                     this.ScreenManager.GraphicsDevice.Viewport.Height - 250);
 
@@ -305,24 +305,24 @@ namespace GarlaRa
             this.x360TxtGlyphBack.Scale = Vector2.One;
             this.x360TxtGlyphBack.Text = "$XBOX360_B$ Back";
 
-            this.x360TxtGlyphX = new XBox360TextGlyph(
+            this.x360TxtGlyphRT = new XBox360TextGlyph(
                this.ScreenManager.SpriteBatch,
                this.ScreenManager.Font, this.ScreenManager.Game.Content);
-            this.x360TxtGlyphX.LoadContent();
+            this.x360TxtGlyphRT.LoadContent();
             // This anchor needs seafloorTexture to be loaded already. That is why the island
             // textures are loaded before these glyphs.
-            this.x360TxtGlyphX.Position = new Vector2(positions[6].X + seafloorTexture.Width / 3 - 15f, positions[6].Y + seafloorTexture.Height / 2 - 15f);
-            this.x360TxtGlyphX.Scale = new Vector2(2f, 2f);
-            this.x360TxtGlyphX.Text = "$XBOX360_RightTrigger$";
+            this.x360TxtGlyphRT.Position = new Vector2(positions[6].X + seafloorTexture.Width / 3 - 15f, positions[6].Y + seafloorTexture.Height / 2 - 15f);
+            this.x360TxtGlyphRT.Scale = new Vector2(2f, 2f);
+            this.x360TxtGlyphRT.Text = "$XBOX360_RightTrigger$";
 
 
-            this.x360TxtGlyphY = new XBox360TextGlyph(
+            this.x360TxtGlyphLT = new XBox360TextGlyph(
                this.ScreenManager.SpriteBatch,
                this.ScreenManager.Font, this.ScreenManager.Game.Content);
-            this.x360TxtGlyphY.LoadContent();
-            this.x360TxtGlyphY.Position = new Vector2(positions[7].X + shadowTexture.Width / 3 - 15f, positions[7].Y + shadowTexture.Height / 2 - 15f);
-            this.x360TxtGlyphY.Scale = new Vector2(2f, 2f);
-            this.x360TxtGlyphY.Text = "$XBOX360_LeftTrigger$";
+            this.x360TxtGlyphLT.LoadContent();
+            this.x360TxtGlyphLT.Position = new Vector2(positions[7].X + shadowTexture.Width / 3 - 15f, positions[7].Y + shadowTexture.Height / 2 - 15f);
+            this.x360TxtGlyphLT.Scale = new Vector2(2f, 2f);
+            this.x360TxtGlyphLT.Text = "$XBOX360_LeftTrigger$";
         }
 
         /// <summary>
@@ -895,7 +895,7 @@ namespace GarlaRa
                     spriteBatch.Draw(this.seafloorTexture, this.positions[6], Color.Black);
                 }
 
-                x360TxtGlyphX.Draw(Color.Black);
+                x360TxtGlyphRT.Draw(Color.Black);
             }
             else
             {
@@ -929,7 +929,7 @@ namespace GarlaRa
                     spriteBatch.Draw(this.shadowTexture, this.positions[7], Color.Black);
                 }
 
-                x360TxtGlyphY.Draw(Color.Black);
+                x360TxtGlyphLT.Draw(Color.Black);
             }
             else
             {
@@ -949,7 +949,7 @@ namespace GarlaRa
 
             this.x360TxtGlyphA.Draw(Color.Black);
             this.x360TxtGlyphLS.Draw(Color.Black);
-            this.x360TxtGlyphRT.Draw(Color.Blue);
+            this.x360TxtGlyphX.Draw(Color.Blue);
             this.x360TxtGlyphBack.Draw(Color.Black);
 
             // The help overlay is drawn last so it covers the map and the glyphs.
