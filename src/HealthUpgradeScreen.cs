@@ -68,9 +68,9 @@ namespace GarlaRa
             {
                 if (player.money >= 150)
                 {
-                    MessageBoxScreen healthDoubleJump = new MessageBoxScreen("Increase max health by 1 for 150 Money ?", false);
-                    healthDoubleJump.Accepted += Health1Accepted;
-                    this.ScreenManager.AddScreen(healthDoubleJump, ControllingPlayer);
+                    MessageBoxScreen confirmUpgradeMessageBox = new MessageBoxScreen("Increase max health by 1 for 150 Money ?", false);
+                    confirmUpgradeMessageBox.Accepted += Health1Accepted;
+                    this.ScreenManager.AddScreen(confirmUpgradeMessageBox, ControllingPlayer);
                 }
                 else
                 {
@@ -81,9 +81,9 @@ namespace GarlaRa
             {
                 if (player.money >= 300)
                 {
-                    MessageBoxScreen healthDoubleJump = new MessageBoxScreen("Increase max health by 1 for 300 Money ?", false);
-                    healthDoubleJump.Accepted += Health2Accepted;
-                    this.ScreenManager.AddScreen(healthDoubleJump, ControllingPlayer);
+                    MessageBoxScreen confirmUpgradeMessageBox = new MessageBoxScreen("Increase max health by 1 for 300 Money ?", false);
+                    confirmUpgradeMessageBox.Accepted += Health2Accepted;
+                    this.ScreenManager.AddScreen(confirmUpgradeMessageBox, ControllingPlayer);
                 }
                 else
                 {
@@ -94,9 +94,9 @@ namespace GarlaRa
             {
                 if (player.money >= 500)
                 {
-                    MessageBoxScreen healthDoubleJump = new MessageBoxScreen("Increase max health by 1 for 500 Money ?", false);
-                    healthDoubleJump.Accepted += Health3Accepted;
-                    this.ScreenManager.AddScreen(healthDoubleJump, ControllingPlayer);
+                    MessageBoxScreen confirmUpgradeMessageBox = new MessageBoxScreen("Increase max health by 1 for 500 Money ?", false);
+                    confirmUpgradeMessageBox.Accepted += Health3Accepted;
+                    this.ScreenManager.AddScreen(confirmUpgradeMessageBox, ControllingPlayer);
                 }
                 else
                 {
