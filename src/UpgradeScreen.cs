@@ -165,12 +165,12 @@ namespace GarlaRa
             invAmt[2] = player.platinum;
             invAmt[3] = player.money;
 
-            int[] daili = CurrentUpgradeValues(currentWeapon);
+            int[] nextCost = CurrentUpgradeValues(currentWeapon);
             for (int i = 0; i < invAmt.Length; i++)
             {
                 // Right-aligns each string to metalRect's right edge. A wider number moves its
                 // start left.
-                textSize[i] = ScreenManager.Font.MeasureString(invAmt[i].ToString() + "/" + daili[i]);
+                textSize[i] = ScreenManager.Font.MeasureString(invAmt[i].ToString() + "/" + nextCost[i]);
 
                 positions[i].X = metalRect.X + metalRect.Width - textSize[i].X;
                 positions[i].Y = height * i + metalRect.Y;
@@ -203,11 +203,11 @@ namespace GarlaRa
                     currentWeapon = CurrentWeapon.Shotgun;
 
                 // The cost column depends on the weapon in view, so the strings are remeasured.
-                int[] daili = CurrentUpgradeValues(currentWeapon);
+                int[] nextCost = CurrentUpgradeValues(currentWeapon);
 
                 for (int i = 0; i < invAmt.Length; i++)
                 {
-                    textSize[i] = ScreenManager.Font.MeasureString(invAmt[i].ToString() + "/" + daili[i]);
+                    textSize[i] = ScreenManager.Font.MeasureString(invAmt[i].ToString() + "/" + nextCost[i]);
 
                     positions[i].X = metalRect.X + metalRect.Width - textSize[i].X;
                     positions[i].Y = height * i + metalRect.Y;
@@ -222,11 +222,11 @@ namespace GarlaRa
                 if ((int)currentWeapon > 1)
                     currentWeapon = CurrentWeapon.Pistol;
 
-                int[] daili = CurrentUpgradeValues(currentWeapon);
+                int[] nextCost = CurrentUpgradeValues(currentWeapon);
 
                 for (int i = 0; i < invAmt.Length; i++)
                 {
-                    textSize[i] = ScreenManager.Font.MeasureString(invAmt[i].ToString() + "/" + daili[i]);
+                    textSize[i] = ScreenManager.Font.MeasureString(invAmt[i].ToString() + "/" + nextCost[i]);
 
                     positions[i].X = metalRect.X + metalRect.Width - textSize[i].X;
                     positions[i].Y = height * i + metalRect.Y;
@@ -307,7 +307,7 @@ namespace GarlaRa
             player.AwardUpgradeOnce = true;
 
             // Read after the increment, so the display shows the next level's cost.
-            int[] daili = CurrentUpgradeValues(currentWeapon);
+            int[] nextCost = CurrentUpgradeValues(currentWeapon);
 
             //takes away player resoureces
             for (int i = 0; i < invAmt.Length; i++)
@@ -315,7 +315,7 @@ namespace GarlaRa
                 // Deducts from the screen copy and remeasures in one pass. The player fields are
                 // deducted below.
                 invAmt[i] = invAmt[i] - upgradeCost[i];
-                textSize[i] = ScreenManager.Font.MeasureString(invAmt[i].ToString() + "/" + daili[i]);
+                textSize[i] = ScreenManager.Font.MeasureString(invAmt[i].ToString() + "/" + nextCost[i]);
 
                 positions[i].X = metalRect.X + metalRect.Width - textSize[i].X;
                 positions[i].Y = height * i + metalRect.Y;
@@ -381,13 +381,13 @@ namespace GarlaRa
 
             player.AwardUpgradeOnce = true;
 
-            int[] daili = CurrentUpgradeValues(currentWeapon);
+            int[] nextCost = CurrentUpgradeValues(currentWeapon);
 
             //takes away player resoureces
             for (int i = 0; i < invAmt.Length; i++)
             {
                 invAmt[i] = invAmt[i] - upgradeCost[i];
-                textSize[i] = ScreenManager.Font.MeasureString(invAmt[i].ToString() + "/" + daili[i]);
+                textSize[i] = ScreenManager.Font.MeasureString(invAmt[i].ToString() + "/" + nextCost[i]);
 
                 positions[i].X = metalRect.X + metalRect.Width - textSize[i].X;
                 positions[i].Y = height * i + metalRect.Y;
@@ -429,12 +429,12 @@ namespace GarlaRa
             types[2] = "Platinum";
             types[3] = "Money";
 
-            int[] daili = CurrentUpgradeValues(currentWeapon);
+            int[] nextCost = CurrentUpgradeValues(currentWeapon);
 
             //Draws Medal, Steel, Platinum, Money in top right
             for (int i = 0; i < invAmt.Length; i++)
             {
-                spriteBatch.DrawString(font, invAmt[i] + "/" + daili[i].ToString(), positions[i], Color.Black);
+                spriteBatch.DrawString(font, invAmt[i] + "/" + nextCost[i].ToString(), positions[i], Color.Black);
 
                 spriteBatch.DrawString(font, types[i], new Vector2(metalRect.X - 10, positions[i].Y), Color.Black);
             }
