@@ -292,8 +292,8 @@ namespace GarlaRa
             //if not say they already did
             else
             {
-                MessageBoxScreen insufficientResources = new MessageBoxScreen("All upgrades purchased!");
-                ScreenManager.AddScreen(insufficientResources, ControllingPlayer);
+                MessageBoxScreen allUpgradesPurchased = new MessageBoxScreen("All upgrades purchased!");
+                ScreenManager.AddScreen(allUpgradesPurchased, ControllingPlayer);
             }
         }
 
@@ -367,8 +367,8 @@ namespace GarlaRa
             //if not say they already did
             else
             {
-                MessageBoxScreen insufficientResources = new MessageBoxScreen("All upgrades purchased!");
-                ScreenManager.AddScreen(insufficientResources, ControllingPlayer);
+                MessageBoxScreen allUpgradesPurchased = new MessageBoxScreen("All upgrades purchased!");
+                ScreenManager.AddScreen(allUpgradesPurchased, ControllingPlayer);
             }
         }
 
@@ -621,23 +621,23 @@ namespace GarlaRa
         //returns true only if every upgradeCurrent[Index] >= upgradeMax[Index]
         bool CanYouUpgrade(int[] upgradeCurrent, int[] upgradeMax)
         {
-            bool [] prevents = new bool[4];
-            bool youAre = false;
+            bool [] enough = new bool[4];
+            bool canUpgrade = false;
 
             for (int i = 0; i < upgradeCurrent.Length; i++)
             {
                 if (upgradeCurrent[i] >= upgradeMax[i])
-                    prevents[i] = true;
+                    enough[i] = true;
                 else
-                    prevents[i] = false;
+                    enough[i] = false;
             }
 
-            if (prevents[0] == true && prevents[1] == true && prevents[2] == true && prevents[3] == true)
-                youAre = true;
+            if (enough[0] == true && enough[1] == true && enough[2] == true && enough[3] == true)
+                canUpgrade = true;
             else
-                youAre = false;
+                canUpgrade = false;
 
-            return youAre;
+            return canUpgrade;
         }
     }
 }
