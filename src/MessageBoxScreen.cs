@@ -29,7 +29,7 @@ namespace GarlaRa
         XBox360TextGlyph textGlyphX;
         XBox360TextGlyph textGlyphY;
 
-        bool popup;
+        bool levelSelect;
         Texture2D gradientTexture;
         XBox360TextGlyph textGlyph;
         bool OK;
@@ -50,7 +50,7 @@ namespace GarlaRa
 
         public MessageBoxScreen()
         {
-            popup = true; 
+            levelSelect = true; 
         
             IsPopup = true;
 
@@ -61,7 +61,7 @@ namespace GarlaRa
         /// <summary>
         /// Level-select mode. The world picks which three level numbers the Y, X and A buttons
         /// load, and level1, level2 and level3 are only the names drawn beside those buttons. OK
-        /// stays false here, but its prompt glyph is never drawn while popup is true.
+        /// stays false here, but its prompt glyph is never drawn while levelSelect is true.
         /// </summary>
         public MessageBoxScreen(int world, string level1, string level2, string level3)
             :this()
@@ -114,7 +114,7 @@ namespace GarlaRa
                 textGlyph.Text = "$XBOX360_A$ Accept  $XBOX360_B$ Cancel";
             }
 
-            if (popup)
+            if (levelSelect)
             {
                 textGlyphY = new XBox360TextGlyph(ScreenManager.SpriteBatch,
                     ScreenManager.Font, content);
@@ -157,7 +157,7 @@ namespace GarlaRa
 
             // The checks below run one after another rather than as an else-chain. A single frame
             // can therefore act on more than one new press.
-            if (popup)
+            if (levelSelect)
             {
                 if (world == 1)
                 {
@@ -590,7 +590,7 @@ namespace GarlaRa
 
             // The single prompt glyph belongs to confirmation mode only. Level-select mode uses
             // the four separate glyphs instead.
-            if (!popup)
+            if (!levelSelect)
             {
                 textGlyph.Draw(Color.Black);
             }
@@ -598,7 +598,7 @@ namespace GarlaRa
             
 
 
-            if (popup)
+            if (levelSelect)
             {
                 #region pop up
                 // Only the top-left corner of this rectangle is used: it is the panel centre. The
