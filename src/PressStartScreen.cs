@@ -48,10 +48,10 @@ namespace GarlaRa
                 }
             }
 
-            PromptMe();
+            PromptForSaveDevice();
         }
 
-        private void PromptMe()
+        private void PromptForSaveDevice()
         {
             SharedSaveDevice saveDevice = new SharedSaveDevice("Synenor");
             ScreenManager.Game.Components.Add(saveDevice);
