@@ -89,10 +89,10 @@ namespace GarlaRa
         public override void HandleInput(InputState input)
         {
             base.HandleInput(input);
-            PlayerIndex x;
+            PlayerIndex playerIndex;
             // Y opens a message composer for logical player one. Any exception from the Guide is
             // swallowed so the menu keeps running.
-            if (input.IsNewButtonPress(Buttons.Y, ControllingPlayer, out x))
+            if (input.IsNewButtonPress(Buttons.Y, ControllingPlayer, out playerIndex))
             {
                 try
                 {
