@@ -143,7 +143,7 @@ namespace GarlaRa
 
             Viewport viewport1 = ScreenManager.Game.GraphicsDevice.Viewport;
             // Offset from the screen centre; on a 1280x720 viewport this is (860, 60).
-            Vector2 viewportSize1 = new Vector2(viewport1.Width / 2 + 220, ScreenManager.Game.GraphicsDevice.Viewport.Height / 2 - 300);
+            Vector2 infoPosition = new Vector2(viewport1.Width / 2 + 220, ScreenManager.Game.GraphicsDevice.Viewport.Height / 2 - 300);
 
             string infoMessage = "";
             if (selectedEntry == 0)
@@ -155,21 +155,19 @@ namespace GarlaRa
             if (selectedEntry == 3)
                 infoMessage = "";
 
-            int moneyInt = player.money;
-
             Viewport viewport = ScreenManager.Game.GraphicsDevice.Viewport;
             // Icon column is 120 px right of centre, with rows 100 px apart; on 1280x720 they sit
             // at y = 40, 140 and 240.
-            Vector2 viewportSize = new Vector2(viewport.Width / 2 + 120, ScreenManager.Game.GraphicsDevice.Viewport.Height / 2 - 320);
+            Vector2 iconPosition = new Vector2(viewport.Width / 2 + 120, ScreenManager.Game.GraphicsDevice.Viewport.Height / 2 - 320);
 
        
-            ScreenManager.SpriteBatch.Draw(medalsTexture, new Vector2(viewportSize.X, viewportSize.Y + 0 ), Color.White);
-            ScreenManager.SpriteBatch.Draw(steelTexture, new Vector2(viewportSize.X, viewportSize.Y + 100), Color.White);
-            ScreenManager.SpriteBatch.Draw(platinumTexture, new Vector2(viewportSize.X, viewportSize.Y + 200), Color.White);
+            ScreenManager.SpriteBatch.Draw(medalsTexture, new Vector2(iconPosition.X, iconPosition.Y + 0 ), Color.White);
+            ScreenManager.SpriteBatch.Draw(steelTexture, new Vector2(iconPosition.X, iconPosition.Y + 100), Color.White);
+            ScreenManager.SpriteBatch.Draw(platinumTexture, new Vector2(iconPosition.X, iconPosition.Y + 200), Color.White);
             
-            ScreenManager.SpriteBatch.DrawString(ScreenManager.Font, "Money: " + moneyInt.ToString(), new Vector2(viewport.Width / 2 + 20, ScreenManager.Game.GraphicsDevice.Viewport.Height / 2 + 160), Color.Black);
-            ScreenManager.SpriteBatch.DrawString(ScreenManager.Font, upgradeConversionInfo, new Vector2(viewportSize1.X - 100, ScreenManager.Game.GraphicsDevice.Viewport.Height / 2 + 110), Color.Black);
-            ScreenManager.SpriteBatch.DrawString(ScreenManager.Font, infoMessage, new Vector2(viewportSize1.X + 100, ScreenManager.Game.GraphicsDevice.Viewport.Height / 2 + 160), Color.Black);
+            ScreenManager.SpriteBatch.DrawString(ScreenManager.Font, "Money: " + player.money.ToString(), new Vector2(viewport.Width / 2 + 20, ScreenManager.Game.GraphicsDevice.Viewport.Height / 2 + 160), Color.Black);
+            ScreenManager.SpriteBatch.DrawString(ScreenManager.Font, upgradeConversionInfo, new Vector2(infoPosition.X - 100, ScreenManager.Game.GraphicsDevice.Viewport.Height / 2 + 110), Color.Black);
+            ScreenManager.SpriteBatch.DrawString(ScreenManager.Font, infoMessage, new Vector2(infoPosition.X + 100, ScreenManager.Game.GraphicsDevice.Viewport.Height / 2 + 160), Color.Black);
             ScreenManager.SpriteBatch.End();
 
             // Called after this batch ends, so the menu entries are drawn over the shop art.
