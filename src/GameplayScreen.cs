@@ -854,16 +854,16 @@ namespace GarlaRa
                 spriteBatch.DrawString(ScreenManager.FontSmall, TextHint(hintLocation), hintLocation, Color.Black);
             }
 
-            Texture2D res = null;
+            Texture2D overlay = null;
             if (level.ReachedExit)
             {
                 if (currentLevelNum != 19)
                 {
-                    res = winOverlay;
+                    overlay = winOverlay;
                 }
                 else
                 {
-                    res = finalOverlay;
+                    overlay = finalOverlay;
                 }
 
             }else if (level.Player.IsAlive == false)
@@ -899,24 +899,24 @@ namespace GarlaRa
             }
            }
             
-            if (res != null)
+            if (overlay != null)
             {
-                Vector2 resolution = new Vector2(res.Width, res.Height);
+                Vector2 overlaySize = new Vector2(overlay.Width, overlay.Height);
                 // The win overlay is drawn full-frame from the origin. The final overlay instead
                 // stretches to the title-safe area in the level-19 branch, together with kill and
                 // death totals.
-                if (res != winOverlay && res != finalOverlay)
+                if (overlay != winOverlay && overlay != finalOverlay)
                 {
-                    spriteBatch.Draw(res, center - resolution / 2, Color.White);
+                    spriteBatch.Draw(overlay, center - overlaySize / 2, Color.White);
                 }
-                else if (res != finalOverlay)
+                else if (overlay != finalOverlay)
                 {
-                    spriteBatch.Draw(res, Vector2.Zero, Color.White);
+                    spriteBatch.Draw(overlay, Vector2.Zero, Color.White);
                 }
 
                 if (currentLevelNum == 19)
                 {
-                    spriteBatch.Draw(res, titleSafeArea, Color.White);
+                    spriteBatch.Draw(overlay, titleSafeArea, Color.White);
                     spriteBatch.DrawString(ScreenManager.Font, "Kills: " + Engine.saveData.killCount.ToString(), new Vector2(200, ScreenManager.TitleSafe.Y + ScreenManager.TitleSafe.Height - 100), Color.Black);
                     spriteBatch.DrawString(ScreenManager.Font, "Deaths: " + Engine.saveData.deathCount.ToString(), new Vector2(400, ScreenManager.TitleSafe.Y + ScreenManager.TitleSafe.Height - 100), Color.Black);
                 }
