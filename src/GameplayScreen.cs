@@ -290,9 +290,9 @@ namespace GarlaRa
                 // example, with 40-pixel tiles, X = 375 gives tile 9. Sign hints are matched
                 // against exact tile pairs, so moving a sign in a level file needs the pair here
                 // and in TextHint updated together.
-                float signPositionX = (float)Math.Floor(level.Player.Position.X / Tile.Width);
-                float signPositionY = (float)Math.Floor(level.Player.Position.Y / Tile.Height);
-                var groundCheck = new Vector2(signPositionX, signPositionY);
+                float groundCheckX = (float)Math.Floor(level.Player.Position.X / Tile.Width);
+                float groundCheckY = (float)Math.Floor(level.Player.Position.Y / Tile.Height);
+                var groundCheck = new Vector2(groundCheckX, groundCheckY);
                 var gamePadState = GamePad.GetState(LogicalGamer.GetPlayerIndex(LogicalGamerIndex.One), GamePadDeadZone.IndependentAxes);
                 
                 if (GameplayScreen.currentLevelNum == 0 && level.Player.IsAlive && level.ReachedExit == false && initialHint == true)
