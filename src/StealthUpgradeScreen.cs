@@ -220,18 +220,18 @@ namespace GarlaRa
 
                 // The measured text has two spaces, while the drawn "Money: " has one. This starts
                 // the price label one space after the money amount, on the same line.
-                float titleWidth = ScreenManager.Font.MeasureString("Money:  " + player.money.ToString()).X;
+                float moneyLength = ScreenManager.Font.MeasureString("Money:  " + player.money.ToString()).X;
                 if (player.maxStealthTime == 2f)
                 {
-                    ScreenManager.SpriteBatch.DrawString(ScreenManager.Font, "Stealth +2 = 75 Money", new Vector2(ScreenManager.Game.GraphicsDevice.Viewport.Width / 2 + 20 + titleWidth, ScreenManager.Game.GraphicsDevice.Viewport.Height / 2 + 160), Color.Black);
+                    ScreenManager.SpriteBatch.DrawString(ScreenManager.Font, "Stealth +2 = 75 Money", new Vector2(ScreenManager.Game.GraphicsDevice.Viewport.Width / 2 + 20 + moneyLength, ScreenManager.Game.GraphicsDevice.Viewport.Height / 2 + 160), Color.Black);
                 }
                 else if (player.maxStealthTime == 4f)
                 {
-                    ScreenManager.SpriteBatch.DrawString(ScreenManager.Font, "Stealth +2 = 225 Money", new Vector2(ScreenManager.Game.GraphicsDevice.Viewport.Width / 2 + 20 + titleWidth, ScreenManager.Game.GraphicsDevice.Viewport.Height / 2 + 160), Color.Black);
+                    ScreenManager.SpriteBatch.DrawString(ScreenManager.Font, "Stealth +2 = 225 Money", new Vector2(ScreenManager.Game.GraphicsDevice.Viewport.Width / 2 + 20 + moneyLength, ScreenManager.Game.GraphicsDevice.Viewport.Height / 2 + 160), Color.Black);
                 }
                 else if (player.maxStealthTime == 6f)
                 {
-                    ScreenManager.SpriteBatch.DrawString(ScreenManager.Font, "Stealth +2 = 400 Money", new Vector2(ScreenManager.Game.GraphicsDevice.Viewport.Width / 2 + 20 + titleWidth, ScreenManager.Game.GraphicsDevice.Viewport.Height / 2 + 160), Color.Black);
+                    ScreenManager.SpriteBatch.DrawString(ScreenManager.Font, "Stealth +2 = 400 Money", new Vector2(ScreenManager.Game.GraphicsDevice.Viewport.Width / 2 + 20 + moneyLength, ScreenManager.Game.GraphicsDevice.Viewport.Height / 2 + 160), Color.Black);
                 }
 
             ScreenManager.SpriteBatch.End();
