@@ -92,9 +92,7 @@ namespace GarlaRa
             ScreenManager.FadeBackBufferToBlack(TransitionAlpha * 2 / 3);
             var viewport = ScreenManager.GraphicsDevice.Viewport;
 
-            byte fade = TransitionAlpha;
-
-            Color color = Color.White * (fade / 255f);
+            Color color = Color.White * (TransitionAlpha / 255f);
 
             // Begin drawing
             timer += (float)gameTime.ElapsedGameTime.TotalSeconds * 8;

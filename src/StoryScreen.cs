@@ -80,9 +80,7 @@ namespace GarlaRa
             ScreenManager.FadeBackBufferToBlack(TransitionAlpha * 2 / 3);
 
 
-            byte fade = TransitionAlpha;
-            
-            var color = Color.White * (fade / 255f);
+            var color = Color.White * (TransitionAlpha / 255f);
             
             spriteBatch.Begin();
 
