@@ -156,14 +156,14 @@ namespace GarlaRa {
             // Entries are laid out in two columns, the first holding the extra entry when the
             // count is odd. With 5 entries, indices 0-2 go left and 3-4 right, so index 3 sits in
             // row 3 - 2 - 1 = 0.
-            int evenSpacing = MenuEntries.Count % 2;
+            int odd = MenuEntries.Count % 2;
             for (int i = 0; i < MenuEntries.Count; i++) {
                 // Only the selected entry gets the map picture, 100 pixels per row, with the right
                 // column 240 pixels across.
                 if (i == selectedEntry && i <= (MenuEntries.Count - 1) / 2) {
                     ScreenManager.SpriteBatch.Draw(treasureTexture, new Vector2(position.X, position.Y + (i * 100)), Color.White);
                 } else if (i == selectedEntry && i > (MenuEntries.Count - 1) / 2) {
-                    if (evenSpacing == 0) {
+                    if (odd == 0) {
                         ScreenManager.SpriteBatch.Draw(treasureTexture, new Vector2(position.X + 240, position.Y + ((i - MenuEntries.Count / 2) * 100)), Color.White);
                     } else {
                         ScreenManager.SpriteBatch.Draw(treasureTexture, new Vector2(position.X + 240, position.Y + ((i - (MenuEntries.Count / 2) - 1) * 100)), Color.White);
