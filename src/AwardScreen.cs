@@ -47,7 +47,7 @@ namespace GarlaRa
             {
                 // The callback stores the result in Engine.loadData, so the fields are copied only
                 // after Load has returned.
-                Engine.SaveDevice.Load(Engine.fileName1, this.DeserializeTest);
+                Engine.SaveDevice.Load(Engine.fileName1, this.DeserializeSaveData);
                 this.awardComplete = Engine.loadData.awardComplete;
                 this.awardNoDeath = Engine.loadData.awardNoDeath;
                 this.awardNoShoot = Engine.loadData.awardNoShoot;
@@ -59,7 +59,7 @@ namespace GarlaRa
         /// <summary>
         /// Replaces Engine.loadData with the deserialized object, which the caller then reads.
         /// </summary>
-        private void DeserializeTest(System.IO.Stream stream)
+        private void DeserializeSaveData(System.IO.Stream stream)
         {
             // Loading from a file
             XmlSerializer xmlSerializer = new XmlSerializer(typeof(SaveGameDataNew));
@@ -126,7 +126,7 @@ namespace GarlaRa
             imageColors[5] = Color.DarkSlateBlue;
 
             spriteBatch.Begin();
-            spriteBatch.Draw(this.background, new Vector2(0f, 0f), Color.White);
+            spriteBatch.Draw(this.background, Vector2.Zero, Color.White);
 
             // Screen coordinates of each award's top-left corner, because the origin passed to
             // Draw is zero. Rotation and the 0.75 scale are applied around that corner.
@@ -141,16 +141,16 @@ namespace GarlaRa
                 // Each angle is given in degrees and converted to radians, so PI / 180 * 2 is a
                 // tilt of about 0.035 radians. The lookup names must match the names held by
                 // ScreenManager.awards.
-                spriteBatch.Draw(this.ScreenManager.awards.GetAwardByName("25 Kills").Texture, positions[0], null, imageColors[0], (float)Math.PI / 180 * 2, new Vector2((float)0, (float)0), 0.75f, SpriteEffects.FlipHorizontally, 0f);
-                spriteBatch.Draw(this.ScreenManager.awards.GetAwardByName("Upgrade").Texture, positions[1], null, imageColors[1], (float)Math.PI / 180 * 5, new Vector2((float)0, (float)0), 0.75f, SpriteEffects.None, 0f);
-                spriteBatch.Draw(this.ScreenManager.awards.GetAwardByName("Complete").Texture, positions[2], null, imageColors[2], (float)-Math.PI / 180 * 5, new Vector2((float)0, (float)0), 0.75f, SpriteEffects.None, 0f);
-                spriteBatch.Draw(this.ScreenManager.awards.GetAwardByName("No Deaths!").Texture, positions[3], null, imageColors[3], (float)-Math.PI / 180 * 5, new Vector2((float)0, (float)0), 0.75f, SpriteEffects.None, 0f);
-                spriteBatch.Draw(this.ScreenManager.awards.GetAwardByName("No Shots").Texture, positions[4], null, imageColors[4], (float)-Math.PI / 180 * 10, new Vector2((float)0, (float)0), 0.75f, SpriteEffects.None, 0f);
-                spriteBatch.Draw(this.ScreenManager.awards.GetAwardByName("Credits").Texture, positions[5], null, imageColors[5], (float)-Math.PI / 180 * 5, new Vector2((float)0, (float)0), 0.75f, SpriteEffects.None, 0f);
+                spriteBatch.Draw(this.ScreenManager.awards.GetAwardByName("25 Kills").Texture, positions[0], null, imageColors[0], MathHelper.Pi / 180 * 2, Vector2.Zero, 0.75f, SpriteEffects.FlipHorizontally, 0f);
+                spriteBatch.Draw(this.ScreenManager.awards.GetAwardByName("Upgrade").Texture, positions[1], null, imageColors[1], MathHelper.Pi / 180 * 5, Vector2.Zero, 0.75f, SpriteEffects.None, 0f);
+                spriteBatch.Draw(this.ScreenManager.awards.GetAwardByName("Complete").Texture, positions[2], null, imageColors[2], -MathHelper.Pi / 180 * 5, Vector2.Zero, 0.75f, SpriteEffects.None, 0f);
+                spriteBatch.Draw(this.ScreenManager.awards.GetAwardByName("No Deaths!").Texture, positions[3], null, imageColors[3], -MathHelper.Pi / 180 * 5, Vector2.Zero, 0.75f, SpriteEffects.None, 0f);
+                spriteBatch.Draw(this.ScreenManager.awards.GetAwardByName("No Shots").Texture, positions[4], null, imageColors[4], -MathHelper.Pi / 180 * 10, Vector2.Zero, 0.75f, SpriteEffects.None, 0f);
+                spriteBatch.Draw(this.ScreenManager.awards.GetAwardByName("Credits").Texture, positions[5], null, imageColors[5], -MathHelper.Pi / 180 * 5, Vector2.Zero, 0.75f, SpriteEffects.None, 0f);
 
             // Anchors the Back prompt at the bottom edge of the title-safe area, at a fixed x of
             // 1000.
-            this.x360TxtGlyph.Position = new Vector2(1000f, (float)(this.ScreenManager.TitleSafe.Y + this.ScreenManager.TitleSafe.Height));
+            this.x360TxtGlyph.Position = new Vector2(1000f, this.ScreenManager.TitleSafe.Y + this.ScreenManager.TitleSafe.Height);
             // The button backdrop starts 3 pixels above the glyph text and is 135 by 100 pixels.
             spriteBatch.Draw(this.buttonBack, new Rectangle((int)x360TxtGlyph.Position.X, (int)x360TxtGlyph.Position.Y - 3, 135, 100), null, Color.White);
             this.x360TxtGlyph.Draw(Color.Black);

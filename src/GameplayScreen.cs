@@ -290,9 +290,9 @@ namespace GarlaRa
                 // example, with 40-pixel tiles, X = 375 gives tile 9. Sign hints are matched
                 // against exact tile pairs, so moving a sign in a level file needs the pair here
                 // and in TextHint updated together.
-                float signPositionX = (float)Math.Floor(level.Player.Position.X / Tile.Width);
-                float signPositionY = (float)Math.Floor(level.Player.Position.Y / Tile.Height);
-                var groundCheck = new Vector2(signPositionX, signPositionY);
+                float groundCheckX = (float)Math.Floor(level.Player.Position.X / Tile.Width);
+                float groundCheckY = (float)Math.Floor(level.Player.Position.Y / Tile.Height);
+                var groundCheck = new Vector2(groundCheckX, groundCheckY);
                 var gamePadState = GamePad.GetState(LogicalGamer.GetPlayerIndex(LogicalGamerIndex.One), GamePadDeadZone.IndependentAxes);
                 
                 if (GameplayScreen.currentLevelNum == 0 && level.Player.IsAlive && level.ReachedExit == false && initialHint == true)
@@ -717,11 +717,11 @@ namespace GarlaRa
 
             try
             {
-                // This auto-saves after every level load. SerializeTest writes currentLevelNum,
+                // This auto-saves after every level load. SerializeSaveData writes currentLevelNum,
                 // which has already been incremented above, so the file records the level being
                 // entered. If the save throws, the screen restarts to the press-start screen
                 // rather than continuing with unsaved progress.
-                Engine.SaveDevice.Save(Engine.fileName1, SerializeTest);
+                Engine.SaveDevice.Save(Engine.fileName1, SerializeSaveData);
             }catch{
                 Restart();
             }
@@ -730,7 +730,7 @@ namespace GarlaRa
 
         }
 
-        private void SerializeTest(Stream stream)
+        private void SerializeSaveData(Stream stream)
         {
             XmlSerializer serializer = new XmlSerializer(typeof(SaveGameDataNew));
 
@@ -854,16 +854,16 @@ namespace GarlaRa
                 spriteBatch.DrawString(ScreenManager.FontSmall, TextHint(hintLocation), hintLocation, Color.Black);
             }
 
-            Texture2D res = null;
+            Texture2D overlay = null;
             if (level.ReachedExit)
             {
                 if (currentLevelNum != 19)
                 {
-                    res = winOverlay;
+                    overlay = winOverlay;
                 }
                 else
                 {
-                    res = finalOverlay;
+                    overlay = finalOverlay;
                 }
 
             }else if (level.Player.IsAlive == false)
@@ -899,24 +899,24 @@ namespace GarlaRa
             }
            }
             
-            if (res != null)
+            if (overlay != null)
             {
-                Vector2 resolution = new Vector2(res.Width, res.Height);
+                Vector2 overlaySize = new Vector2(overlay.Width, overlay.Height);
                 // The win overlay is drawn full-frame from the origin. The final overlay instead
                 // stretches to the title-safe area in the level-19 branch, together with kill and
                 // death totals.
-                if (res != winOverlay && res != finalOverlay)
+                if (overlay != winOverlay && overlay != finalOverlay)
                 {
-                    spriteBatch.Draw(res, center - resolution / 2, Color.White);
+                    spriteBatch.Draw(overlay, center - overlaySize / 2, Color.White);
                 }
-                else if (res != finalOverlay)
+                else if (overlay != finalOverlay)
                 {
-                    spriteBatch.Draw(res, Vector2.Zero, Color.White);
+                    spriteBatch.Draw(overlay, Vector2.Zero, Color.White);
                 }
 
                 if (currentLevelNum == 19)
                 {
-                    spriteBatch.Draw(res, titleSafeArea, Color.White);
+                    spriteBatch.Draw(overlay, titleSafeArea, Color.White);
                     spriteBatch.DrawString(ScreenManager.Font, "Kills: " + Engine.saveData.killCount.ToString(), new Vector2(200, ScreenManager.TitleSafe.Y + ScreenManager.TitleSafe.Height - 100), Color.Black);
                     spriteBatch.DrawString(ScreenManager.Font, "Deaths: " + Engine.saveData.deathCount.ToString(), new Vector2(400, ScreenManager.TitleSafe.Y + ScreenManager.TitleSafe.Height - 100), Color.Black);
                 }
@@ -947,8 +947,8 @@ namespace GarlaRa
 
             if (introTimer < 5)
             {
-                float levelMeasureX = (float)ScreenManager.Font.MeasureString(CalculateLevel(currentLevelNum)).X;
-                float levelMeasureY = (float)ScreenManager.Font.MeasureString(CalculateLevel(currentLevelNum)).Y;
+                float levelMeasureX = ScreenManager.Font.MeasureString(CalculateLevel(currentLevelNum)).X;
+                float levelMeasureY = ScreenManager.Font.MeasureString(CalculateLevel(currentLevelNum)).Y;
 
                 spriteBatch.DrawString(ScreenManager.Font, CalculateLevel(currentLevelNum), new Vector2(introRect.X + introRect.Width / 2 - levelMeasureX / 2 + 5, introRect.Y + introRect.Height / 2 - levelMeasureY / 2), Color.Black);
             }

@@ -50,15 +50,15 @@ namespace GarlaRa
             // With no save device or no file, both counts stay at zero.
             if (Engine.SaveDevice != null && Engine.SaveDevice.FileExists(Engine.fileName1))
             {
-                // The counts are copied from Engine.loadData, which DeserializeTest fills from the
+                // The counts are copied from Engine.loadData, which DeserializeSaveData fills from the
                 // stream EasyStorage passes in.
-                Engine.SaveDevice.Load(Engine.fileName1, DeserializeTest);
+                Engine.SaveDevice.Load(Engine.fileName1, DeserializeSaveData);
                 killCount = Engine.loadData.killCount;
                 deathCount = Engine.loadData.deathCount;
             }
         }
 
-        void DeserializeTest(System.IO.Stream stream)
+        void DeserializeSaveData(System.IO.Stream stream)
         {
             XmlSerializer serializer = new XmlSerializer(typeof(SaveGameDataNew));
             // Replaces the shared Engine.loadData rather than a copy local to this screen.
@@ -96,7 +96,7 @@ namespace GarlaRa
 
             spriteBatch.Begin();
 
-            spriteBatch.Draw(background, new Vector2(0, 0), Color.White);
+            spriteBatch.Draw(background, Vector2.Zero, Color.White);
 
             spriteBatch.DrawString(font, "Kills: " + killCount, new Vector2(200, 300), Color.Black);
             spriteBatch.DrawString(font, "Deaths: " + deathCount, new Vector2(200, 400), Color.Black);

@@ -44,7 +44,7 @@ namespace GarlaRa
 
         bool[] upgrade;
 
-        bool debugMode;
+        bool showHelp;
 
         XBox360TextGlyph x360TxtGlyphLB;
         XBox360TextGlyph x360TxtGlyphRB;
@@ -165,12 +165,12 @@ namespace GarlaRa
             invAmt[2] = player.platinum;
             invAmt[3] = player.money;
 
-            int[] daili = CurrentUpgradeValues(currentWeapon);
+            int[] nextCost = CurrentUpgradeValues(currentWeapon);
             for (int i = 0; i < invAmt.Length; i++)
             {
                 // Right-aligns each string to metalRect's right edge. A wider number moves its
                 // start left.
-                textSize[i] = ScreenManager.Font.MeasureString(invAmt[i].ToString() + "/" + daili[i]);
+                textSize[i] = ScreenManager.Font.MeasureString(invAmt[i].ToString() + "/" + nextCost[i]);
 
                 positions[i].X = metalRect.X + metalRect.Width - textSize[i].X;
                 positions[i].Y = height * i + metalRect.Y;
@@ -180,16 +180,16 @@ namespace GarlaRa
         public override void HandleInput(InputState input)
         {
             PlayerIndex playerIndex;
-            //toggles debug mode for help screen button
+            //toggles the help screen for the help button
             if (input.IsNewButtonPress(Buttons.X, ControllingPlayer, out playerIndex))
             {
-                if (debugMode == true)
+                if (showHelp == true)
                 {
-                    debugMode = false;
+                    showHelp = false;
                 }
                 else
                 {
-                    debugMode = true;
+                    showHelp = true;
                 }
             }
 
@@ -203,11 +203,11 @@ namespace GarlaRa
                     currentWeapon = CurrentWeapon.Shotgun;
 
                 // The cost column depends on the weapon in view, so the strings are remeasured.
-                int[] daili = CurrentUpgradeValues(currentWeapon);
+                int[] nextCost = CurrentUpgradeValues(currentWeapon);
 
                 for (int i = 0; i < invAmt.Length; i++)
                 {
-                    textSize[i] = ScreenManager.Font.MeasureString(invAmt[i].ToString() + "/" + daili[i]);
+                    textSize[i] = ScreenManager.Font.MeasureString(invAmt[i].ToString() + "/" + nextCost[i]);
 
                     positions[i].X = metalRect.X + metalRect.Width - textSize[i].X;
                     positions[i].Y = height * i + metalRect.Y;
@@ -222,11 +222,11 @@ namespace GarlaRa
                 if ((int)currentWeapon > 1)
                     currentWeapon = CurrentWeapon.Pistol;
 
-                int[] daili = CurrentUpgradeValues(currentWeapon);
+                int[] nextCost = CurrentUpgradeValues(currentWeapon);
 
                 for (int i = 0; i < invAmt.Length; i++)
                 {
-                    textSize[i] = ScreenManager.Font.MeasureString(invAmt[i].ToString() + "/" + daili[i]);
+                    textSize[i] = ScreenManager.Font.MeasureString(invAmt[i].ToString() + "/" + nextCost[i]);
 
                     positions[i].X = metalRect.X + metalRect.Width - textSize[i].X;
                     positions[i].Y = height * i + metalRect.Y;
@@ -242,7 +242,7 @@ namespace GarlaRa
                     Accepted(this, new PlayerIndexEventArgs(playerIndex));
                 }
 
-                if ((int)currentWeapon == 0)
+                if (currentWeapon == CurrentWeapon.Pistol)
                     UpgradePistolSelected();
                 else if (currentWeapon == CurrentWeapon.Shotgun)
                     UpgradeShotgunSelected();
@@ -292,8 +292,8 @@ namespace GarlaRa
             //if not say they already did
             else
             {
-                MessageBoxScreen insufficientResources = new MessageBoxScreen("All upgrades purchased!");
-                ScreenManager.AddScreen(insufficientResources, ControllingPlayer);
+                MessageBoxScreen allUpgradesPurchased = new MessageBoxScreen("All upgrades purchased!");
+                ScreenManager.AddScreen(allUpgradesPurchased, ControllingPlayer);
             }
         }
 
@@ -307,7 +307,7 @@ namespace GarlaRa
             player.AwardUpgradeOnce = true;
 
             // Read after the increment, so the display shows the next level's cost.
-            int[] daili = CurrentUpgradeValues(currentWeapon);
+            int[] nextCost = CurrentUpgradeValues(currentWeapon);
 
             //takes away player resoureces
             for (int i = 0; i < invAmt.Length; i++)
@@ -315,7 +315,7 @@ namespace GarlaRa
                 // Deducts from the screen copy and remeasures in one pass. The player fields are
                 // deducted below.
                 invAmt[i] = invAmt[i] - upgradeCost[i];
-                textSize[i] = ScreenManager.Font.MeasureString(invAmt[i].ToString() + "/" + daili[i]);
+                textSize[i] = ScreenManager.Font.MeasureString(invAmt[i].ToString() + "/" + nextCost[i]);
 
                 positions[i].X = metalRect.X + metalRect.Width - textSize[i].X;
                 positions[i].Y = height * i + metalRect.Y;
@@ -367,8 +367,8 @@ namespace GarlaRa
             //if not say they already did
             else
             {
-                MessageBoxScreen insufficientResources = new MessageBoxScreen("All upgrades purchased!");
-                ScreenManager.AddScreen(insufficientResources, ControllingPlayer);
+                MessageBoxScreen allUpgradesPurchased = new MessageBoxScreen("All upgrades purchased!");
+                ScreenManager.AddScreen(allUpgradesPurchased, ControllingPlayer);
             }
         }
 
@@ -381,13 +381,13 @@ namespace GarlaRa
 
             player.AwardUpgradeOnce = true;
 
-            int[] daili = CurrentUpgradeValues(currentWeapon);
+            int[] nextCost = CurrentUpgradeValues(currentWeapon);
 
             //takes away player resoureces
             for (int i = 0; i < invAmt.Length; i++)
             {
                 invAmt[i] = invAmt[i] - upgradeCost[i];
-                textSize[i] = ScreenManager.Font.MeasureString(invAmt[i].ToString() + "/" + daili[i]);
+                textSize[i] = ScreenManager.Font.MeasureString(invAmt[i].ToString() + "/" + nextCost[i]);
 
                 positions[i].X = metalRect.X + metalRect.Width - textSize[i].X;
                 positions[i].Y = height * i + metalRect.Y;
@@ -429,18 +429,18 @@ namespace GarlaRa
             types[2] = "Platinum";
             types[3] = "Money";
 
-            int[] daili = CurrentUpgradeValues(currentWeapon);
+            int[] nextCost = CurrentUpgradeValues(currentWeapon);
 
             //Draws Medal, Steel, Platinum, Money in top right
             for (int i = 0; i < invAmt.Length; i++)
             {
-                spriteBatch.DrawString(font, invAmt[i] + "/" + daili[i].ToString(), positions[i], Color.Black);
+                spriteBatch.DrawString(font, invAmt[i] + "/" + nextCost[i].ToString(), positions[i], Color.Black);
 
                 spriteBatch.DrawString(font, types[i], new Vector2(metalRect.X - 10, positions[i].Y), Color.Black);
             }
 
             //description of the next upgrade for the weapon being viewed
-            if ((int)currentWeapon == 0)    //or pistol
+            if (currentWeapon == CurrentWeapon.Pistol)    //or pistol
             {
                 if (player.pistolLevel == 0)
                     descriptionText = "Upgrade description:\nLevel 2 upgrade\nLaser sight \n(Increased player accuracy)";
@@ -472,7 +472,7 @@ namespace GarlaRa
             spriteBatch.DrawString(font, descriptionText, new Vector2(descriptionRect.X, descriptionRect.Y), Color.Black);
 
             //weapon rectangle, can have things in it as well
-            if ((int)currentWeapon == 0) //pistol
+            if (currentWeapon == CurrentWeapon.Pistol) //pistol
                 spriteBatch.Draw(pistolTexture, new Rectangle(weaponRect.X + 75, weaponRect.Y + 50, weaponRect.Width - 150, weaponRect.Height - 100), Color.White);
             else if (currentWeapon == CurrentWeapon.Shotgun) //shotgun
                 spriteBatch.Draw(shotgunTexture, new Rectangle(weaponRect.X + 75, weaponRect.Y + 50, weaponRect.Width - 150, weaponRect.Height - 100), Color.White);
@@ -485,7 +485,7 @@ namespace GarlaRa
             // wide with 21 pixel gaps.
             int levelRectSpacing = levelRect.Width/5-24;
 
-            if ((int)currentWeapon == 0) //pistol
+            if (currentWeapon == CurrentWeapon.Pistol) //pistol
             {
                 for (int i = 0; i < levelRects.Length; i++)
                 {
@@ -546,7 +546,7 @@ namespace GarlaRa
             spriteBatch.DrawString(font, "Current Level", new Vector2(levelRect.X + 20, levelRect.Y + 20), Color.Black); //level text
 
             // Drawn last so the help image covers everything else.
-            if (debugMode == true)
+            if (showHelp == true)
             {
                 spriteBatch.Draw(helpTexture, Vector2.Zero, Color.White);
             }
@@ -559,7 +559,7 @@ namespace GarlaRa
         /// </summary>
         int CurrentLevel(CurrentWeapon weapon)
         {
-            if ((int)weapon == 0)   //pistol
+            if (weapon == CurrentWeapon.Pistol)   //pistol
                 return player.pistolLevel;
             else
                 return player.shotgunLevel;
@@ -576,7 +576,7 @@ namespace GarlaRa
             int level = CurrentLevel(weapon);
 
             //tells cost for the next upgrade depending on what weapon
-            if ((int)weapon == 0)   //pistol
+            if (weapon == CurrentWeapon.Pistol)   //pistol
             {
                 if (level == 0)
                 {
@@ -621,23 +621,23 @@ namespace GarlaRa
         //returns true only if every upgradeCurrent[Index] >= upgradeMax[Index]
         bool CanYouUpgrade(int[] upgradeCurrent, int[] upgradeMax)
         {
-            bool [] prevents = new bool[4];
-            bool youAre = false;
+            bool [] enough = new bool[4];
+            bool canUpgrade = false;
 
             for (int i = 0; i < upgradeCurrent.Length; i++)
             {
                 if (upgradeCurrent[i] >= upgradeMax[i])
-                    prevents[i] = true;
+                    enough[i] = true;
                 else
-                    prevents[i] = false;
+                    enough[i] = false;
             }
 
-            if (prevents[0] == true && prevents[1] == true && prevents[2] == true && prevents[3] == true)
-                youAre = true;
+            if (enough[0] == true && enough[1] == true && enough[2] == true && enough[3] == true)
+                canUpgrade = true;
             else
-                youAre = false;
+                canUpgrade = false;
 
-            return youAre;
+            return canUpgrade;
         }
     }
 }
