@@ -309,7 +309,7 @@ for n, c in LAYERS.items():
 tex("Large/Tutorial/outside_ship_rope", 24, 520, (0x8B, 0x6B, 0x3B))
 tex("Large/Shadow/finalGun", 192, 192, (0x50, 0x50, 0x58))
 tex("Large/Industrial/singleCloud1", 256, 96, (0x88, 0x88, 0x90))
-tex("Large/SeaFloor/fishy", 773, 360, (0x20, 0x80, 0x80))        # Level.4.cs assumes 773x360
+tex("Large/SeaFloor/fishy", 773, 360, (0x20, 0x80, 0x80))        # Level.Update.cs assumes 773x360
 tex("Large/Frostbite/bossSickles", 640, 64, (0xC0, 0xE8, 0xF8))  # drawn twice side by side
 
 # Weather overlays: stretched over the whole screen -> fully transparent.

@@ -4,13 +4,13 @@
 No .fx sources exist and mgfxc needs Wine, so each effect is written straight in
 MonoGame 3.8.1's compiled effect format for OpenGL (XNB holding an MGFX v10 blob):
 one technique with one pass whose pixel shader returns the texture times the colour,
-plus the parameters Level.8.cs sets, as MonoGame 3.8.1.303 EffectReader reads them.
+plus the parameters Level.DrawTiles.cs sets, as MonoGame 3.8.1.303 EffectReader reads them.
 Run: python3 make_effects.py  (writes the .xnb files beside this script)
 """
 import os
 import struct
 
-# Parameters Level.8.cs sets, in order: (name, columns); 1 = float, 2 = float2.
+# Parameters Level.DrawTiles.cs sets, in order: (name, columns); 1 = float, 2 = float2.
 EFFECTS = {
     "SnowFX": [("foo", 2), ("t", 1)],
     "AshFX": [("foo", 2), ("t", 1)],
