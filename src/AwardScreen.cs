@@ -43,11 +43,11 @@ namespace GarlaRa
         {
             // The file is read only when a save device exists and the file is present; otherwise
             // every award flag keeps its default of false, and all awards are drawn dimmed.
-            if ((Engine.SaveDevice != null) && Engine.SaveDevice.FileExists(Engine.fileName1))
+            if ((Engine.SaveDevice != null) && Engine.SaveDevice.FileExists(Engine.fileName))
             {
                 // The callback stores the result in Engine.loadData, so the fields are copied only
                 // after Load has returned.
-                Engine.SaveDevice.Load(Engine.fileName1, this.DeserializeTest);
+                Engine.SaveDevice.Load(Engine.fileName, this.DeserializeTest);
                 this.awardComplete = Engine.loadData.awardComplete;
                 this.awardNoDeath = Engine.loadData.awardNoDeath;
                 this.awardNoShoot = Engine.loadData.awardNoShoot;

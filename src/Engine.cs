@@ -17,7 +17,7 @@ namespace GarlaRa
         /// <summary>
         /// Name used when storing the stats
         /// </summary>
-        public static string fileName1 = "GarlaRa";
+        public static string fileName = "GarlaRa";
 
         public Engine()
         {

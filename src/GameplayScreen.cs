@@ -721,7 +721,7 @@ namespace GarlaRa
                 // which has already been incremented above, so the file records the level being
                 // entered. If the save throws, the screen restarts to the press-start screen
                 // rather than continuing with unsaved progress.
-                Engine.SaveDevice.Save(Engine.fileName1, SerializeTest);
+                Engine.SaveDevice.Save(Engine.fileName, SerializeTest);
             }catch{
                 Restart();
             }

@@ -56,7 +56,7 @@ namespace GarlaRa
             // The handler is attached even when the entry is not listed, because Update may list
             // it later.
             continueMenuEntry.Selected += ContinueMenuEntrySelected;
-            if (Engine.SaveDevice.FileExists(Engine.fileName1) && !Guide.IsTrialMode)
+            if (Engine.SaveDevice.FileExists(Engine.fileName) && !Guide.IsTrialMode)
                 MenuEntries.Add(continueMenuEntry);
 
             coopMenuEntry.Selected += CoopMenuEntrySelected;
@@ -117,7 +117,7 @@ namespace GarlaRa
             if (Engine.SaveDevice != null)
             {
                 // Asks for confirmation only when a save exists, since a new game overwrites it.
-                if (Engine.SaveDevice.FileExists(Engine.fileName1))
+                if (Engine.SaveDevice.FileExists(Engine.fileName))
                 {
                     MessageBoxScreen newGame = new MessageBoxScreen("Starting a new game will erase old data, \nare you sure you want to continue?", false);
                     newGame.Accepted += NewGameAccepted;
@@ -156,9 +156,9 @@ namespace GarlaRa
         void ContinueMenuEntrySelected(object sender, PlayerIndexEventArgs e)
         {
             //Get the saved games
-            if (Engine.SaveDevice != null && Engine.SaveDevice.FileExists(Engine.fileName1))
+            if (Engine.SaveDevice != null && Engine.SaveDevice.FileExists(Engine.fileName))
             {
-                Engine.SaveDevice.Load(Engine.fileName1, DeserializeTest);
+                Engine.SaveDevice.Load(Engine.fileName, DeserializeTest);
                 // With no save on the device, levelToLoad keeps the value it already had.
                 levelToLoad = Engine.loadData.currentLevel;
             }
@@ -174,9 +174,9 @@ namespace GarlaRa
             // In trial mode the save is never read, and co-op starts from the current levelToLoad.
             if (Engine.SaveDevice != null && !Guide.IsTrialMode)
             {
-                if (Engine.SaveDevice.FileExists(Engine.fileName1))
+                if (Engine.SaveDevice.FileExists(Engine.fileName))
                 {
-                    Engine.SaveDevice.Load(Engine.fileName1, DeserializeTest);
+                    Engine.SaveDevice.Load(Engine.fileName, DeserializeTest);
                     levelToLoad = Engine.loadData.currentLevel;
                 }
             }
@@ -227,7 +227,7 @@ namespace GarlaRa
                  MenuEntries.Clear();
 
                  MenuEntries.Add(newGameMenuEntry);
-                 if (Engine.SaveDevice.FileExists(Engine.fileName1))
+                 if (Engine.SaveDevice.FileExists(Engine.fileName))
                      MenuEntries.Add(continueMenuEntry);
                  MenuEntries.Add(coopMenuEntry);
                  MenuEntries.Add(creditsMenuEntry);

@@ -2255,11 +2255,11 @@ namespace GarlaRa
         private void LoadGame()
         {
             if (Engine.SaveDevice != null)
-                if (Engine.SaveDevice.FileExists(Engine.fileName1))
+                if (Engine.SaveDevice.FileExists(Engine.fileName))
                 {
                     try
                     {
-                        Engine.SaveDevice.Load(Engine.fileName1, DeserializeTest);
+                        Engine.SaveDevice.Load(Engine.fileName, DeserializeTest);
                         // The next save starts from this one, so the awards it holds are kept.
                         Engine.saveData = Engine.loadData;
                     }
@@ -2373,7 +2373,7 @@ namespace GarlaRa
             {
                 // A false result is only traced, and exceptions are swallowed, so saving never
                 // interrupts play.
-                if (!Engine.SaveDevice.Save(Engine.fileName1, SerializeTest))
+                if (!Engine.SaveDevice.Save(Engine.fileName, SerializeTest))
                     System.Diagnostics.Trace.WriteLine("Failed to save file.");
             }
             catch { }

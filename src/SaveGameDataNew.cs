@@ -1,7 +1,7 @@
 namespace GarlaRa
 {
     /// <summary>
-    /// The saved progress, written as XML to Engine.fileName1 on the save device. A struct, so
+    /// The saved progress, written as XML to Engine.fileName on the save device. A struct, so
     /// Engine.saveData and Engine.loadData are usable without being created.
     /// </summary>
     public struct SaveGameDataNew

@@ -48,11 +48,11 @@ namespace GarlaRa
         void LoadGame()
         {
             // With no save device or no file, both counts stay at zero.
-            if (Engine.SaveDevice != null && Engine.SaveDevice.FileExists(Engine.fileName1))
+            if (Engine.SaveDevice != null && Engine.SaveDevice.FileExists(Engine.fileName))
             {
                 // The counts are copied from Engine.loadData, which DeserializeTest fills from the
                 // stream EasyStorage passes in.
-                Engine.SaveDevice.Load(Engine.fileName1, DeserializeTest);
+                Engine.SaveDevice.Load(Engine.fileName, DeserializeTest);
                 killCount = Engine.loadData.killCount;
                 deathCount = Engine.loadData.deathCount;
             }

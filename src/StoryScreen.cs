@@ -51,12 +51,12 @@ namespace GarlaRa
             // event, so it can tell which player triggered it.
             if (input.IsMenuSelect(ControllingPlayer, out playerIndex))
             {
-                // Accepted listeners run first, before the file named by Engine.fileName1 is
+                // Accepted listeners run first, before the file named by Engine.fileName is
                 // deleted and the gameplay screen is loaded.
                 if (Accepted != null)
                     Accepted(this, new PlayerIndexEventArgs(playerIndex));
 
-                Engine.SaveDevice.Delete(Engine.fileName1);
+                Engine.SaveDevice.Delete(Engine.fileName);
 
                 // A new game starts single-player, as Continue does, whatever co-op state was
                 // left behind.

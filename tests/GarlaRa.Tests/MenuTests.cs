@@ -56,7 +56,7 @@ namespace GarlaRa.Tests
             {
                 TestGame.Reset(false);
                 if (saveExists)
-                    Engine.SaveDevice.Save(Engine.fileName1, stream => stream.WriteByte(1));
+                    Engine.SaveDevice.Save(Engine.fileName, stream => stream.WriteByte(1));
                 TestGame.ScreenManager.AddScreen(new MainMenuScreen(), PlayerIndex.One);
                 Select("New Game");
                 if (saveExists)
@@ -67,7 +67,7 @@ namespace GarlaRa.Tests
                 Assert.IsType<StoryScreen>(TestGame.Top);
                 Press(Keys.Space);
                 Assert.IsType<LoadingScreen>(TestGame.Top);
-                Assert.False(Engine.SaveDevice.FileExists(Engine.fileName1));
+                Assert.False(Engine.SaveDevice.FileExists(Engine.fileName));
                 Guide.IsTrialMode = true;
             });
         }

@@ -80,7 +80,7 @@ namespace GarlaRa.Tests
 
                 TestGame.ScreenManager.AddScreen(new StoryScreen(), PlayerIndex.One);
                 TestGame.Top.HandleInput(TestGame.Keys(Keys.Enter));
-                Assert.False(Engine.SaveDevice.FileExists(Engine.fileName1));
+                Assert.False(Engine.SaveDevice.FileExists(Engine.fileName));
 
                 TestGame.Frames(60);
                 Assert.Equal(0, GameplayScreen.currentLevelNum);
@@ -260,13 +260,13 @@ namespace GarlaRa.Tests
 
         static void Save(SaveGameDataNew data)
         {
-            Engine.SaveDevice.Save(Engine.fileName1, stream => new XmlSerializer(typeof(SaveGameDataNew)).Serialize(stream, data));
+            Engine.SaveDevice.Save(Engine.fileName, stream => new XmlSerializer(typeof(SaveGameDataNew)).Serialize(stream, data));
         }
 
         static SaveGameDataNew Saved()
         {
             SaveGameDataNew data = new SaveGameDataNew();
-            Engine.SaveDevice.Load(Engine.fileName1, stream => data = (SaveGameDataNew)new XmlSerializer(typeof(SaveGameDataNew)).Deserialize(stream));
+            Engine.SaveDevice.Load(Engine.fileName, stream => data = (SaveGameDataNew)new XmlSerializer(typeof(SaveGameDataNew)).Deserialize(stream));
             return data;
         }
     }
