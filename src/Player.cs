@@ -2259,7 +2259,7 @@ namespace GarlaRa
                 {
                     try
                     {
-                        Engine.SaveDevice.Load(Engine.fileName, DeserializeTest);
+                        Engine.SaveDevice.Load(Engine.fileName, DeserializeSaveData);
                         // The next save starts from this one, so the awards it holds are kept.
                         Engine.saveData = Engine.loadData;
                     }
@@ -2373,13 +2373,13 @@ namespace GarlaRa
             {
                 // A false result is only traced, and exceptions are swallowed, so saving never
                 // interrupts play.
-                if (!Engine.SaveDevice.Save(Engine.fileName, SerializeTest))
+                if (!Engine.SaveDevice.Save(Engine.fileName, SerializeSaveData))
                     System.Diagnostics.Trace.WriteLine("Failed to save file.");
             }
             catch { }
         }
 
-        private void SerializeTest(Stream stream)
+        private void SerializeSaveData(Stream stream)
         {
             if (Guide.IsTrialMode == false)
             {
@@ -2453,7 +2453,7 @@ namespace GarlaRa
                 serializer.Serialize(stream, Engine.saveData);
             }
         }
-        private void DeserializeTest(Stream stream)
+        private void DeserializeSaveData(Stream stream)
         {
             // Fills the shared Engine.loadData, which LoadGame reads after Load returns.
             Engine.loadData = (SaveGameDataNew)serializer.Deserialize(stream);
