@@ -383,11 +383,11 @@ namespace GarlaRa
         public TileCollision GetTileCollisionBehindPlayer(Vector2 playerPosition)
         {
 
-            int x = (int)playerPosition.X / 64;
+            int x = (int)playerPosition.X / Tile.Width;
             // Subtracting one pixel picks the row just above a position that sits exactly on a
             // tile's top edge. For example, Y = 96 gives (96 - 1) / 48 = row 1, while
             // GetTileCollisionBelowPlayer gives 96 / 48 = row 2.
-            int y = (int)(playerPosition.Y - 1) / 48;
+            int y = (int)(playerPosition.Y - 1) / Tile.Height;
 
             if (x < 0 || x >= Width)
                 return TileCollision.Impassable;
@@ -401,10 +401,10 @@ namespace GarlaRa
         
         public TileCollision GetTileCollisionBelowPlayer(Vector2 playerPosition)
         {
-            int x = (int)playerPosition.X / 64;
+            int x = (int)playerPosition.X / Tile.Width;
             // No one-pixel offset here, so a position exactly on a tile's top edge maps to the
             // tile below it.
-            int y = (int)playerPosition.Y / 48;
+            int y = (int)playerPosition.Y / Tile.Height;
 
             if (x < 0 || x >= Width)
                 return TileCollision.Impassable;
@@ -418,7 +418,7 @@ namespace GarlaRa
         {
             // Tiles are 64 by 48 pixels. For example, tile (2, 3) covers (128, 144) to (192, 192),
             // with its center at (160, 168).
-            return new Rectangle(x * 64, y * 48, 64, 48);
+            return new Rectangle(x * Tile.Width, y * Tile.Height, Tile.Width, Tile.Height);
         }
 
         public int Width

@@ -242,7 +242,7 @@ namespace GarlaRa
                                     // 5 gives X 320, while 7 leaves X as it was.
                                     var randomX = random.Next(3, 17);
                                     if (randomX != 6 && randomX != 7 && randomX != 8 && randomX != 11 && randomX != 12 && randomX != 13)
-                                        gameObject.position.X = randomX * 64;
+                                        gameObject.position.X = randomX * Tile.Width;
                                     gameObject.position.Y = 720;
                                 }
                             }
@@ -255,7 +255,7 @@ namespace GarlaRa
 
                                     var randomX = random.Next(3, 17);
                                     if (randomX != 6 && randomX != 7 && randomX != 8 && randomX != 11 && randomX != 12 && randomX != 13)
-                                        gameObject.position.X = randomX * 64;
+                                        gameObject.position.X = randomX * Tile.Width;
                                     gameObject.position.Y = 720;
                                 }
                             }
@@ -293,7 +293,7 @@ namespace GarlaRa
                                 gameObject.falling = false;
                                 var randomX = random.Next(3, 17);
                                 if (randomX != 6 && randomX != 7 && randomX != 8 && randomX != 11 && randomX != 12 && randomX != 13)
-                                    gameObject.position.X = randomX * 64;
+                                    gameObject.position.X = randomX * Tile.Width;
                                 gameObject.position.Y = 720;
                                 if (boss3.IsAlive == false)
                                 {
@@ -377,7 +377,7 @@ namespace GarlaRa
 
                                     // randomX 0..2 gives X 320, 640 or 960 after a hit.
                                     var randomX = random.Next(0, 3);
-                                    gameObject.position.X = (randomX + 1) * 5 * 64;
+                                    gameObject.position.X = (randomX + 1) * 5 * Tile.Width;
                                     gameObject.position.Y = 720;
                                 }
                             }
@@ -389,7 +389,7 @@ namespace GarlaRa
                                     OnPlayer2Killed(true);
 
                                     var randomX = random.Next(0, 3);
-                                    gameObject.position.X = (randomX + 1) * 5 * 64;
+                                    gameObject.position.X = (randomX + 1) * 5 * Tile.Width;
                                     gameObject.position.Y = 720;
                                 }
                             }
@@ -416,7 +416,7 @@ namespace GarlaRa
                                 var randomX = random.Next(0, 3);
                                 // The off-screen reset is one tile left of the hit reset: X 256,
                                 // 576 or 896.
-                                gameObject.position.X = (randomX + 1) * 5 * 64 - 64;
+                                gameObject.position.X = (randomX + 1) * 5 * Tile.Width - Tile.Width;
                                 gameObject.position.Y = 720;
                                 if (boss5.IsAlive == false)
                                 {
@@ -570,11 +570,11 @@ namespace GarlaRa
                     }
 
                     // die if the player falls into a pit
-                    if (Player.BoundingRectangle.Top >= Height * 48)
+                    if (Player.BoundingRectangle.Top >= Height * Tile.Height)
                     {
                         OnPlayerKilled(false);
                     }
-                    if (Player2 != null && Player2.BoundingRectangle.Top >= Height * 48)
+                    if (Player2 != null && Player2.BoundingRectangle.Top >= Height * Tile.Height)
                     {
                         OnPlayer2Killed(false);
                     }
