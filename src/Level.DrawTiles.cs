@@ -17,7 +17,7 @@ namespace GarlaRa
 		{
 			// Tiles are 64 pixels wide and 48 high. The camera can sit left of or above the map,
 			// so both start indices are clamped to zero before they are used to index tiles.
-			int startX = (int)Math.Floor((double)(cameraPositionX / 64f));
+			int startX = (int)Math.Floor(cameraPositionX / 64f);
 			if (startX < 0)
 			{
 				startX = 0;
@@ -26,7 +26,7 @@ namespace GarlaRa
 			// endX is inclusive (the loop uses <=), so it is capped at Width - 1. For example, a
 			// 1280-wide viewport spans 20 columns plus one partly visible column.
 			endX = Math.Min(endX, Width - 1);
-			int startY = (int)Math.Floor((double)(cameraPositionY / 48f));
+			int startY = (int)Math.Floor(cameraPositionY / 48f);
 			if (startY < 0)
 			{
 				startY = 0;
@@ -52,7 +52,7 @@ namespace GarlaRa
 					// own textures below.
 					if (texture != null && this.tiles[k, j].Collision != TileCollision.Water && this.tiles[k, j].Collision != TileCollision.Checkpoint)
 					{
-						Vector2 position = new Vector2((float)k, (float)j) * Tile.Size;
+						Vector2 position = new Vector2(k, j) * Tile.Size;
 						// Exit and pop_up tiles reach the first Draw only off level 0. On level 0,
 						// and on levels without a boss, they fall through to the plain Draw below.
 						// On the boss levels listed next, they appear only once a boss is dead.
@@ -134,7 +134,7 @@ namespace GarlaRa
 					{
 						Texture2D texture2d = this.content.Load<Texture2D>("Tiles/checkpointRed");
 						Texture2D checkpoint = this.content.Load<Texture2D>("Tiles/checkpointGreen");
-						Vector2 position2 = new Vector2((float)k, (float)j) * Tile.Size;
+						Vector2 position2 = new Vector2(k, j) * Tile.Size;
 						// Every checkpoint tile is drawn red. The green marker is overlaid at
 						// checkpointTile in tile units, whichever checkpoint is being visited.
 						spriteBatch.Draw(texture2d, position2, Color.White);
@@ -156,14 +156,14 @@ namespace GarlaRa
 		/// </summary>
 		private void DrawBigTiles(SpriteBatch spriteBatch)
 		{
-			int startX = (int)Math.Floor((double)(cameraPositionX / 64f));
+			int startX = (int)Math.Floor(cameraPositionX / 64f);
 			if (startX < 0)
 			{
 				startX = 0;
 			}
 			int endX = startX + spriteBatch.GraphicsDevice.Viewport.Width / 64;
 			endX = Math.Min(endX, Width - 1);
-			int startY = (int)Math.Floor((double)(cameraPositionY / 48f));
+			int startY = (int)Math.Floor(cameraPositionY / 48f);
 			if (startY < 0)
 			{
 				startY = 0;
@@ -181,14 +181,14 @@ namespace GarlaRa
 					Texture2D texture = this.tiles[j, i].Texture;
 					if (texture != null && this.tiles[j, i].Collision != TileCollision.Water && this.tiles[j, i].Collision != TileCollision.Checkpoint)
 					{
-						Vector2 position = new Vector2((float)j, (float)i) * Tile.Size;
+						Vector2 position = new Vector2(j, i) * Tile.Size;
 						spriteBatch.Draw(texture, position, Color.White);
 					}
 					else if (this.tiles[j, i].Collision == TileCollision.Checkpoint)
 					{
 						Texture2D texture2d = this.content.Load<Texture2D>("Tiles/checkpointRed");
 						Texture2D checkpoint = this.content.Load<Texture2D>("Tiles/checkpointGreen");
-						Vector2 position2 = new Vector2((float)j, (float)i) * Tile.Size;
+						Vector2 position2 = new Vector2(j, i) * Tile.Size;
 						spriteBatch.Draw(texture2d, position2, Color.White);
 						if (this.checkpointTile != Vector2.Zero)
 						{
@@ -271,11 +271,11 @@ namespace GarlaRa
 
 		private void DrawFrontTiles(SpriteBatch spriteBatch)
 		{
-			int startX = (int)Math.Floor((double)(cameraPositionX / 64f));
+			int startX = (int)Math.Floor(cameraPositionX / 64f);
 			// Unlike the other tile passes, this one does not clamp the start indices to zero.
 			int endX = startX + spriteBatch.GraphicsDevice.Viewport.Width / 64;
 			endX = Math.Min(endX, Width - 1);
-			int startY = (int)Math.Floor((double)(cameraPositionY / 48f));
+			int startY = (int)Math.Floor(cameraPositionY / 48f);
 			int endY = startY + spriteBatch.GraphicsDevice.Viewport.Height / 48;
 			endY = Math.Min(endY + 1, Height);
 			if (GameplayScreen.currentLevelNum == 0)
@@ -290,7 +290,7 @@ namespace GarlaRa
 					// Only water is drawn here, with its own texture.
 					if (this.tiles[j, i].Collision == TileCollision.Water)
 					{
-						Vector2 position = new Vector2((float)j, (float)i) * Tile.Size;
+						Vector2 position = new Vector2(j, i) * Tile.Size;
 						spriteBatch.Draw(texture, position, Color.White);
 					}
 				}
