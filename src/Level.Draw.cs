@@ -601,10 +601,10 @@ namespace GarlaRa
             }
 
             // Update the camera position.
-            float maxCameraPositionX = 64 * Width - viewport.Width;
+            float maxCameraPositionX = Tile.Width * Width - viewport.Width;
             // The height limit uses a fixed 720 rather than viewport.Height, with 48 pixel rows.
             // For example, 30 rows give 1440 - 720 = 720.
-            float maxCameraPositionY = 48 * Height - 720;
+            float maxCameraPositionY = Tile.Height * Height - 720;
             cameraPositionX = MathHelper.Clamp(cameraPositionX + cameraMovementX, 0.0f, maxCameraPositionX);
             cameraPositionY = MathHelper.Clamp(cameraPositionY + cameraMovementY, 0.0f, maxCameraPositionY);
         }

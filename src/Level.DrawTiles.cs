@@ -17,21 +17,21 @@ namespace GarlaRa
 		{
 			// Tiles are 64 pixels wide and 48 high. The camera can sit left of or above the map,
 			// so both start indices are clamped to zero before they are used to index tiles.
-			int startX = (int)Math.Floor(cameraPositionX / 64f);
+			int startX = (int)Math.Floor(cameraPositionX / Tile.Width);
 			if (startX < 0)
 			{
 				startX = 0;
 			}
-			int endX = startX + spriteBatch.GraphicsDevice.Viewport.Width / 64;
+			int endX = startX + spriteBatch.GraphicsDevice.Viewport.Width / Tile.Width;
 			// endX is inclusive (the loop uses <=), so it is capped at Width - 1. For example, a
 			// 1280-wide viewport spans 20 columns plus one partly visible column.
 			endX = Math.Min(endX, Width - 1);
-			int startY = (int)Math.Floor(cameraPositionY / 48f);
+			int startY = (int)Math.Floor(cameraPositionY / Tile.Height);
 			if (startY < 0)
 			{
 				startY = 0;
 			}
-			int endY = startY + spriteBatch.GraphicsDevice.Viewport.Height / 48;
+			int endY = startY + spriteBatch.GraphicsDevice.Viewport.Height / Tile.Height;
 			// endY is exclusive. The extra row covers a partly visible bottom row, and the cap at
 			// Height keeps the index inside the array.
 			endY = Math.Min(endY + 1, Height);
@@ -156,19 +156,19 @@ namespace GarlaRa
 		/// </summary>
 		private void DrawBigTiles(SpriteBatch spriteBatch)
 		{
-			int startX = (int)Math.Floor(cameraPositionX / 64f);
+			int startX = (int)Math.Floor(cameraPositionX / Tile.Width);
 			if (startX < 0)
 			{
 				startX = 0;
 			}
-			int endX = startX + spriteBatch.GraphicsDevice.Viewport.Width / 64;
+			int endX = startX + spriteBatch.GraphicsDevice.Viewport.Width / Tile.Width;
 			endX = Math.Min(endX, Width - 1);
-			int startY = (int)Math.Floor(cameraPositionY / 48f);
+			int startY = (int)Math.Floor(cameraPositionY / Tile.Height);
 			if (startY < 0)
 			{
 				startY = 0;
 			}
-			int endY = startY + spriteBatch.GraphicsDevice.Viewport.Height / 48;
+			int endY = startY + spriteBatch.GraphicsDevice.Viewport.Height / Tile.Height;
 			endY = Math.Min(endY + 1, Height);
 			if (GameplayScreen.currentLevelNum == 0)
 			{
@@ -271,12 +271,12 @@ namespace GarlaRa
 
 		private void DrawFrontTiles(SpriteBatch spriteBatch)
 		{
-			int startX = (int)Math.Floor(cameraPositionX / 64f);
+			int startX = (int)Math.Floor(cameraPositionX / Tile.Width);
 			// Unlike the other tile passes, this one does not clamp the start indices to zero.
-			int endX = startX + spriteBatch.GraphicsDevice.Viewport.Width / 64;
+			int endX = startX + spriteBatch.GraphicsDevice.Viewport.Width / Tile.Width;
 			endX = Math.Min(endX, Width - 1);
-			int startY = (int)Math.Floor(cameraPositionY / 48f);
-			int endY = startY + spriteBatch.GraphicsDevice.Viewport.Height / 48;
+			int startY = (int)Math.Floor(cameraPositionY / Tile.Height);
+			int endY = startY + spriteBatch.GraphicsDevice.Viewport.Height / Tile.Height;
 			endY = Math.Min(endY + 1, Height);
 			if (GameplayScreen.currentLevelNum == 0)
 			{

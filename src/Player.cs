@@ -1820,7 +1820,7 @@ namespace GarlaRa
             // The offset from the centre of the 64-pixel column: X = 100 gives 36 - 32 = 4, which
             // is inside the alignment of 12, so the player is snapped 4 pixels left onto the
             // ladder.
-            int diffX = (int)position.X % 64 - 32;
+            int diffX = (int)position.X % Tile.Width - Tile.Center;
             // The alignment limit applies to both probes: a ladder one pixel below or one pixel
             // above the feet.
             if (Math.Abs(diffX) <= LadderAlignment && (level.GetTileCollisionBelowPlayer(new Vector2(level.Player.position.X, level.Player.position.Y + 1f)) == TileCollision.Ladder ||

@@ -390,7 +390,7 @@ namespace GarlaRa
 
             // Keeps the player 96 px inside each end of the level. The level width is the tile
             // column count × 64 px. The same clamp is also applied in GetInput.
-            position.X = MathHelper.Clamp(position.X, 96, (Level.tiles.GetLength(0) * 64) - 96);
+            position.X = MathHelper.Clamp(position.X, 96, (Level.tiles.GetLength(0) * Tile.Width) - 96);
 
             // Keeps ammo within 0 to maxAmmo after pickups or costs changed it elsewhere.
             currentAmmo = (int)MathHelper.Clamp(currentAmmo, 0, maxAmmo);
@@ -1687,7 +1687,7 @@ namespace GarlaRa
                     }
                 }
 
-                position.X = MathHelper.Clamp(position.X, 96, (Level.tiles.GetLength(0) * 64) - 96);
+                position.X = MathHelper.Clamp(position.X, 96, (Level.tiles.GetLength(0) * Tile.Width) - 96);
 
                 // climb on ladders
                 if (gamePadState.IsButtonDown(Buttons.DPadUp) || (gamePadState.ThumbSticks.Left.Y > 0.8f) || keyboardState.IsKeyDown(Keys.Up) || keyboardState.IsKeyDown(Keys.W))
