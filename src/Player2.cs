@@ -606,22 +606,22 @@ namespace GarlaRa
                         // and 5 px above it. The sign flips to match which way the sprite faces.
                         if (flip == SpriteEffects.None)
                         {
-                            cannonBall.position = new Vector2(arm.position.X - 40 * (float)Math.Cos(arm.rotation + (float)Math.PI / 2), arm.position.Y - 5 - 40 * (float)Math.Sin(arm.rotation + (float)Math.PI / 2));
+                            cannonBall.position = new Vector2(arm.position.X - 40 * (float)Math.Cos(arm.rotation + MathHelper.PiOver2), arm.position.Y - 5 - 40 * (float)Math.Sin(arm.rotation + MathHelper.PiOver2));
                         }
                         else
                         {
-                            cannonBall.position = new Vector2(arm.position.X + 40 * (float)Math.Cos(arm.rotation - (float)Math.PI / 2), arm.position.Y - 5 + 40 * (float)Math.Sin(arm.rotation - (float)Math.PI / 2));
+                            cannonBall.position = new Vector2(arm.position.X + 40 * (float)Math.Cos(arm.rotation - MathHelper.PiOver2), arm.position.Y - 5 + 40 * (float)Math.Sin(arm.rotation - MathHelper.PiOver2));
                         }
                         // Velocity is a unit vector along the arm angle plus spreadOffset, scaled
                         // to 15 px per update. UpdateCannonBalls adds it once per frame, with no
                         // elapsed-time scaling.
                         if (flip == SpriteEffects.FlipHorizontally)
                         {
-                            cannonBall.velocity = new Vector2((float)Math.Cos(arm.rotation + spreadOffset - (float)Math.PI / 2), (float)Math.Sin(arm.rotation + spreadOffset - (float)Math.PI / 2)) * 15;
+                            cannonBall.velocity = new Vector2((float)Math.Cos(arm.rotation + spreadOffset - MathHelper.PiOver2), (float)Math.Sin(arm.rotation + spreadOffset - MathHelper.PiOver2)) * 15;
                         }
                         else
                         {
-                            cannonBall.velocity = new Vector2(-(float)Math.Cos(arm.rotation + spreadOffset + (float)Math.PI / 2), -(float)Math.Sin(arm.rotation + spreadOffset + (float)Math.PI / 2)) * 15;
+                            cannonBall.velocity = new Vector2(-(float)Math.Cos(arm.rotation + spreadOffset + MathHelper.PiOver2), -(float)Math.Sin(arm.rotation + spreadOffset + MathHelper.PiOver2)) * 15;
                         }
 
                         break;
@@ -638,19 +638,19 @@ namespace GarlaRa
                         cannonBall.weapon = CurrentWeapon.Shotgun;
                         if (flip == SpriteEffects.None)
                         {
-                            cannonBall.position = new Vector2(arm.position.X - 40 * (float)Math.Cos(arm.rotation + (float)Math.PI / 2), arm.position.Y - 5 - 40 * (float)Math.Sin(arm.rotation + (float)Math.PI / 2));
+                            cannonBall.position = new Vector2(arm.position.X - 40 * (float)Math.Cos(arm.rotation + MathHelper.PiOver2), arm.position.Y - 5 - 40 * (float)Math.Sin(arm.rotation + MathHelper.PiOver2));
                         }
                         else
                         {
-                            cannonBall.position = new Vector2(arm.position.X + 40 * (float)Math.Cos(arm.rotation - (float)Math.PI / 2), arm.position.Y - 5 + 40 * (float)Math.Sin(arm.rotation - (float)Math.PI / 2));
+                            cannonBall.position = new Vector2(arm.position.X + 40 * (float)Math.Cos(arm.rotation - MathHelper.PiOver2), arm.position.Y - 5 + 40 * (float)Math.Sin(arm.rotation - MathHelper.PiOver2));
                         }
                         if (flip == SpriteEffects.FlipHorizontally)
                         {
-                            cannonBall.velocity = new Vector2((float)Math.Cos(arm.rotation + spreadOffset - (float)Math.PI / 2), (float)Math.Sin(arm.rotation + spreadOffset - (float)Math.PI / 2)) * 15;
+                            cannonBall.velocity = new Vector2((float)Math.Cos(arm.rotation + spreadOffset - MathHelper.PiOver2), (float)Math.Sin(arm.rotation + spreadOffset - MathHelper.PiOver2)) * 15;
                         }
                         else
                         {
-                            cannonBall.velocity = new Vector2(-(float)Math.Cos(arm.rotation + spreadOffset + (float)Math.PI / 2), -(float)Math.Sin(arm.rotation + spreadOffset + (float)Math.PI / 2)) * 15;
+                            cannonBall.velocity = new Vector2(-(float)Math.Cos(arm.rotation + spreadOffset + MathHelper.PiOver2), -(float)Math.Sin(arm.rotation + spreadOffset + MathHelper.PiOver2)) * 15;
                         }
                         break;
                     }
@@ -1434,7 +1434,7 @@ namespace GarlaRa
                         // A zero angle with the stick nearly centred means there is no aim input,
                         // so the arm points horizontally in the facing direction.
                         if (Math.Abs(gamePadState.ThumbSticks.Right.Length()) < 0.5f)
-                            arm.rotation = (float)Math.PI / 2;
+                            arm.rotation = MathHelper.PiOver2;
                     }
                 }
                 else
@@ -1446,7 +1446,7 @@ namespace GarlaRa
                     if (arm.rotation == 0)
                     {
                         if (Math.Abs(gamePadState.ThumbSticks.Right.Length()) < 0.5f)
-                            arm.rotation = -(float)Math.PI / 2;
+                            arm.rotation = -MathHelper.PiOver2;
                     }
                 }
 
