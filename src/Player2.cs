@@ -1466,7 +1466,7 @@ namespace GarlaRa
                 {
                     // Cycles through weapon values 0 and 1, wrapping back to Pistol.
                     currentWeapon = currentWeapon + 1;
-                    if ((int)currentWeapon > 1)
+                    if (currentWeapon > CurrentWeapon.Shotgun)
                     {
                         currentWeapon = CurrentWeapon.Pistol;
                     }
@@ -1485,7 +1485,7 @@ namespace GarlaRa
                     else if (level.Player.itemsUnlocked == 2)
                     {
                         currentItem = currentItem + 1;
-                        if ((int)currentItem > 2)
+                        if (currentItem > CurrentItem.SnowCleats)
                         {
                             currentItem = CurrentItem.WaterBreather;
                         }
@@ -1493,7 +1493,7 @@ namespace GarlaRa
                     else if (level.Player.itemsUnlocked == 3)
                     {
                         currentItem = currentItem + 1;
-                        if ((int)currentItem > 3)
+                        if (currentItem > CurrentItem.DoubleJump)
                         {
                             currentItem = CurrentItem.WaterBreather;
                         }
@@ -1501,7 +1501,7 @@ namespace GarlaRa
                     else if (level.Player.itemsUnlocked >= 4)
                     {
                         currentItem = currentItem + 1;
-                        if ((int)currentItem > 4)
+                        if (currentItem > CurrentItem.CashBot)
                         {
                             currentItem = CurrentItem.WaterBreather;
                         }
