@@ -1785,9 +1785,7 @@ namespace GarlaRa
                 velocity.X *= AirDragFactor;
             }
 
-            // The negative limit is written out as a literal equal to MaxMoveSpeed. Both must
-            // change together to keep the clamp symmetric.
-            velocity.X = MathHelper.Clamp(velocity.X, -2500f, MaxMoveSpeed);
+            velocity.X = MathHelper.Clamp(velocity.X, -MaxMoveSpeed, MaxMoveSpeed);
 
             Position += velocity * elapsed;
             // Position is rounded to whole pixels after each move. This makes the
