@@ -2226,13 +2226,13 @@ namespace GarlaRa
 
             // The stealth bar is 260 px wide when full. For example, stealthTime 1 of maximum 2
             // gives floor(1 × 130) = 130 px.
-            float stealthBarWidth = (float)(Math.Floor((float)(stealthTime * (260f / level.Player.maxStealthTime))));
+            float stealthBarWidth = (float)Math.Floor(stealthTime * (260f / level.Player.maxStealthTime));
 
             Rectangle stealthSource = new Rectangle(0, 0, (int)stealthBarWidth, level.Player.healthBar.Height / 5);
 
             // The breath bar is 11 px tall per second of air remaining. The full 8 s gives 88 px,
             // and it shrinks toward 0 as the player approaches drowning.
-            float breatheBarHeight = (float)(Math.Floor((float)(waterTimer * 11)));
+            float breatheBarHeight = (float)Math.Floor(waterTimer * 11);
 
             Rectangle breatheSource = new Rectangle(0, 0, 20, (int)breatheBarHeight);
 
@@ -2250,9 +2250,9 @@ namespace GarlaRa
 
             // Drawn first, at 100 alpha and with the same origin as the solid bar, so the
             // regeneration progress shows as a faint extension behind the solid health bar.
-            spriteBatch.Draw(level.Player.healthBar, new Vector2(hudLocation.X + 20, hudLocation.Y + 10), new Rectangle?(source1), Color.Red * (100 / 255f));
-            spriteBatch.Draw(level.Player.healthBar, new Vector2(hudLocation.X + 20, hudLocation.Y + 10), new Rectangle?(healthSource), new Color((byte)255, (byte)0, (byte)0));
-            spriteBatch.Draw(level.Player.stealthBar, new Vector2(hudLocation.X + 15, hudLocation.Y + 80), new Rectangle?(stealthSource), new Color((byte)154, (byte)205, (byte)50));
+            spriteBatch.Draw(level.Player.healthBar, new Vector2(hudLocation.X + 20, hudLocation.Y + 10), source1, Color.Red * (100 / 255f));
+            spriteBatch.Draw(level.Player.healthBar, new Vector2(hudLocation.X + 20, hudLocation.Y + 10), healthSource, new Color((byte)255, (byte)0, (byte)0));
+            spriteBatch.Draw(level.Player.stealthBar, new Vector2(hudLocation.X + 15, hudLocation.Y + 80), stealthSource, new Color((byte)154, (byte)205, (byte)50));
 
             // Breath Meter
             if (isInWater)
@@ -2261,12 +2261,12 @@ namespace GarlaRa
                 // player rather than in the HUD.
                 if (flip == SpriteEffects.FlipHorizontally)
                 {
-                    spriteBatch.Draw(level.Player.stealthBar, new Vector2(position.X - localBounds.Width - 15, position.Y - localBounds.Height), new Rectangle?(breatheSource), new Color((byte)0, (byte)0, (byte)139, (byte)255));
+                    spriteBatch.Draw(level.Player.stealthBar, new Vector2(position.X - localBounds.Width - 15, position.Y - localBounds.Height), breatheSource, new Color((byte)0, (byte)0, (byte)139, (byte)255));
                     spriteBatch.Draw(level.Player.watergaugeTexture, new Vector2(position.X - localBounds.Width - 30, position.Y - localBounds.Height - 15), Color.White);
                 }
                 else
                 {
-                    spriteBatch.Draw(level.Player.stealthBar, new Vector2(position.X + localBounds.Width, position.Y - localBounds.Height), new Rectangle?(breatheSource), new Color((byte)0, (byte)0, (byte)139, (byte)255));
+                    spriteBatch.Draw(level.Player.stealthBar, new Vector2(position.X + localBounds.Width, position.Y - localBounds.Height), breatheSource, new Color((byte)0, (byte)0, (byte)139, (byte)255));
                     spriteBatch.Draw(level.Player.watergaugeTexture, new Vector2(position.X + localBounds.Width - 15, position.Y - localBounds.Height - 15), Color.White);
                 }
             }
