@@ -2251,8 +2251,8 @@ namespace GarlaRa
             // Drawn first, at 100 alpha and with the same origin as the solid bar, so the
             // regeneration progress shows as a faint extension behind the solid health bar.
             spriteBatch.Draw(level.Player.healthBar, new Vector2(hudLocation.X + 20, hudLocation.Y + 10), source1, Color.Red * (100 / 255f));
-            spriteBatch.Draw(level.Player.healthBar, new Vector2(hudLocation.X + 20, hudLocation.Y + 10), healthSource, new Color((byte)255, (byte)0, (byte)0));
-            spriteBatch.Draw(level.Player.stealthBar, new Vector2(hudLocation.X + 15, hudLocation.Y + 80), stealthSource, new Color((byte)154, (byte)205, (byte)50));
+            spriteBatch.Draw(level.Player.healthBar, new Vector2(hudLocation.X + 20, hudLocation.Y + 10), healthSource, Color.Red);
+            spriteBatch.Draw(level.Player.stealthBar, new Vector2(hudLocation.X + 15, hudLocation.Y + 80), stealthSource, Color.YellowGreen);
 
             // Breath Meter
             if (isInWater)
@@ -2261,12 +2261,12 @@ namespace GarlaRa
                 // player rather than in the HUD.
                 if (flip == SpriteEffects.FlipHorizontally)
                 {
-                    spriteBatch.Draw(level.Player.stealthBar, new Vector2(position.X - localBounds.Width - 15, position.Y - localBounds.Height), breatheSource, new Color((byte)0, (byte)0, (byte)139, (byte)255));
+                    spriteBatch.Draw(level.Player.stealthBar, new Vector2(position.X - localBounds.Width - 15, position.Y - localBounds.Height), breatheSource, Color.DarkBlue);
                     spriteBatch.Draw(level.Player.watergaugeTexture, new Vector2(position.X - localBounds.Width - 30, position.Y - localBounds.Height - 15), Color.White);
                 }
                 else
                 {
-                    spriteBatch.Draw(level.Player.stealthBar, new Vector2(position.X + localBounds.Width, position.Y - localBounds.Height), breatheSource, new Color((byte)0, (byte)0, (byte)139, (byte)255));
+                    spriteBatch.Draw(level.Player.stealthBar, new Vector2(position.X + localBounds.Width, position.Y - localBounds.Height), breatheSource, Color.DarkBlue);
                     spriteBatch.Draw(level.Player.watergaugeTexture, new Vector2(position.X + localBounds.Width - 15, position.Y - localBounds.Height - 15), Color.White);
                 }
             }
