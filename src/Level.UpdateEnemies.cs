@@ -29,9 +29,8 @@ namespace GarlaRa
                 // Dead sniperbots are still updated but never hurt or get hit.
                 if (sniperbot.IsAlive)
                 {
-                            Rectangle sniperbotRectangle = sniperbot.BoundingRectangle;
                             // Touching a sniperbot is always memorable
-                            if (sniperbotRectangle.Intersects(Player.BoundingRectangle) && !Player.isStealth && Player.IsAlive)
+                            if (sniperbot.BoundingRectangle.Intersects(Player.BoundingRectangle) && !Player.isStealth && Player.IsAlive)
                             {
                                 // touching a monster might hurt
                                 Player.CurrentHealth -= sniperbot.ContactDamage;
@@ -77,11 +76,9 @@ namespace GarlaRa
 
                         // Sword cuts surely hurt the enemy
 
-                        Rectangle bomberbotSwordRectangle1 = sniperbot.BoundingRectangle;
-
                         // The sword only counts while isAttacking is set. Overlapping
                         // MeleeRectangle alone does nothing.
-                        if (bomberbotSwordRectangle1.Intersects(Player.MeleeRectangle) && Player.isAttacking)
+                        if (sniperbot.BoundingRectangle.Intersects(Player.MeleeRectangle) && Player.isAttacking)
                             {
                                 OnEnemyKilled(sniperbot, Player);
                                 // Particles spawn at the enemy's position after the kill is
@@ -94,9 +91,8 @@ namespace GarlaRa
                             // sword has not killed the sniperbot.
                             if(player2 != null && sniperbot.IsAlive)
                             {
-                                Rectangle sniperbotRectangle2 = sniperbot.BoundingRectangle;
                                 // Touching a sniperbot is always memorable
-                                if (sniperbotRectangle2.Intersects(Player2.BoundingRectangle) && !Player2.isStealth && Player2.IsAlive)
+                                if (sniperbot.BoundingRectangle.Intersects(Player2.BoundingRectangle) && !Player2.isStealth && Player2.IsAlive)
                                 {
                                     // touching a monster might hurt
                                     Player2.CurrentHealth -= sniperbot.ContactDamage;
@@ -131,9 +127,7 @@ namespace GarlaRa
 
                             // Sword cuts surely hurt the enemy
 
-                            Rectangle sniperbotSwordRectangle2 = sniperbot.BoundingRectangle;
-
-                            if (sniperbotSwordRectangle2.Intersects(Player2.MeleeRectangle) && Player2.isAttacking)
+                            if (sniperbot.BoundingRectangle.Intersects(Player2.MeleeRectangle) && Player2.isAttacking)
                             {
                                 OnEnemyKilled(sniperbot, Player);
                                 Player.AddEnemyParticles(sniperbot.Position, 0);
@@ -156,9 +150,8 @@ namespace GarlaRa
                 // player.
                 if (wrenchbot.IsAlive)
                 {
-                    Rectangle wrenchbotRectangle = wrenchbot.BoundingRectangle;
                     // Touching a wrenchbot is always memorable
-                    if (wrenchbotRectangle.Intersects(Player.BoundingRectangle) && !Player.isStealth && Player.IsAlive)
+                    if (wrenchbot.BoundingRectangle.Intersects(Player.BoundingRectangle) && !Player.isStealth && Player.IsAlive)
                     {
                         // touching a monster might hurt
                         Player.CurrentHealth -= wrenchbot.ContactDamage;
@@ -195,11 +188,10 @@ namespace GarlaRa
                 if (wrenchbot.IsAlive)
                 {
                     // Sword cuts surely hurt the enemy
-                    Rectangle monsterSwordRectangle = wrenchbot.BoundingRectangle;
 
                     // A sword hit needs both overlap with MeleeRectangle and isAttacking. A sword
                     // hit ignores stealth.
-                    if (monsterSwordRectangle.Intersects(Player.MeleeRectangle) && Player.isAttacking)
+                    if (wrenchbot.BoundingRectangle.Intersects(Player.MeleeRectangle) && Player.isAttacking)
                     {
                         // The kill is recorded before particles are added.
                         OnEnemyKilled(wrenchbot, Player);
@@ -217,9 +209,8 @@ namespace GarlaRa
                     // Player 2's contact check against the same wrenchbot.
                     if (wrenchbot.IsAlive)
                     {
-                        Rectangle wrenchbotRectangle2 = wrenchbot.BoundingRectangle;
                         // Touching a wrenchbot is always memorable
-                        if (wrenchbotRectangle2.Intersects(Player2.BoundingRectangle) && !Player2.isStealth && Player2.IsAlive)
+                        if (wrenchbot.BoundingRectangle.Intersects(Player2.BoundingRectangle) && !Player2.isStealth && Player2.IsAlive)
                         {
                             // touching a monster might hurt
                             Player2.CurrentHealth -= wrenchbot.ContactDamage;
@@ -255,11 +246,10 @@ namespace GarlaRa
                     if (wrenchbot.IsAlive)
                     {
                         // Sword cuts surely hurt the enemy
-                        Rectangle wrenchbotSwordRectangle2 = wrenchbot.BoundingRectangle;
 
                         // Player 2's sword test uses player 2's MeleeRectangle and isAttacking
                         // flag.
-                        if (wrenchbotSwordRectangle2.Intersects(Player2.MeleeRectangle) && Player2.isAttacking)
+                        if (wrenchbot.BoundingRectangle.Intersects(Player2.MeleeRectangle) && Player2.isAttacking)
                         {
                             OnEnemyKilled(wrenchbot, Player);
                             Player.AddEnemyParticles(wrenchbot.Position, 0);
@@ -280,9 +270,8 @@ namespace GarlaRa
                 // Only a live cop deals contact damage.
                 if (cop.IsAlive)
                 {
-                    Rectangle copRectangle = cop.BoundingRectangle;
                     // Touching a cop is always memorable
-                    if (copRectangle.Intersects(Player.BoundingRectangle) && !Player.isStealth && Player.IsAlive)
+                    if (cop.BoundingRectangle.Intersects(Player.BoundingRectangle) && !Player.isStealth && Player.IsAlive)
                     {
                         // touching a monster might hurt
                         Player.CurrentHealth -= cop.ContactDamage;
@@ -318,10 +307,9 @@ namespace GarlaRa
                 if (cop.IsAlive)
                 {
                     // Sword cuts surely hurt the enemy
-                    Rectangle monsterSwordRectangle = cop.BoundingRectangle;
 
                     // Requires isAttacking. Standing in the sword's reach alone does not kill.
-                    if (monsterSwordRectangle.Intersects(Player.MeleeRectangle) && Player.isAttacking)
+                    if (cop.BoundingRectangle.Intersects(Player.MeleeRectangle) && Player.isAttacking)
                     {
                         // Records the cop kill.
                         OnEnemyKilled(cop, Player);
@@ -339,9 +327,8 @@ namespace GarlaRa
                     // Player 2's contact with the cop.
                     if (cop.IsAlive)
                     {
-                        Rectangle copRectangle = cop.BoundingRectangle;
                         // Touching a cop is always memorable
-                        if (copRectangle.Intersects(Player2.BoundingRectangle) && !Player2.isStealth && Player2.IsAlive)
+                        if (cop.BoundingRectangle.Intersects(Player2.BoundingRectangle) && !Player2.isStealth && Player2.IsAlive)
                         {
                             // touching a cop might hurt
                             Player2.CurrentHealth -= cop.ContactDamage;
@@ -376,10 +363,9 @@ namespace GarlaRa
                     if (cop.IsAlive)
                     {
                         // Sword cuts surely hurt the enemy
-                        Rectangle copSwordRectangle = cop.BoundingRectangle;
 
                         // Player 2's sword test.
-                        if (copSwordRectangle.Intersects(Player2.MeleeRectangle) && Player2.isAttacking)
+                        if (cop.BoundingRectangle.Intersects(Player2.MeleeRectangle) && Player2.isAttacking)
                         {
                             OnEnemyKilled(cop, Player);
                             Player.AddEnemyParticles(cop.Position, 0);
@@ -402,9 +388,8 @@ namespace GarlaRa
                 {
                     // Contact uses BoundingRectangle. The attack below uses the hammerbot's
                     // MeleeRectangle.
-                    Rectangle hammerbotRectangle = hammerbot.BoundingRectangle;
                     // Touching a hammerbot is always memorable
-                    if (hammerbotRectangle.Intersects(Player.BoundingRectangle) && !Player.isStealth && Player.IsAlive)
+                    if (hammerbot.BoundingRectangle.Intersects(Player.BoundingRectangle) && !Player.isStealth && Player.IsAlive)
                     {
                         // touching a monster might hurt
                         Player.CurrentHealth -= hammerbot.ContactDamage;
@@ -439,10 +424,9 @@ namespace GarlaRa
                 if (hammerbot.IsAlive)
                 {
                     // Sword cuts surely hurt the enemy
-                    Rectangle hammerbotSwordRectangle = hammerbot.BoundingRectangle;
 
                     // Player 1 must be attacking for the sword to count.
-                    if (hammerbotSwordRectangle.Intersects(Player.MeleeRectangle) && Player.isAttacking)
+                    if (hammerbot.BoundingRectangle.Intersects(Player.MeleeRectangle) && Player.isAttacking)
                     {
                         // Records the hammerbot kill.
                         OnEnemyKilled(hammerbot, Player);
@@ -454,10 +438,9 @@ namespace GarlaRa
                 if (hammerbot.IsAlive)
                 {
                     // Shooting is only possible if the hammerbot is alive
-                    Rectangle hammerbotShootRectangle = hammerbot.MeleeRectangle;
                     // Shooting always hurts the player
                     // Player can dogde
-                    if (hammerbotShootRectangle.Intersects(Player.BoundingRectangle) && !Player.isStealth && Player.IsAlive && hammerbot.isAttacking && hammerbot.attackTime < 0)
+                    if (hammerbot.MeleeRectangle.Intersects(Player.BoundingRectangle) && !Player.isStealth && Player.IsAlive && hammerbot.isAttacking && hammerbot.attackTime < 0)
                     {
                         // The hammerbot's attack kills outright and ignores health. It fires only
                         // while isAttacking is set and attackTime is below zero.
@@ -479,9 +462,8 @@ namespace GarlaRa
                     // Player 2's contact with the hammerbot.
                     if (hammerbot.IsAlive)
                     {
-                        Rectangle hammerbotRectangle2 = hammerbot.BoundingRectangle;
                         // Touching a hammerbot is always memorable
-                        if (hammerbotRectangle2.Intersects(Player2.BoundingRectangle) && !Player2.isStealth && Player2.IsAlive)
+                        if (hammerbot.BoundingRectangle.Intersects(Player2.BoundingRectangle) && !Player2.isStealth && Player2.IsAlive)
                         {
                             // touching a monster might hurt
                             Player2.CurrentHealth -= hammerbot.ContactDamage;
@@ -516,10 +498,9 @@ namespace GarlaRa
                     if (hammerbot.IsAlive)
                     {
                         // Sword cuts surely hurt the enemy
-                        Rectangle hammerbotSwordRectangle2 = hammerbot.BoundingRectangle;
 
                         // Player 2's sword must overlap and be attacking.
-                        if (hammerbotSwordRectangle2.Intersects(Player2.MeleeRectangle) && Player2.isAttacking)
+                        if (hammerbot.BoundingRectangle.Intersects(Player2.MeleeRectangle) && Player2.isAttacking)
                         {
                             OnEnemyKilled(hammerbot, Player);
                             Player.AddEnemyParticles(hammerbot.Position, 0);
@@ -530,10 +511,9 @@ namespace GarlaRa
                     if (hammerbot.IsAlive)
                     {
                         // Shooting is only possible if the hammerbot is alive
-                        Rectangle hammerbotShootRectangle2 = hammerbot.MeleeRectangle;
                         // Shooting always hurts the player
                         // Player can dogde
-                        if (hammerbotShootRectangle2.Intersects(Player2.BoundingRectangle) && !Player2.isStealth && Player2.IsAlive && hammerbot.isAttacking && hammerbot.attackTime < 0)
+                        if (hammerbot.MeleeRectangle.Intersects(Player2.BoundingRectangle) && !Player2.isStealth && Player2.IsAlive && hammerbot.isAttacking && hammerbot.attackTime < 0)
                         {
                             // The attack kills player 2 outright under the same cooldown gate as
                             // player 1.
@@ -558,9 +538,8 @@ namespace GarlaRa
                 // Contact damage from a live monster only.
                 if (monster.IsAlive)
                 {
-                    Rectangle monsterRectangle = monster.BoundingRectangle;
                     // Touching a monster is always memorable
-                    if (monsterRectangle.Intersects(Player.BoundingRectangle) && !Player.isStealth && Player.IsAlive)
+                    if (monster.BoundingRectangle.Intersects(Player.BoundingRectangle) && !Player.isStealth && Player.IsAlive)
                     {
                         // touching a monster might hurt
                         Player.CurrentHealth -= monster.ContactDamage;
@@ -595,10 +574,9 @@ namespace GarlaRa
                 if (monster.IsAlive)
                 {
                     // Sword cuts surely hurt the enemy
-                    Rectangle monsterSwordRectangle = monster.BoundingRectangle;
 
                     // A sword kill requires isAttacking.
-                    if (monsterSwordRectangle.Intersects(Player.MeleeRectangle) && Player.isAttacking)
+                    if (monster.BoundingRectangle.Intersects(Player.MeleeRectangle) && Player.isAttacking)
                     {
                         // Records the monster kill.
                         OnEnemyKilled(monster, Player);
@@ -610,10 +588,9 @@ namespace GarlaRa
                 if (monster.IsAlive)
                 {
                     // Shooting is only possible if the monster is alive
-                    Rectangle monsterShootRectangle = monster.MeleeRectangle;
                     // Shooting always hurts the player
                     // Player can dogde
-                    if (monsterShootRectangle.Intersects(Player.BoundingRectangle) && monster.isAttacking && monster.attackTime < 0)
+                    if (monster.MeleeRectangle.Intersects(Player.BoundingRectangle) && monster.isAttacking && monster.attackTime < 0)
                     {
                         // Kills player 1 outright when the monster's attack window is open and
                         // attackTime is below zero.
@@ -631,9 +608,8 @@ namespace GarlaRa
                     // Contact with player 2.
                     if (monster.IsAlive)
                     {
-                        Rectangle monsterRectangle2 = monster.BoundingRectangle;
                         // Touching a monster is always memorable
-                        if (monsterRectangle2.Intersects(Player2.BoundingRectangle) && !Player2.isStealth && Player2.IsAlive)
+                        if (monster.BoundingRectangle.Intersects(Player2.BoundingRectangle) && !Player2.isStealth && Player2.IsAlive)
                         {
                             // touching a monster might hurt
                             Player2.CurrentHealth -= monster.ContactDamage;
@@ -668,10 +644,9 @@ namespace GarlaRa
                     if (monster.IsAlive)
                     {
                         // Sword cuts surely hurt the enemy
-                        Rectangle monsterSwordRectangle2 = monster.BoundingRectangle;
 
                         // Player 2's sword test.
-                        if (monsterSwordRectangle2.Intersects(Player2.MeleeRectangle) && Player2.isAttacking)
+                        if (monster.BoundingRectangle.Intersects(Player2.MeleeRectangle) && Player2.isAttacking)
                         {
                             OnEnemyKilled(monster, Player);
                             Player.AddEnemyParticles(monster.Position, 0);
@@ -683,10 +658,9 @@ namespace GarlaRa
                     if (monster.IsAlive)
                     {
                         // Shooting is only possible if the monster is alive
-                        Rectangle monsterShootRectangle2 = monster.MeleeRectangle;
                         // Shooting always hurts the player
                         // Player can dogde
-                        if (monsterShootRectangle2.Intersects(Player2.BoundingRectangle) && monster.isAttacking && monster.attackTime < 0)
+                        if (monster.MeleeRectangle.Intersects(Player2.BoundingRectangle) && monster.isAttacking && monster.attackTime < 0)
                         {
                             // Kills player 2 outright.
                             OnPlayer2Killed(true);
@@ -710,10 +684,9 @@ namespace GarlaRa
                 if (eskimo.IsAlive)
                 {
                     // The same rectangle serves for both contact and the sword.
-                    Rectangle eskimoRectangle = eskimo.BoundingRectangle;
 
                     // Touching a eskimo is always memorable
-                    if (eskimoRectangle.Intersects(Player.BoundingRectangle) && !Player.isStealth && Player.IsAlive)
+                    if (eskimo.BoundingRectangle.Intersects(Player.BoundingRectangle) && !Player.isStealth && Player.IsAlive)
                     {
                         // touching a monster might hurt
                         Player.CurrentHealth -= eskimo.ContactDamage;
@@ -748,10 +721,9 @@ namespace GarlaRa
                 if (eskimo.IsAlive)
                 {
                     // Sword test rectangle.
-                    Rectangle eskimoSwordRectangle = eskimo.BoundingRectangle;
 
                     // Requires isAttacking.
-                    if (eskimoSwordRectangle.Intersects(Player.MeleeRectangle) && Player.isAttacking)
+                    if (eskimo.BoundingRectangle.Intersects(Player.MeleeRectangle) && Player.isAttacking)
                     {
                         // Records the eskimo kill.
                         OnEnemyKilled(eskimo, Player);
@@ -769,10 +741,9 @@ namespace GarlaRa
                     if (eskimo.IsAlive)
                     {
                         // Re-read from the eskimo rather than reused.
-                        Rectangle eskimoRectangle = eskimo.BoundingRectangle;
 
                         // Touching a eskimo is always memorable
-                        if (eskimoRectangle.Intersects(Player2.BoundingRectangle) && !Player2.isStealth && Player2.IsAlive)
+                        if (eskimo.BoundingRectangle.Intersects(Player2.BoundingRectangle) && !Player2.isStealth && Player2.IsAlive)
                         {
                             // touching a monster might hurt
                             Player2.CurrentHealth -= eskimo.ContactDamage;
@@ -807,10 +778,9 @@ namespace GarlaRa
                     if (eskimo.IsAlive)
                     {
                         // Sword rectangle for player 2's test.
-                        Rectangle eskimoSwordRectangle = eskimo.BoundingRectangle;
 
                         // Player 2's sword must overlap and be attacking.
-                        if (eskimoSwordRectangle.Intersects(Player2.MeleeRectangle) && Player2.isAttacking)
+                        if (eskimo.BoundingRectangle.Intersects(Player2.MeleeRectangle) && Player2.isAttacking)
                         {
                             OnEnemyKilled(eskimo, Player);
                             Player.AddEnemyParticles(eskimo.Position, 0);
@@ -832,9 +802,8 @@ namespace GarlaRa
                 if (minecart.IsAlive)
                 {
                     // Contact rectangle.
-                    Rectangle minecartRectangle = minecart.BoundingRectangle;
                     // Touching a minecart is always memorable
-                    if (minecartRectangle.Intersects(Player.BoundingRectangle) && !Player.isStealth && Player.IsAlive)
+                    if (minecart.BoundingRectangle.Intersects(Player.BoundingRectangle) && !Player.isStealth && Player.IsAlive)
                     {
                         // touching a minecart might hurt
                         Player.CurrentHealth -= minecart.ContactDamage;
@@ -869,10 +838,9 @@ namespace GarlaRa
                 if (minecart.IsAlive)
                 {
                     // Sword cuts surely hurt the enemy
-                    Rectangle minecartSwordRectangle = minecart.BoundingRectangle;
 
                     // Requires isAttacking.
-                    if (minecartSwordRectangle.Intersects(Player.MeleeRectangle) && Player.isAttacking)
+                    if (minecart.BoundingRectangle.Intersects(Player.MeleeRectangle) && Player.isAttacking)
                     {
                         // Records the minecart kill.
                         OnEnemyKilled(minecart, Player);
@@ -889,9 +857,8 @@ namespace GarlaRa
                     if (minecart.IsAlive)
                     {
                         // Contact rectangle for player 2.
-                        Rectangle minecartRectangle = minecart.BoundingRectangle;
                         // Touching a minecart is always memorable
-                        if (minecartRectangle.Intersects(Player2.BoundingRectangle) && !Player2.isStealth && Player2.IsAlive)
+                        if (minecart.BoundingRectangle.Intersects(Player2.BoundingRectangle) && !Player2.isStealth && Player2.IsAlive)
                         {
                             // touching a minecart might hurt
                             Player2.CurrentHealth -= minecart.ContactDamage;
@@ -926,10 +893,9 @@ namespace GarlaRa
                     if (minecart.IsAlive)
                     {
                         // Sword cuts surely hurt the enemy
-                        Rectangle minecartSwordRectangle = minecart.BoundingRectangle;
 
                         // Player 2's sword test.
-                        if (minecartSwordRectangle.Intersects(Player2.MeleeRectangle) && Player2.isAttacking)
+                        if (minecart.BoundingRectangle.Intersects(Player2.MeleeRectangle) && Player2.isAttacking)
                         {
                             OnEnemyKilled(minecart, Player);
                             Player.AddEnemyParticles(minecart.Position, 0);
@@ -953,10 +919,9 @@ namespace GarlaRa
                 if (boss1.IsAlive)
                 {
                     // The smash uses SmashRectangle, not the body's bounding rectangle.
-                    Rectangle boss1Rectangle = boss1.SmashRectangle;
                     // A smash counts only once smashTime has reached 1. Before that, overlap is
                     // harmless.
-                    if (boss1Rectangle.Intersects(Player.BoundingRectangle) && !Player.isStealth && Player.IsAlive && boss1.smashTime >= 1)
+                    if (boss1.SmashRectangle.Intersects(Player.BoundingRectangle) && !Player.isStealth && Player.IsAlive && boss1.smashTime >= 1)
                     {
                         // touching a monster might hurt
                         Player.CurrentHealth -= boss1.ContactDamage;
@@ -991,9 +956,8 @@ namespace GarlaRa
                 if (boss1.IsAlive)
                 {
                     // Clamp area of the boss.
-                    Rectangle boss1ClampRectangle = boss1.ClampRectangle;
                     // Any overlap with the clamp counts, with no stealth, timer or health test.
-                    if (boss1ClampRectangle.Intersects(Player.BoundingRectangle))
+                    if (boss1.ClampRectangle.Intersects(Player.BoundingRectangle))
                     {
                         // The clamp kills outright rather than subtracting health.
                         OnPlayerKilled(true);
@@ -1008,9 +972,8 @@ namespace GarlaRa
                     if (boss1.IsAlive)
                     {
                         // Touching the boss is always memorable
-                        Rectangle boss1Rectangle2 = boss1.SmashRectangle;
                         // Same smashTime gate of at least 1.
-                        if (boss1Rectangle2.Intersects(Player2.BoundingRectangle) && !Player2.isStealth && Player2.IsAlive && boss1.smashTime >= 1)
+                        if (boss1.SmashRectangle.Intersects(Player2.BoundingRectangle) && !Player2.isStealth && Player2.IsAlive && boss1.smashTime >= 1)
                         {
                             // touching a monster might hurt
                             Player2.CurrentHealth -= boss1.ContactDamage;
@@ -1045,9 +1008,8 @@ namespace GarlaRa
                     if (boss1.IsAlive)
                     {
                         // Clamp rectangle for player 2.
-                        Rectangle boss1ClampRectangle2 = boss1.ClampRectangle;
                         // Any overlap kills player 2.
-                        if (boss1ClampRectangle2.Intersects(Player2.BoundingRectangle))
+                        if (boss1.ClampRectangle.Intersects(Player2.BoundingRectangle))
                         {
                             // Outright kill.
                             OnPlayer2Killed(true);
@@ -1070,10 +1032,9 @@ namespace GarlaRa
                 if (snowplow.IsAlive)
                 {
                     // Contact rectangle.
-                    Rectangle snowplowRectangle = snowplow.BoundingRectangle;
 
                     // Touching a snowplow is always memorable
-                    if (snowplowRectangle.Intersects(Player.BoundingRectangle) && !Player.isStealth && Player.IsAlive)
+                    if (snowplow.BoundingRectangle.Intersects(Player.BoundingRectangle) && !Player.isStealth && Player.IsAlive)
                     {
                         // touching a monster might hurt
                         Player.CurrentHealth -= snowplow.ContactDamage;
@@ -1108,10 +1069,9 @@ namespace GarlaRa
                 if (snowplow.IsAlive)
                 {
                     // Sword rectangle.
-                    Rectangle snowplowSwordRectangle = snowplow.BoundingRectangle;
 
                     // Requires isAttacking.
-                    if (snowplowSwordRectangle.Intersects(Player.MeleeRectangle) && Player.isAttacking)
+                    if (snowplow.BoundingRectangle.Intersects(Player.MeleeRectangle) && Player.isAttacking)
                     {
                         // Records the snowplow kill.
                         OnEnemyKilled(snowplow, Player);
@@ -1129,10 +1089,9 @@ namespace GarlaRa
                     if (snowplow.IsAlive)
                     {
                         // Contact rectangle.
-                        Rectangle snowplowRectangle = snowplow.BoundingRectangle;
 
                         // Touching a snowplow is always memorable
-                        if (snowplowRectangle.Intersects(Player2.BoundingRectangle) && !Player2.isStealth && Player2.IsAlive)
+                        if (snowplow.BoundingRectangle.Intersects(Player2.BoundingRectangle) && !Player2.isStealth && Player2.IsAlive)
                         {
                             // touching a monster might hurt
                             Player2.CurrentHealth -= snowplow.ContactDamage;
@@ -1167,10 +1126,9 @@ namespace GarlaRa
                     if (snowplow.IsAlive)
                     {
                         // Sword rectangle for player 2.
-                        Rectangle snowplowSwordRectangle = snowplow.BoundingRectangle;
 
                         // Player 2's sword test.
-                        if (snowplowSwordRectangle.Intersects(Player2.MeleeRectangle) && Player2.isAttacking)
+                        if (snowplow.BoundingRectangle.Intersects(Player2.MeleeRectangle) && Player2.isAttacking)
                         {
                             OnEnemyKilled(snowplow, Player);
                             Player.AddEnemyParticles(snowplow.Position, 0);
@@ -1203,9 +1161,8 @@ namespace GarlaRa
                 if (lavaman.IsAlive)
                 {
                     // Touching a lavaman is always memorable
-                    Rectangle lavamanRectangle = lavaman.BoundingRectangle;
                     // Overlap by a live, non-stealthy player kills it without touching health.
-                    if (lavamanRectangle.Intersects(Player.BoundingRectangle) && !Player.isStealth && Player.IsAlive)
+                    if (lavaman.BoundingRectangle.Intersects(Player.BoundingRectangle) && !Player.isStealth && Player.IsAlive)
                     {
                         // touching a lavaman is deadly
                         OnPlayerKilled(true);
@@ -1218,9 +1175,8 @@ namespace GarlaRa
                     if (player2 != null)
                     {
                         // Touching a lavaman is always memorable
-                        Rectangle lavamanRectangle2 = lavaman.BoundingRectangle;
                         // The same instant-kill rule applies to player 2.
-                        if (lavamanRectangle2.Intersects(Player2.BoundingRectangle) && !Player2.isStealth && Player2.IsAlive)
+                        if (lavaman.BoundingRectangle.Intersects(Player2.BoundingRectangle) && !Player2.isStealth && Player2.IsAlive)
                         {
                             // touching a lavaman is deadly
                             OnPlayer2Killed(true);
@@ -1242,10 +1198,9 @@ namespace GarlaRa
                 if (gasmask.IsAlive)
                 {
                     // Contact rectangle.
-                    Rectangle gasmaskRectangle = gasmask.BoundingRectangle;
 
                     // Touching a gasmask is always memorable
-                    if (gasmaskRectangle.Intersects(Player.BoundingRectangle) && !Player.isStealth && Player.IsAlive)
+                    if (gasmask.BoundingRectangle.Intersects(Player.BoundingRectangle) && !Player.isStealth && Player.IsAlive)
                     {
                         // touching a monster might hurt
                         Player.CurrentHealth -= gasmask.ContactDamage;
@@ -1280,10 +1235,9 @@ namespace GarlaRa
                 if (gasmask.IsAlive)
                 {
                     // Sword rectangle.
-                    Rectangle gasmaskSwordRectangle = gasmask.BoundingRectangle;
 
                     // Requires isAttacking.
-                    if (gasmaskSwordRectangle.Intersects(Player.MeleeRectangle) && Player.isAttacking)
+                    if (gasmask.BoundingRectangle.Intersects(Player.MeleeRectangle) && Player.isAttacking)
                     {
                         // Records the gasmask kill.
                         OnEnemyKilled(gasmask, Player);
@@ -1300,10 +1254,9 @@ namespace GarlaRa
                     if (gasmask.IsAlive) 
                     {
                         // Contact rectangle.
-                        Rectangle gasmaskRectangle = gasmask.BoundingRectangle;
 
                         // Touching a gasmask is always memorable
-                        if (gasmaskRectangle.Intersects(Player2.BoundingRectangle) && !Player2.isStealth && Player2.IsAlive)
+                        if (gasmask.BoundingRectangle.Intersects(Player2.BoundingRectangle) && !Player2.isStealth && Player2.IsAlive)
                         {
                             // touching a monster might hurt
                             Player2.CurrentHealth -= gasmask.ContactDamage;
@@ -1338,10 +1291,9 @@ namespace GarlaRa
                     if (gasmask.IsAlive)
                     {
                         // Sword rectangle for player 2.
-                        Rectangle gasmaskSwordRectangle = gasmask.BoundingRectangle;
 
                         // Player 2's sword test.
-                        if (gasmaskSwordRectangle.Intersects(Player2.MeleeRectangle) && Player2.isAttacking)
+                        if (gasmask.BoundingRectangle.Intersects(Player2.MeleeRectangle) && Player2.isAttacking)
                         {
                             OnEnemyKilled(gasmask, Player);
                             Player.AddEnemyParticles(gasmask.Position, 0);
@@ -1440,10 +1392,9 @@ namespace GarlaRa
             if (tiki.IsAlive)
             {
                 // The body rectangle serves for both contact and the sword.
-                Rectangle tikiRectangle = tiki.BoundingRectangle;
 
                 // Touching a enemy is always memorable
-                if (tikiRectangle.Intersects(Player.BoundingRectangle) && !Player.isStealth && Player.IsAlive)
+                if (tiki.BoundingRectangle.Intersects(Player.BoundingRectangle) && !Player.isStealth && Player.IsAlive)
                 {
                     // touching a enemy might hurt
                     Player.CurrentHealth -= tiki.ContactDamage;
@@ -1478,10 +1429,9 @@ namespace GarlaRa
             if (tiki.IsAlive)
             {
                 // Sword rectangle.
-                Rectangle tikiSwordRectangle = tiki.BoundingRectangle;
 
                 // Requires isAttacking.
-                if (tikiSwordRectangle.Intersects(Player.MeleeRectangle) && Player.isAttacking)
+                if (tiki.BoundingRectangle.Intersects(Player.MeleeRectangle) && Player.isAttacking)
                 {
                     // Records the tiki kill.
                     OnEnemyKilled(tiki, Player);
@@ -1493,11 +1443,10 @@ namespace GarlaRa
             if (tiki.IsAlive)
             {
                 // The wind area is the tiki's MeleeRectangle.
-                Rectangle tikiWindRectangle = tiki.MeleeRectangle;
 
                 // Wind has no cooldown here. It kills on every frame of overlap while isAttacking
                 // is set.
-                if (tikiWindRectangle.Intersects(Player.BoundingRectangle) && !Player.isStealth && Player.IsAlive && tiki.isAttacking)
+                if (tiki.MeleeRectangle.Intersects(Player.BoundingRectangle) && !Player.isStealth && Player.IsAlive && tiki.isAttacking)
                 {
                     // Outright kill.
                     OnPlayerKilled(true);
@@ -1514,10 +1463,9 @@ namespace GarlaRa
                 if (tiki.IsAlive)
                 {
                     // Contact rectangle.
-                    Rectangle tikiRectangle = tiki.BoundingRectangle;
 
                     // Touching a enemy is always memorable
-                    if (tikiRectangle.Intersects(Player2.BoundingRectangle) && !Player2.isStealth && Player2.IsAlive)
+                    if (tiki.BoundingRectangle.Intersects(Player2.BoundingRectangle) && !Player2.isStealth && Player2.IsAlive)
                     {
                         // touching a enemy might hurt
                         Player2.CurrentHealth -= tiki.ContactDamage;
@@ -1552,10 +1500,9 @@ namespace GarlaRa
                 if (tiki.IsAlive)
                 {
                     // Sword rectangle for player 2.
-                    Rectangle tikiSwordRectangle = tiki.BoundingRectangle;
 
                     // Player 2's sword test.
-                    if (tikiSwordRectangle.Intersects(Player2.MeleeRectangle) && Player2.isAttacking)
+                    if (tiki.BoundingRectangle.Intersects(Player2.MeleeRectangle) && Player2.isAttacking)
                     {
                         OnEnemyKilled(tiki, Player);
                         Player.AddEnemyParticles(tiki.Position, 0);
@@ -1566,10 +1513,9 @@ namespace GarlaRa
                 if (tiki.IsAlive)
                 {
                     // Wind area.
-                    Rectangle tikiWindRectangle = tiki.MeleeRectangle;
 
                     // Same rule as player 1: overlap while the tiki attacks.
-                    if (tikiWindRectangle.Intersects(Player2.BoundingRectangle) && !Player2.isStealth && Player2.IsAlive && tiki.isAttacking)
+                    if (tiki.MeleeRectangle.Intersects(Player2.BoundingRectangle) && !Player2.isStealth && Player2.IsAlive && tiki.isAttacking)
                     {
                         // Outright kill.
                         OnPlayer2Killed(true);
@@ -1591,9 +1537,8 @@ namespace GarlaRa
             if (monkee.IsAlive)
             {
                 // Touching is always a risk
-                Rectangle monkeeRectangle = monkee.BoundingRectangle;
                 // Stealthy or dead players are skipped.
-                if (monkeeRectangle.Intersects(Player.BoundingRectangle) && !Player.isStealth && Player.IsAlive)
+                if (monkee.BoundingRectangle.Intersects(Player.BoundingRectangle) && !Player.isStealth && Player.IsAlive)
                 {
                     // touching a monster always hurts
                     Player.CurrentHealth -= monkee.ContactDamage;
@@ -1628,10 +1573,9 @@ namespace GarlaRa
             if (monkee.IsAlive)
             {
                 // Sword rectangle.
-                Rectangle monkeeSwordRectangle = monkee.BoundingRectangle;
 
                 // Requires isAttacking.
-                if (monkeeSwordRectangle.Intersects(Player.MeleeRectangle) && Player.isAttacking)
+                if (monkee.BoundingRectangle.Intersects(Player.MeleeRectangle) && Player.isAttacking)
                 {
                     // Records the monkee kill.
                     OnEnemyKilled(monkee, Player);
@@ -1650,9 +1594,8 @@ namespace GarlaRa
                 if (monkee.IsAlive)
                 {
                     // Touching is always a risk
-                    Rectangle monkeeRectangle = monkee.BoundingRectangle;
                     // Stealthy or dead player 2 is skipped.
-                    if (monkeeRectangle.Intersects(Player2.BoundingRectangle) && !Player2.isStealth && Player2.IsAlive)
+                    if (monkee.BoundingRectangle.Intersects(Player2.BoundingRectangle) && !Player2.isStealth && Player2.IsAlive)
                     {
                         // touching a monster always hurts
                         Player2.CurrentHealth -= monkee.ContactDamage;
@@ -1687,10 +1630,9 @@ namespace GarlaRa
                 if (monkee.IsAlive)
                 {
                     // Sword rectangle.
-                    Rectangle monkeeSwordRectangle = monkee.BoundingRectangle;
 
                     // Player 2's sword test.
-                    if (monkeeSwordRectangle.Intersects(Player2.MeleeRectangle) && Player2.isAttacking)
+                    if (monkee.BoundingRectangle.Intersects(Player2.MeleeRectangle) && Player2.isAttacking)
                     {
                         OnEnemyKilled(monkee, Player);
                         Player.AddEnemyParticles(monkee.Position, 0);
@@ -1712,9 +1654,8 @@ namespace GarlaRa
             if (pygmy.IsAlive)
             {
                 // Touching is always a risk
-                Rectangle pygmyRectangle = pygmy.BoundingRectangle;
                 // Stealthy or dead players are skipped.
-                if (pygmyRectangle.Intersects(Player.BoundingRectangle) && !Player.isStealth && Player.IsAlive)
+                if (pygmy.BoundingRectangle.Intersects(Player.BoundingRectangle) && !Player.isStealth && Player.IsAlive)
                 {
                     // touching a monster always hurts
                     Player.CurrentHealth -= pygmy.ContactDamage;
@@ -1749,10 +1690,9 @@ namespace GarlaRa
             if (pygmy.IsAlive)
             {
                 // Sword rectangle.
-                Rectangle pygmySwordRectangle = pygmy.BoundingRectangle;
 
                 // Requires isAttacking.
-                if (pygmySwordRectangle.Intersects(Player.MeleeRectangle) && Player.isAttacking)
+                if (pygmy.BoundingRectangle.Intersects(Player.MeleeRectangle) && Player.isAttacking)
                 {
                     // Records the pygmy kill.
                     OnEnemyKilled(pygmy, Player);
@@ -1770,9 +1710,8 @@ namespace GarlaRa
                 if (pygmy.IsAlive)
                 {
                     // Touching is always a risk
-                    Rectangle pygmyRectangle = pygmy.BoundingRectangle;
                     // Stealthy or dead player 2 is skipped.
-                    if (pygmyRectangle.Intersects(Player2.BoundingRectangle) && !Player2.isStealth && Player2.IsAlive)
+                    if (pygmy.BoundingRectangle.Intersects(Player2.BoundingRectangle) && !Player2.isStealth && Player2.IsAlive)
                     {
                         // touching a monster always hurts
                         Player2.CurrentHealth -= pygmy.ContactDamage;
@@ -1807,10 +1746,9 @@ namespace GarlaRa
                 if (pygmy.IsAlive)
                 {
                     // Sword rectangle.
-                    Rectangle pygmySwordRectangle = pygmy.BoundingRectangle;
 
                     // Player 2's sword test.
-                    if (pygmySwordRectangle.Intersects(Player2.MeleeRectangle) && Player2.isAttacking)
+                    if (pygmy.BoundingRectangle.Intersects(Player2.MeleeRectangle) && Player2.isAttacking)
                     {
                         OnEnemyKilled(pygmy, Player);
                         Player.AddEnemyParticles(pygmy.Position, 0);
@@ -1832,9 +1770,8 @@ namespace GarlaRa
             if (rocket.IsAlive)
             {
                 // Touching is always a risk
-                Rectangle rocketRectangle = rocket.BoundingRectangle;
                 // Stealthy or dead players are skipped.
-                if (rocketRectangle.Intersects(Player.BoundingRectangle) && !Player.isStealth && Player.IsAlive)
+                if (rocket.BoundingRectangle.Intersects(Player.BoundingRectangle) && !Player.isStealth && Player.IsAlive)
                 {
                     // touching a monster always hurts
                     Player.CurrentHealth -= rocket.ContactDamage;
@@ -1869,10 +1806,9 @@ namespace GarlaRa
             if (rocket.IsAlive)
             {
                 // Sword rectangle.
-                Rectangle rocketSwordRectangle = rocket.BoundingRectangle;
 
                 // Requires isAttacking.
-                if (rocketSwordRectangle.Intersects(Player.MeleeRectangle) && Player.isAttacking)
+                if (rocket.BoundingRectangle.Intersects(Player.MeleeRectangle) && Player.isAttacking)
                 {
                     // Records the rocket kill.
                     OnEnemyKilled(rocket, Player);
@@ -1890,9 +1826,8 @@ namespace GarlaRa
                 if (rocket.IsAlive)
                 {
                     // Touching is always a risk
-                    Rectangle rocketRectangle = rocket.BoundingRectangle;
                     // Stealthy or dead player 2 is skipped.
-                    if (rocketRectangle.Intersects(Player2.BoundingRectangle) && !Player2.isStealth && Player2.IsAlive)
+                    if (rocket.BoundingRectangle.Intersects(Player2.BoundingRectangle) && !Player2.isStealth && Player2.IsAlive)
                     {
                         // touching a monster always hurts
                         Player2.CurrentHealth -= rocket.ContactDamage;
@@ -1927,10 +1862,9 @@ namespace GarlaRa
                 if (rocket.IsAlive)
                 {
                     // Sword rectangle.
-                    Rectangle rocketSwordRectangle = rocket.BoundingRectangle;
 
                     // Player 2's sword test.
-                    if (rocketSwordRectangle.Intersects(Player2.MeleeRectangle) && Player2.isAttacking)
+                    if (rocket.BoundingRectangle.Intersects(Player2.MeleeRectangle) && Player2.isAttacking)
                     {
                         OnEnemyKilled(rocket, Player);
                         Player.AddEnemyParticles(rocket.Position, 0);
@@ -1952,9 +1886,8 @@ namespace GarlaRa
             if (climber.IsAlive)
             {
                 // Touching is always a risk
-                Rectangle climberRectangle = climber.BoundingRectangle;
                 // Stealthy or dead players are skipped.
-                if (climberRectangle.Intersects(Player.BoundingRectangle) && !Player.isStealth && Player.IsAlive)
+                if (climber.BoundingRectangle.Intersects(Player.BoundingRectangle) && !Player.isStealth && Player.IsAlive)
                 {
                     // touching a monster always hurts
                     Player.CurrentHealth -= climber.ContactDamage;
@@ -1989,10 +1922,9 @@ namespace GarlaRa
             if (climber.IsAlive)
             {
                 // Sword rectangle.
-                Rectangle climberSwordRectangle = climber.BoundingRectangle;
 
                 // Requires isAttacking.
-                if (climberSwordRectangle.Intersects(Player.MeleeRectangle) && Player.isAttacking)
+                if (climber.BoundingRectangle.Intersects(Player.MeleeRectangle) && Player.isAttacking)
                 {
                     // Records the climber kill.
                     OnEnemyKilled(climber, Player);
@@ -2011,9 +1943,8 @@ namespace GarlaRa
                 if (climber.IsAlive)
                 {
                     // Touching is always a risk
-                    Rectangle climberRectangle = climber.BoundingRectangle;
                     // Stealthy or dead player 2 is skipped.
-                    if (climberRectangle.Intersects(Player2.BoundingRectangle) && !Player2.isStealth && Player2.IsAlive)
+                    if (climber.BoundingRectangle.Intersects(Player2.BoundingRectangle) && !Player2.isStealth && Player2.IsAlive)
                     {
                         // touching a monster always hurts
                         Player2.CurrentHealth -= climber.ContactDamage;
@@ -2048,10 +1979,9 @@ namespace GarlaRa
                 if (climber.IsAlive)
                 {
                     // Sword rectangle.
-                    Rectangle climberSwordRectangle = climber.BoundingRectangle;
 
                     // Player 2's sword test.
-                    if (climberSwordRectangle.Intersects(Player2.MeleeRectangle) && Player2.isAttacking)
+                    if (climber.BoundingRectangle.Intersects(Player2.MeleeRectangle) && Player2.isAttacking)
                     {
                         OnEnemyKilled(climber, Player);
                         Player.AddEnemyParticles(climber.Position, 0);
@@ -2073,9 +2003,8 @@ namespace GarlaRa
             if (sherpa.IsAlive)
             {
                 // Touching is always a risk
-                Rectangle sherpaRectangle = sherpa.BoundingRectangle;
                 // Stealthy or dead players are skipped.
-                if (sherpaRectangle.Intersects(Player.BoundingRectangle) && !Player.isStealth && Player.IsAlive)
+                if (sherpa.BoundingRectangle.Intersects(Player.BoundingRectangle) && !Player.isStealth && Player.IsAlive)
                 {
                     // touching a monster always hurts
                     Player.CurrentHealth -= sherpa.ContactDamage;
@@ -2110,10 +2039,9 @@ namespace GarlaRa
             if (sherpa.IsAlive)
             {
                 // Sword rectangle.
-                Rectangle sherpaSwordRectangle = sherpa.BoundingRectangle;
 
                 // Requires isAttacking.
-                if (sherpaSwordRectangle.Intersects(Player.MeleeRectangle) && Player.isAttacking)
+                if (sherpa.BoundingRectangle.Intersects(Player.MeleeRectangle) && Player.isAttacking)
                 {
                     // Records the sherpa kill.
                     OnEnemyKilled(sherpa, Player);
@@ -2132,9 +2060,8 @@ namespace GarlaRa
                 if (sherpa.IsAlive)
                 {
                     // Touching is always a risk
-                    Rectangle sherpaRectangle = sherpa.BoundingRectangle;
                     // Stealthy or dead player 2 is skipped.
-                    if (sherpaRectangle.Intersects(Player2.BoundingRectangle) && !Player2.isStealth && Player2.IsAlive)
+                    if (sherpa.BoundingRectangle.Intersects(Player2.BoundingRectangle) && !Player2.isStealth && Player2.IsAlive)
                     {
                         // touching a monster always hurts
                         Player2.CurrentHealth -= sherpa.ContactDamage;
@@ -2169,10 +2096,9 @@ namespace GarlaRa
                 if (sherpa.IsAlive)
                 {
                     // Sword rectangle.
-                    Rectangle sherpaSwordRectangle = sherpa.BoundingRectangle;
 
                     // Player 2's sword test.
-                    if (sherpaSwordRectangle.Intersects(Player2.MeleeRectangle) && Player2.isAttacking)
+                    if (sherpa.BoundingRectangle.Intersects(Player2.MeleeRectangle) && Player2.isAttacking)
                     {
                         OnEnemyKilled(sherpa, Player);
                         Player.AddEnemyParticles(sherpa.Position, 0);
@@ -2204,9 +2130,8 @@ namespace GarlaRa
             if (snorkel.IsAlive)
             {
                 // Touching is always a risk
-                Rectangle snorkelRectangle = snorkel.BoundingRectangle;
                 // Stealthy or dead players are skipped.
-                if (snorkelRectangle.Intersects(Player.BoundingRectangle) && !Player.isStealth && Player.IsAlive)
+                if (snorkel.BoundingRectangle.Intersects(Player.BoundingRectangle) && !Player.isStealth && Player.IsAlive)
                 {
                     // touching a monster always hurts
                     Player.CurrentHealth -= snorkel.ContactDamage;
@@ -2241,10 +2166,9 @@ namespace GarlaRa
             if (snorkel.IsAlive)
             {
                 // Sword rectangle.
-                Rectangle snorkelSwordRectangle = snorkel.BoundingRectangle;
 
                 // Requires isAttacking.
-                if (snorkelSwordRectangle.Intersects(Player.MeleeRectangle) && Player.isAttacking)
+                if (snorkel.BoundingRectangle.Intersects(Player.MeleeRectangle) && Player.isAttacking)
                 {
                     // Records the snorkel kill.
                     OnEnemyKilled(snorkel, Player);
@@ -2262,9 +2186,8 @@ namespace GarlaRa
                 if (snorkel.IsAlive)
                 {
                     // Touching is always a risk
-                    Rectangle snorkelRectangle = snorkel.BoundingRectangle;
                     // Stealthy or dead player 2 is skipped.
-                    if (snorkelRectangle.Intersects(Player2.BoundingRectangle) && !Player2.isStealth && Player2.IsAlive)
+                    if (snorkel.BoundingRectangle.Intersects(Player2.BoundingRectangle) && !Player2.isStealth && Player2.IsAlive)
                     {
                         // touching a monster always hurts
                         Player2.CurrentHealth -= snorkel.ContactDamage;
@@ -2299,10 +2222,9 @@ namespace GarlaRa
                 if (snorkel.IsAlive)
                 {
                     // Sword rectangle.
-                    Rectangle snorkelSwordRectangle = snorkel.BoundingRectangle;
 
                     // Player 2's sword test.
-                    if (snorkelSwordRectangle.Intersects(Player2.MeleeRectangle) && Player2.isAttacking)
+                    if (snorkel.BoundingRectangle.Intersects(Player2.MeleeRectangle) && Player2.isAttacking)
                     {
                         OnEnemyKilled(snorkel, Player);
                         Player.AddEnemyParticles(snorkel.Position, 0);
@@ -2324,9 +2246,8 @@ namespace GarlaRa
             if (trashbot.IsAlive)
             {
                 // Touching is always a risk
-                Rectangle trashbotRectangle = trashbot.BoundingRectangle;
                 // Stealthy or dead players are skipped.
-                if (trashbotRectangle.Intersects(Player.BoundingRectangle) && !Player.isStealth && Player.IsAlive)
+                if (trashbot.BoundingRectangle.Intersects(Player.BoundingRectangle) && !Player.isStealth && Player.IsAlive)
                 {
                     // touching a monster always hurts
                     Player.CurrentHealth -= trashbot.ContactDamage;
@@ -2361,10 +2282,9 @@ namespace GarlaRa
             if (trashbot.IsAlive)
             {
                 // Sword rectangle.
-                Rectangle trashbotSwordRectangle = trashbot.BoundingRectangle;
 
                 // Requires isAttacking.
-                if (trashbotSwordRectangle.Intersects(Player.MeleeRectangle) && Player.isAttacking)
+                if (trashbot.BoundingRectangle.Intersects(Player.MeleeRectangle) && Player.isAttacking)
                 {
                     // Records the trashbot kill.
                     OnEnemyKilled(trashbot, Player);
@@ -2383,9 +2303,8 @@ namespace GarlaRa
                 if (trashbot.IsAlive)
                 {
                     // Touching is always a risk
-                    Rectangle trashbotRectangle = trashbot.BoundingRectangle;
                     // Stealthy or dead player 2 is skipped.
-                    if (trashbotRectangle.Intersects(Player2.BoundingRectangle) && !Player2.isStealth && Player2.IsAlive)
+                    if (trashbot.BoundingRectangle.Intersects(Player2.BoundingRectangle) && !Player2.isStealth && Player2.IsAlive)
                     {
                         // touching a monster always hurts
                         Player2.CurrentHealth -= trashbot.ContactDamage;
@@ -2420,10 +2339,9 @@ namespace GarlaRa
                 if (trashbot.IsAlive)
                 {
                     // Sword rectangle.
-                    Rectangle trashbotSwordRectangle = trashbot.BoundingRectangle;
 
                     // Player 2's sword test.
-                    if (trashbotSwordRectangle.Intersects(Player2.MeleeRectangle) && Player2.isAttacking)
+                    if (trashbot.BoundingRectangle.Intersects(Player2.MeleeRectangle) && Player2.isAttacking)
                     {
                         OnEnemyKilled(trashbot, Player);
                         Player.AddEnemyParticles(trashbot.Position, 0);
@@ -2445,9 +2363,8 @@ namespace GarlaRa
             if (collector.IsAlive)
             {
                 // Touching is always a risk
-                Rectangle collectorRectangle = collector.BoundingRectangle;
                 // Stealthy or dead players are skipped.
-                if (collectorRectangle.Intersects(Player.BoundingRectangle) && !Player.isStealth && Player.IsAlive)
+                if (collector.BoundingRectangle.Intersects(Player.BoundingRectangle) && !Player.isStealth && Player.IsAlive)
                 {
                     // touching a monster always hurts
                     Player.CurrentHealth -= collector.ContactDamage;
@@ -2482,10 +2399,9 @@ namespace GarlaRa
             if (collector.IsAlive)
             {
                 // Sword rectangle.
-                Rectangle collectorSwordRectangle = collector.BoundingRectangle;
 
                 // Requires isAttacking.
-                if (collectorSwordRectangle.Intersects(Player.MeleeRectangle) && Player.isAttacking)
+                if (collector.BoundingRectangle.Intersects(Player.MeleeRectangle) && Player.isAttacking)
                 {
                     // Records the collector kill.
                     OnEnemyKilled(collector, Player);
@@ -2501,9 +2417,8 @@ namespace GarlaRa
                 if (collector.IsAlive)
                 {
                     // Touching is always a risk
-                    Rectangle collectorRectangle = collector.BoundingRectangle;
                     // Stealthy or dead player 2 is skipped.
-                    if (collectorRectangle.Intersects(Player2.BoundingRectangle) && !Player2.isStealth && Player2.IsAlive)
+                    if (collector.BoundingRectangle.Intersects(Player2.BoundingRectangle) && !Player2.isStealth && Player2.IsAlive)
                     {
                         // touching a monster always hurts
                         Player2.CurrentHealth -= collector.ContactDamage;
@@ -2538,10 +2453,9 @@ namespace GarlaRa
                 if (collector.IsAlive)
                 {
                     // Sword rectangle.
-                    Rectangle collectorSwordRectangle = collector.BoundingRectangle;
 
                     // Player 2's sword test.
-                    if (collectorSwordRectangle.Intersects(Player2.MeleeRectangle) && Player2.isAttacking)
+                    if (collector.BoundingRectangle.Intersects(Player2.MeleeRectangle) && Player2.isAttacking)
                     {
                         OnEnemyKilled(collector, Player);
                         Player.AddEnemyParticles(collector.Position, 0);
@@ -2563,9 +2477,8 @@ namespace GarlaRa
             if (flybot.IsAlive)
             {
                 // Touching is always a risk
-                Rectangle flybotRectangle = flybot.BoundingRectangle;
                 // Stealthy or dead players are skipped.
-                if (flybotRectangle.Intersects(Player.BoundingRectangle) && !Player.isStealth && Player.IsAlive)
+                if (flybot.BoundingRectangle.Intersects(Player.BoundingRectangle) && !Player.isStealth && Player.IsAlive)
                 {
                     // touching a monster always hurts
                     Player.CurrentHealth -= flybot.ContactDamage;
@@ -2600,10 +2513,9 @@ namespace GarlaRa
             if (flybot.IsAlive)
             {
                 // Sword rectangle.
-                Rectangle flybotSwordRectangle = flybot.BoundingRectangle;
 
                 // Requires isAttacking.
-                if (flybotSwordRectangle.Intersects(Player.MeleeRectangle) && Player.isAttacking)
+                if (flybot.BoundingRectangle.Intersects(Player.MeleeRectangle) && Player.isAttacking)
                 {
                     // Records the flybot kill.
                     OnEnemyKilled(flybot, Player);
@@ -2621,9 +2533,8 @@ namespace GarlaRa
                 if (flybot.IsAlive)
                 {
                     // Touching is always a risk
-                    Rectangle flybotRectangle = flybot.BoundingRectangle;
                     // Stealthy or dead player 2 is skipped.
-                    if (flybotRectangle.Intersects(Player2.BoundingRectangle) && !Player2.isStealth && Player2.IsAlive)
+                    if (flybot.BoundingRectangle.Intersects(Player2.BoundingRectangle) && !Player2.isStealth && Player2.IsAlive)
                     {
                         // touching a monster always hurts
                         Player2.CurrentHealth -= flybot.ContactDamage;
@@ -2658,10 +2569,9 @@ namespace GarlaRa
                 if (flybot.IsAlive)
                 {
                     // Sword rectangle.
-                    Rectangle flybotSwordRectangle = flybot.BoundingRectangle;
 
                     // Player 2's sword test.
-                    if (flybotSwordRectangle.Intersects(Player2.MeleeRectangle) && Player2.isAttacking)
+                    if (flybot.BoundingRectangle.Intersects(Player2.MeleeRectangle) && Player2.isAttacking)
                     {
                         OnEnemyKilled(flybot, Player);
                         Player.AddEnemyParticles(flybot.Position, 0);
