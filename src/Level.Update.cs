@@ -26,8 +26,8 @@ namespace GarlaRa
 
             // The left and right edges of the camera, for a 1280-pixel-wide view. Clouds that
             // scroll off the left edge wrap to the right edge.
-            var cameraWidth = cameraPositionX; // camera's left edge
-            var tileCamera = cameraPositionX + 1280; // camera's right edge
+            var cameraLeft = cameraPositionX; // camera's left edge
+            var cameraRight = cameraPositionX + 1280; // camera's right edge
 
 
             // loadTimer counts down only after the exit has been reached. The countdown is done
@@ -38,17 +38,17 @@ namespace GarlaRa
             // A cloud wraps only after its right edge has passed the camera's left edge. Example:
             // camera at 1000, cloud width 300 at X 690 gives 990 < 1000, so the cloud moves to X
             // 2280.
-            if (cloud1.Position.X + cloud1.Size.Width < cameraWidth)
+            if (cloud1.Position.X + cloud1.Size.Width < cameraLeft)
             {
-                cloud1.Position.X = tileCamera;
+                cloud1.Position.X = cameraRight;
             }
-            if (cloud2.Position.X + cloud2.Size.Width < cameraWidth)
+            if (cloud2.Position.X + cloud2.Size.Width < cameraLeft)
             {
-                cloud2.Position.X = tileCamera;
+                cloud2.Position.X = cameraRight;
             }
-            if (cloud3.Position.X + cloud3.Size.Width < cameraWidth)
+            if (cloud3.Position.X + cloud3.Size.Width < cameraLeft)
             {
-                cloud3.Position.X = tileCamera;
+                cloud3.Position.X = cameraRight;
             }
 
             // This timer runs every frame on every level. It is reset only by the enemy spawn
@@ -79,11 +79,11 @@ namespace GarlaRa
                             if (respawnTimer >= 10.0f && enemyCount < 6)
                             {
                                 // Next(0, 3) returns 0, 1 or 2. The upper bound is exclusive.
-                                var tileX = random.Next(0, 3);
-                                LoadRespawnTile(2, 8, tileX);
+                                var enemyKind = random.Next(0, 3);
+                                LoadRespawnTile(2, 8, enemyKind);
 
-                                tileX = random.Next(0, 3);
-                                LoadRespawnTile(17, 13, tileX);
+                                enemyKind = random.Next(0, 3);
+                                LoadRespawnTile(17, 13, enemyKind);
 
                                 enemyCount += 2;
                                 respawnTimer = 0;
@@ -322,11 +322,11 @@ namespace GarlaRa
 
                         if (respawnTimer >= 10.0f && enemyCount < 6)
                         {
-                            var tileX = random.Next(0, 3);
-                            LoadRespawnTile(5, 3, tileX);
+                            var enemyKind = random.Next(0, 3);
+                            LoadRespawnTile(5, 3, enemyKind);
 
-                            tileX = random.Next(0, 3);
-                            LoadRespawnTile(34, 3, tileX);
+                            enemyKind = random.Next(0, 3);
+                            LoadRespawnTile(34, 3, enemyKind);
 
                             enemyCount += 2;
                             respawnTimer = 0;
