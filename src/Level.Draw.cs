@@ -231,8 +231,6 @@ namespace GarlaRa
             {
                 foreach (GameObject fireball in fireballs)
                 {
-                    // The computed value is not used. The fireball is drawn without rotation.
-                    float sinceStart = (float)Math.Sin(gameTime.TotalGameTime.TotalSeconds * 5 + fireball.position.Y * -0.75f);
                     if (fireball.alive == true)
                     {
                         spriteBatch.Draw(fireball.sprite, fireball.position, Color.White);

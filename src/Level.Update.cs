@@ -223,7 +223,6 @@ namespace GarlaRa
                     {
                         // The fireball loop is also nested in the boss loop, so it runs once per
                         // boss each frame.
-                        float elapsed = (float)gameTime.ElapsedGameTime.TotalSeconds;
                         if (gameObject.alive)
                         {
                             gameObject.falling = true;
@@ -362,8 +361,6 @@ namespace GarlaRa
                     // Squid arms use the same shared-timer motion as fireballs, at 8 per frame.
                     foreach (GameObject gameObject in squidArm)
                     {
-                        float elapsed = (float)gameTime.ElapsedGameTime.TotalSeconds;
-
                         if (gameObject.alive)
                         {
                             gameObject.falling = true;
