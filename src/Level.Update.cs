@@ -563,7 +563,7 @@ namespace GarlaRa
                     }
                     else
                     {
-                        invulnerableTime = TimeSpan.FromSeconds(0);
+                        invulnerableTime = TimeSpan.Zero;
                     }
 
                     // die if the player falls into a pit
