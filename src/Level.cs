@@ -143,8 +143,7 @@ namespace GarlaRa
                 int y = (int)cameraPositionY;
                 // The view is always 1280x720 world units anchored at the camera's top-left,
                 // truncated toward zero; it does not change with zoom or window size.
-                Rectangle screenRectangle = new Rectangle(x, y, 1280, 720);
-                return screenRectangle;
+                return new Rectangle(x, y, 1280, 720);
             }
         }
 
