@@ -233,14 +233,14 @@ namespace GarlaRa
             Player.ArtifactCollected(artifact.Position);
         }
 
-        public void OnPlayerKilled(bool var)
+        public void OnPlayerKilled(bool isEnemy)
         {
-            Player.OnKilled(var);
+            Player.OnKilled(isEnemy);
         }
 
-        public void OnPlayer2Killed(bool var)
+        public void OnPlayer2Killed(bool isEnemy)
         {
-            Player2.OnKilled(var);
+            Player2.OnKilled(isEnemy);
         }
 
         /// <summary>
