@@ -78,10 +78,10 @@ namespace GarlaRa
                     // The sway phase depends on X, so neighbouring icicles swing out of step. Sin
                     // gives -1..1, which divided by 8 becomes a rotation of at most about 0.125
                     // radians.
-                    float sinceStart = (float)Math.Sin(gameTime.TotalGameTime.TotalSeconds * 3 + icesickle.position.X * -0.75f);
+                    float sway = (float)Math.Sin(gameTime.TotalGameTime.TotalSeconds * 3 + icesickle.position.X * -0.75f);
                     if (icesickle.alive == true)
                     {
-                        spriteBatch.Draw(icesickle.sprite, icesickle.position, null, Color.White, sinceStart / 8, Vector2.Zero, 1, SpriteEffects.None, 0);
+                        spriteBatch.Draw(icesickle.sprite, icesickle.position, null, Color.White, sway / 8, Vector2.Zero, 1, SpriteEffects.None, 0);
                     }
                 }
             }
