@@ -2242,7 +2242,7 @@ namespace GarlaRa
             // within the 255 px bar.
             float regentimerwidth = (int)(healthWidth + (this.regenTimer * (24 / this.maxHealth)));
             regentimerwidth = MathHelper.Clamp(regentimerwidth, 0, 255);
-            Rectangle source1 = new Rectangle(0, 0, (int)regentimerwidth, level.Player.healthBar.Height / 2);
+            Rectangle regenSource = new Rectangle(0, 0, (int)regentimerwidth, level.Player.healthBar.Height / 2);
 
             // The HUD is anchored to the top-right of the visible screen in world coordinates,
             // which is why the camera offset is added.
@@ -2250,7 +2250,7 @@ namespace GarlaRa
 
             // Drawn first, at 100 alpha and with the same origin as the solid bar, so the
             // regeneration progress shows as a faint extension behind the solid health bar.
-            spriteBatch.Draw(level.Player.healthBar, new Vector2(hudLocation.X + 20, hudLocation.Y + 10), source1, Color.Red * (100 / 255f));
+            spriteBatch.Draw(level.Player.healthBar, new Vector2(hudLocation.X + 20, hudLocation.Y + 10), regenSource, Color.Red * (100 / 255f));
             spriteBatch.Draw(level.Player.healthBar, new Vector2(hudLocation.X + 20, hudLocation.Y + 10), healthSource, Color.Red);
             spriteBatch.Draw(level.Player.stealthBar, new Vector2(hudLocation.X + 15, hudLocation.Y + 80), stealthSource, Color.YellowGreen);
 
