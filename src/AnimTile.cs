@@ -26,7 +26,7 @@ namespace GarlaRa
         Rectangle batRect7;
         float time = 0f;
 
-        public int testTime;
+        public int lavaFrame;
       
         private Level level;
         private Vector2 position;
@@ -119,7 +119,7 @@ namespace GarlaRa
             {
                 // This cycles 0 to 3 four times a second. At 2.6 s, 10.4 truncates to 10, and 10 %
                 // 4 = 2 picks lavaRect3.
-                testTime = (int)(gameTime.TotalGameTime.TotalSeconds * 4) % 4;
+                lavaFrame = (int)(gameTime.TotalGameTime.TotalSeconds * 4) % 4;
             }
         }
 
@@ -165,14 +165,14 @@ namespace GarlaRa
                 }
             } else
             { 
-                if (testTime == 0)
+                if (lavaFrame == 0)
                 {
                     spriteBatch.Draw(texture, Position, lavaRect1, color);
                 }
-                else if (testTime == 1)
+                else if (lavaFrame == 1)
                 {
                     spriteBatch.Draw(texture, Position, lavaRect2, color);
-                } else if (testTime == 2)
+                } else if (lavaFrame == 2)
                 {
                     spriteBatch.Draw(texture, Position, lavaRect3, color);
                 } else
