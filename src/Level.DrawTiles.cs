@@ -132,19 +132,19 @@ namespace GarlaRa
 					}
 					else if (this.tiles[k, j].Collision == TileCollision.Checkpoint)
 					{
-						Texture2D texture2d = this.content.Load<Texture2D>("Tiles/checkpointRed");
-						Texture2D checkpoint = this.content.Load<Texture2D>("Tiles/checkpointGreen");
+						Texture2D checkpointRed = this.content.Load<Texture2D>("Tiles/checkpointRed");
+						Texture2D checkpointGreen = this.content.Load<Texture2D>("Tiles/checkpointGreen");
 						Vector2 position2 = new Vector2(k, j) * Tile.Size;
 						// Every checkpoint tile is drawn red. The green marker is overlaid at
 						// checkpointTile in tile units, whichever checkpoint is being visited.
-						spriteBatch.Draw(texture2d, position2, Color.White);
+						spriteBatch.Draw(checkpointRed, position2, Color.White);
 						// Vector2.Zero is treated as "no checkpoint reached", so a checkpoint at
 						// tile (0,0) could never show green.
 						if (this.checkpointTile != Vector2.Zero)
 						{
 							// This runs once per visible checkpoint tile, so the green marker is
 							// drawn only while at least one checkpoint is on screen.
-							spriteBatch.Draw(checkpoint, this.checkpointTile * Tile.Size, Color.White);
+							spriteBatch.Draw(checkpointGreen, this.checkpointTile * Tile.Size, Color.White);
 						}
 					}
 				}
@@ -186,13 +186,13 @@ namespace GarlaRa
 					}
 					else if (this.tiles[j, i].Collision == TileCollision.Checkpoint)
 					{
-						Texture2D texture2d = this.content.Load<Texture2D>("Tiles/checkpointRed");
-						Texture2D checkpoint = this.content.Load<Texture2D>("Tiles/checkpointGreen");
+						Texture2D checkpointRed = this.content.Load<Texture2D>("Tiles/checkpointRed");
+						Texture2D checkpointGreen = this.content.Load<Texture2D>("Tiles/checkpointGreen");
 						Vector2 position2 = new Vector2(j, i) * Tile.Size;
-						spriteBatch.Draw(texture2d, position2, Color.White);
+						spriteBatch.Draw(checkpointRed, position2, Color.White);
 						if (this.checkpointTile != Vector2.Zero)
 						{
-							spriteBatch.Draw(checkpoint, this.checkpointTile * Tile.Size, Color.White);
+							spriteBatch.Draw(checkpointGreen, this.checkpointTile * Tile.Size, Color.White);
 						}
 					}
 				}
