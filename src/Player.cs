@@ -1029,17 +1029,17 @@ namespace GarlaRa
                             // Each Boss2 pipe has a trimmed target rectangle. The left pipes are
                             // shrunk from the right, and the right pipes are shifted 64 pixels
                             // right.
-                            Rectangle wrench1Rect = new Rectangle(boss2.pipeTopLeft.rectangle.X, boss2.pipeTopLeft.rectangle.Y,
+                            Rectangle pipeTopLeftRectangle = new Rectangle(boss2.pipeTopLeft.rectangle.X, boss2.pipeTopLeft.rectangle.Y,
                                 boss2.pipeTopLeft.rectangle.Width - 64, boss2.pipeTopLeft.rectangle.Height - 64);
-                            Rectangle wrench2Rect = new Rectangle(boss2.pipeBottomLeft.rectangle.X, boss2.pipeBottomLeft.rectangle.Y,
+                            Rectangle pipeBottomLeftRectangle = new Rectangle(boss2.pipeBottomLeft.rectangle.X, boss2.pipeBottomLeft.rectangle.Y,
                                 boss2.pipeBottomLeft.rectangle.Width - 64, boss2.pipeBottomLeft.rectangle.Height - 48);
-                            Rectangle wrench3Rect = new Rectangle(boss2.pipeTopRight.rectangle.X + 64, boss2.pipeTopRight.rectangle.Y,
+                            Rectangle pipeTopRightRectangle = new Rectangle(boss2.pipeTopRight.rectangle.X + 64, boss2.pipeTopRight.rectangle.Y,
                                 boss2.pipeTopRight.rectangle.Width - 32, boss2.pipeTopRight.rectangle.Height - 64);
-                            Rectangle wrench4Rect = new Rectangle(boss2.pipeBottomRight.rectangle.X + 64, boss2.pipeBottomRight.rectangle.Y,
+                            Rectangle pipeBottomRightRectangle = new Rectangle(boss2.pipeBottomRight.rectangle.X + 64, boss2.pipeBottomRight.rectangle.Y,
                                 boss2.pipeBottomRight.rectangle.Width - 32, boss2.pipeBottomRight.rectangle.Height - 48);
 
                             // The else-if chain lets one pellet damage at most one pipe per frame.
-                            if (myRect.Intersects(wrench1Rect) && boss2.pipeTopLeft.alive == true)
+                            if (myRect.Intersects(pipeTopLeftRectangle) && boss2.pipeTopLeft.alive == true)
                             {
                                 boss2.redTimer = boss2.redTimerMax;
                                 boss2.pipeTopLeft.health--;
@@ -1048,7 +1048,7 @@ namespace GarlaRa
 
                                 cannonBall.alive = false;
                             }
-                            else if (myRect.Intersects(wrench2Rect) && boss2.pipeBottomLeft.alive == true)
+                            else if (myRect.Intersects(pipeBottomLeftRectangle) && boss2.pipeBottomLeft.alive == true)
                             {
                                 boss2.redTimer = boss2.redTimerMax;
                                 boss2.pipeBottomLeft.health--;
@@ -1057,7 +1057,7 @@ namespace GarlaRa
 
                                 cannonBall.alive = false;
                             }
-                            else if (myRect.Intersects(wrench3Rect) && boss2.pipeTopRight.alive == true)
+                            else if (myRect.Intersects(pipeTopRightRectangle) && boss2.pipeTopRight.alive == true)
                             {
                                 boss2.redTimer = boss2.redTimerMax;
                                 boss2.pipeTopRight.health--;
@@ -1066,7 +1066,7 @@ namespace GarlaRa
 
                                 cannonBall.alive = false;
                             }
-                            else if (myRect.Intersects(wrench4Rect) && boss2.pipeBottomRight.alive == true)
+                            else if (myRect.Intersects(pipeBottomRightRectangle) && boss2.pipeBottomRight.alive == true)
                             {
                                 boss2.redTimer = boss2.redTimerMax;
                                 boss2.pipeBottomRight.health--;
