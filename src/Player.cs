@@ -505,7 +505,7 @@ namespace GarlaRa
             money = (int)MathHelper.Clamp(money, 0f, 9999f);
             // FireCannonBall and the volley code also clamp ammo, so ammo never stays negative
             // past the frame it is spent.
-            currentAmmo = (int)MathHelper.Clamp(currentAmmo, 0, maxAmmo);
+            currentAmmo = MathHelper.Clamp(currentAmmo, 0, maxAmmo);
 
             UpdateAwards();
 
@@ -761,7 +761,7 @@ namespace GarlaRa
                             currentAmmo--;
                         }
 
-                        currentAmmo = (int)MathHelper.Clamp(currentAmmo, 0, maxAmmo);
+                        currentAmmo = MathHelper.Clamp(currentAmmo, 0, maxAmmo);
 
                         cannonBall.alive = true;
                         cannonBall.weapon = CurrentWeapon.Pistol;
@@ -795,7 +795,7 @@ namespace GarlaRa
                     // This shotgun branch takes no ammo. The volley cost is paid by the caller.
                     if (!cannonBall.alive && currentAmmo > 0)
                     {
-                        currentAmmo = (int)MathHelper.Clamp(currentAmmo, 0, maxAmmo);
+                        currentAmmo = MathHelper.Clamp(currentAmmo, 0, maxAmmo);
 
                         cannonBall.alive = true;
                         cannonBall.weapon = CurrentWeapon.Shotgun;
@@ -1709,7 +1709,7 @@ namespace GarlaRa
                             }
                         }
 
-                        currentAmmo = (int)MathHelper.Clamp(currentAmmo, 0, maxAmmo);
+                        currentAmmo = MathHelper.Clamp(currentAmmo, 0, maxAmmo);
                     }
                 }
             }

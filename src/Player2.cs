@@ -393,7 +393,7 @@ namespace GarlaRa
             position.X = MathHelper.Clamp(position.X, 96, (Level.tiles.GetLength(0) * Tile.Width) - 96);
 
             // Keeps ammo within 0 to maxAmmo after pickups or costs changed it elsewhere.
-            currentAmmo = (int)MathHelper.Clamp(currentAmmo, 0, maxAmmo);
+            currentAmmo = MathHelper.Clamp(currentAmmo, 0, maxAmmo);
 
 
             if (flip == SpriteEffects.FlipHorizontally)
@@ -598,7 +598,7 @@ namespace GarlaRa
                         }
 
 
-                        currentAmmo = (int)MathHelper.Clamp(currentAmmo, 0, maxAmmo);
+                        currentAmmo = MathHelper.Clamp(currentAmmo, 0, maxAmmo);
 
                         cannonBall.alive = true;
                         cannonBall.weapon = CurrentWeapon.Pistol;
@@ -632,7 +632,7 @@ namespace GarlaRa
                 {
                     if (!cannonBall.alive && currentAmmo > 0)
                     {
-                        currentAmmo = (int)MathHelper.Clamp(currentAmmo, 0, maxAmmo);
+                        currentAmmo = MathHelper.Clamp(currentAmmo, 0, maxAmmo);
 
                         cannonBall.alive = true;
                         cannonBall.weapon = CurrentWeapon.Shotgun;
@@ -1612,7 +1612,7 @@ namespace GarlaRa
                             // This clamp uses the first player's maxAmmo. Update refreshes the
                             // local maxAmmo from the same value each frame through
                             // UpdateGuiElements.
-                            currentAmmo = (int)MathHelper.Clamp(currentAmmo, 0, level.Player.maxAmmo);
+                            currentAmmo = MathHelper.Clamp(currentAmmo, 0, level.Player.maxAmmo);
                         }
                     }
                 }
@@ -2092,7 +2092,7 @@ namespace GarlaRa
                 Level.Player.medals -= 10;
             }                
 
-            level.Player.currentLives = (int)MathHelper.Clamp(level.Player.currentLives, 0, 10);
+            level.Player.currentLives = MathHelper.Clamp(level.Player.currentLives, 0, 10);
 
             // When the first player is alive, this one is moved 48 px above them so the two stay
             // together.
