@@ -13,7 +13,7 @@ namespace GarlaRa
     {
         private Texture2D texture;
         private Vector2 origin;
-        private SoundEffect junkPileSound;
+        private SoundEffect collectedSound;
         public int money;
 
         public Level Level
@@ -66,7 +66,7 @@ namespace GarlaRa
             // Centre of the texture, used as the draw origin so that Position marks the artifact's
             // centre.
             this.origin = new Vector2(this.texture.Width / 2f, this.texture.Height / 2f);
-            junkPileSound = this.Level.Content.Load<SoundEffect>("Sounds/Artifact");
+            collectedSound = this.Level.Content.Load<SoundEffect>("Sounds/Artifact");
         }
 
         public void Update(GameTime gameTime)
@@ -78,7 +78,7 @@ namespace GarlaRa
         /// </summary>
         public void OnCollected(Player collectedBy)
         {
-            this.junkPileSound.Play();
+            this.collectedSound.Play();
         }
 
         public void Draw(GameTime gameTime, SpriteBatch spriteBatch)

@@ -25,7 +25,7 @@ namespace GarlaRa
         public Texture2D texture;
         private Vector2 origin;
         public Vector2 velocity;
-        SoundEffect junkPileSound;
+        SoundEffect collectedSound;
         public int medals, steel, platinum, money;
         private Level level;
         public Vector2 position;
@@ -99,7 +99,7 @@ namespace GarlaRa
             // Called from the constructor, so texture and level must already be set and the
             // level's content manager ready.
             origin = new Vector2(texture.Width / 2f, texture.Height);
-            junkPileSound = Level.Content.Load<SoundEffect>("Sounds/Artifact");
+            collectedSound = Level.Content.Load<SoundEffect>("Sounds/Artifact");
         }
 
         #endregion
@@ -126,7 +126,7 @@ namespace GarlaRa
         public void OnCollected(Player collectedBy)
         {
             // Only plays the pickup sound; the reward counts are not applied here.
-            junkPileSound.Play();
+            collectedSound.Play();
         }
         #endregion
 
