@@ -505,7 +505,7 @@ namespace GarlaRa
             money = (int)MathHelper.Clamp(money, 0f, 9999f);
             // FireCannonBall and the volley code also clamp ammo, so ammo never stays negative
             // past the frame it is spent.
-            currentAmmo = (int)MathHelper.Clamp(currentAmmo, 0, maxAmmo);
+            currentAmmo = MathHelper.Clamp(currentAmmo, 0, maxAmmo);
 
             UpdateAwards();
 
@@ -761,7 +761,7 @@ namespace GarlaRa
                             currentAmmo--;
                         }
 
-                        currentAmmo = (int)MathHelper.Clamp(currentAmmo, 0, maxAmmo);
+                        currentAmmo = MathHelper.Clamp(currentAmmo, 0, maxAmmo);
 
                         cannonBall.alive = true;
                         cannonBall.weapon = CurrentWeapon.Pistol;
@@ -795,7 +795,7 @@ namespace GarlaRa
                     // This shotgun branch takes no ammo. The volley cost is paid by the caller.
                     if (!cannonBall.alive && currentAmmo > 0)
                     {
-                        currentAmmo = (int)MathHelper.Clamp(currentAmmo, 0, maxAmmo);
+                        currentAmmo = MathHelper.Clamp(currentAmmo, 0, maxAmmo);
 
                         cannonBall.alive = true;
                         cannonBall.weapon = CurrentWeapon.Shotgun;
@@ -1029,17 +1029,17 @@ namespace GarlaRa
                             // Each Boss2 pipe has a trimmed target rectangle. The left pipes are
                             // shrunk from the right, and the right pipes are shifted 64 pixels
                             // right.
-                            Rectangle wrench1Rect = new Rectangle(boss2.pipeTopLeft.rectangle.X, boss2.pipeTopLeft.rectangle.Y,
+                            Rectangle pipeTopLeftRectangle = new Rectangle(boss2.pipeTopLeft.rectangle.X, boss2.pipeTopLeft.rectangle.Y,
                                 boss2.pipeTopLeft.rectangle.Width - 64, boss2.pipeTopLeft.rectangle.Height - 64);
-                            Rectangle wrench2Rect = new Rectangle(boss2.pipeBottomLeft.rectangle.X, boss2.pipeBottomLeft.rectangle.Y,
+                            Rectangle pipeBottomLeftRectangle = new Rectangle(boss2.pipeBottomLeft.rectangle.X, boss2.pipeBottomLeft.rectangle.Y,
                                 boss2.pipeBottomLeft.rectangle.Width - 64, boss2.pipeBottomLeft.rectangle.Height - 48);
-                            Rectangle wrench3Rect = new Rectangle(boss2.pipeTopRight.rectangle.X + 64, boss2.pipeTopRight.rectangle.Y,
+                            Rectangle pipeTopRightRectangle = new Rectangle(boss2.pipeTopRight.rectangle.X + 64, boss2.pipeTopRight.rectangle.Y,
                                 boss2.pipeTopRight.rectangle.Width - 32, boss2.pipeTopRight.rectangle.Height - 64);
-                            Rectangle wrench4Rect = new Rectangle(boss2.pipeBottomRight.rectangle.X + 64, boss2.pipeBottomRight.rectangle.Y,
+                            Rectangle pipeBottomRightRectangle = new Rectangle(boss2.pipeBottomRight.rectangle.X + 64, boss2.pipeBottomRight.rectangle.Y,
                                 boss2.pipeBottomRight.rectangle.Width - 32, boss2.pipeBottomRight.rectangle.Height - 48);
 
                             // The else-if chain lets one pellet damage at most one pipe per frame.
-                            if (myRect.Intersects(wrench1Rect) && boss2.pipeTopLeft.alive == true)
+                            if (myRect.Intersects(pipeTopLeftRectangle) && boss2.pipeTopLeft.alive == true)
                             {
                                 boss2.redTimer = boss2.redTimerMax;
                                 boss2.pipeTopLeft.health--;
@@ -1048,7 +1048,7 @@ namespace GarlaRa
 
                                 cannonBall.alive = false;
                             }
-                            else if (myRect.Intersects(wrench2Rect) && boss2.pipeBottomLeft.alive == true)
+                            else if (myRect.Intersects(pipeBottomLeftRectangle) && boss2.pipeBottomLeft.alive == true)
                             {
                                 boss2.redTimer = boss2.redTimerMax;
                                 boss2.pipeBottomLeft.health--;
@@ -1057,7 +1057,7 @@ namespace GarlaRa
 
                                 cannonBall.alive = false;
                             }
-                            else if (myRect.Intersects(wrench3Rect) && boss2.pipeTopRight.alive == true)
+                            else if (myRect.Intersects(pipeTopRightRectangle) && boss2.pipeTopRight.alive == true)
                             {
                                 boss2.redTimer = boss2.redTimerMax;
                                 boss2.pipeTopRight.health--;
@@ -1066,7 +1066,7 @@ namespace GarlaRa
 
                                 cannonBall.alive = false;
                             }
-                            else if (myRect.Intersects(wrench4Rect) && boss2.pipeBottomRight.alive == true)
+                            else if (myRect.Intersects(pipeBottomRightRectangle) && boss2.pipeBottomRight.alive == true)
                             {
                                 boss2.redTimer = boss2.redTimerMax;
                                 boss2.pipeBottomRight.health--;
@@ -1709,7 +1709,7 @@ namespace GarlaRa
                             }
                         }
 
-                        currentAmmo = (int)MathHelper.Clamp(currentAmmo, 0, maxAmmo);
+                        currentAmmo = MathHelper.Clamp(currentAmmo, 0, maxAmmo);
                     }
                 }
             }
@@ -1820,7 +1820,7 @@ namespace GarlaRa
             // The offset from the centre of the 64-pixel column: X = 100 gives 36 - 32 = 4, which
             // is inside the alignment of 12, so the player is snapped 4 pixels left onto the
             // ladder.
-            int diffX = (int)position.X % 64 - 32;
+            int diffX = (int)position.X % Tile.Width - Tile.Center;
             // The alignment limit applies to both probes: a ladder one pixel below or one pixel
             // above the feet.
             if (Math.Abs(diffX) <= LadderAlignment && (level.GetTileCollisionBelowPlayer(new Vector2(level.Player.position.X, level.Player.position.Y + 1f)) == TileCollision.Ladder ||
@@ -2255,11 +2255,11 @@ namespace GarlaRa
         private void LoadGame()
         {
             if (Engine.SaveDevice != null)
-                if (Engine.SaveDevice.FileExists(Engine.fileName1))
+                if (Engine.SaveDevice.FileExists(Engine.fileName))
                 {
                     try
                     {
-                        Engine.SaveDevice.Load(Engine.fileName1, DeserializeTest);
+                        Engine.SaveDevice.Load(Engine.fileName, DeserializeSaveData);
                         // The next save starts from this one, so the awards it holds are kept.
                         Engine.saveData = Engine.loadData;
                     }
@@ -2373,13 +2373,13 @@ namespace GarlaRa
             {
                 // A false result is only traced, and exceptions are swallowed, so saving never
                 // interrupts play.
-                if (!Engine.SaveDevice.Save(Engine.fileName1, SerializeTest))
+                if (!Engine.SaveDevice.Save(Engine.fileName, SerializeSaveData))
                     System.Diagnostics.Trace.WriteLine("Failed to save file.");
             }
             catch { }
         }
 
-        private void SerializeTest(Stream stream)
+        private void SerializeSaveData(Stream stream)
         {
             if (Guide.IsTrialMode == false)
             {
@@ -2453,7 +2453,7 @@ namespace GarlaRa
                 serializer.Serialize(stream, Engine.saveData);
             }
         }
-        private void DeserializeTest(Stream stream)
+        private void DeserializeSaveData(Stream stream)
         {
             // Fills the shared Engine.loadData, which LoadGame reads after Load returns.
             Engine.loadData = (SaveGameDataNew)serializer.Deserialize(stream);

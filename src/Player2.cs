@@ -390,10 +390,10 @@ namespace GarlaRa
 
             // Keeps the player 96 px inside each end of the level. The level width is the tile
             // column count × 64 px. The same clamp is also applied in GetInput.
-            position.X = MathHelper.Clamp(position.X, 96, (Level.tiles.GetLength(0) * 64) - 96);
+            position.X = MathHelper.Clamp(position.X, 96, (Level.tiles.GetLength(0) * Tile.Width) - 96);
 
             // Keeps ammo within 0 to maxAmmo after pickups or costs changed it elsewhere.
-            currentAmmo = (int)MathHelper.Clamp(currentAmmo, 0, maxAmmo);
+            currentAmmo = MathHelper.Clamp(currentAmmo, 0, maxAmmo);
 
 
             if (flip == SpriteEffects.FlipHorizontally)
@@ -598,7 +598,7 @@ namespace GarlaRa
                         }
 
 
-                        currentAmmo = (int)MathHelper.Clamp(currentAmmo, 0, maxAmmo);
+                        currentAmmo = MathHelper.Clamp(currentAmmo, 0, maxAmmo);
 
                         cannonBall.alive = true;
                         cannonBall.weapon = CurrentWeapon.Pistol;
@@ -606,22 +606,22 @@ namespace GarlaRa
                         // and 5 px above it. The sign flips to match which way the sprite faces.
                         if (flip == SpriteEffects.None)
                         {
-                            cannonBall.position = new Vector2(arm.position.X - 40 * (float)Math.Cos(arm.rotation + (float)Math.PI / 2), arm.position.Y - 5 - 40 * (float)Math.Sin(arm.rotation + (float)Math.PI / 2));
+                            cannonBall.position = new Vector2(arm.position.X - 40 * (float)Math.Cos(arm.rotation + MathHelper.PiOver2), arm.position.Y - 5 - 40 * (float)Math.Sin(arm.rotation + MathHelper.PiOver2));
                         }
                         else
                         {
-                            cannonBall.position = new Vector2(arm.position.X + 40 * (float)Math.Cos(arm.rotation - (float)Math.PI / 2), arm.position.Y - 5 + 40 * (float)Math.Sin(arm.rotation - (float)Math.PI / 2));
+                            cannonBall.position = new Vector2(arm.position.X + 40 * (float)Math.Cos(arm.rotation - MathHelper.PiOver2), arm.position.Y - 5 + 40 * (float)Math.Sin(arm.rotation - MathHelper.PiOver2));
                         }
                         // Velocity is a unit vector along the arm angle plus spreadOffset, scaled
                         // to 15 px per update. UpdateCannonBalls adds it once per frame, with no
                         // elapsed-time scaling.
                         if (flip == SpriteEffects.FlipHorizontally)
                         {
-                            cannonBall.velocity = new Vector2((float)Math.Cos(arm.rotation + spreadOffset - (float)Math.PI / 2), (float)Math.Sin(arm.rotation + spreadOffset - (float)Math.PI / 2)) * 15;
+                            cannonBall.velocity = new Vector2((float)Math.Cos(arm.rotation + spreadOffset - MathHelper.PiOver2), (float)Math.Sin(arm.rotation + spreadOffset - MathHelper.PiOver2)) * 15;
                         }
                         else
                         {
-                            cannonBall.velocity = new Vector2(-(float)Math.Cos(arm.rotation + spreadOffset + (float)Math.PI / 2), -(float)Math.Sin(arm.rotation + spreadOffset + (float)Math.PI / 2)) * 15;
+                            cannonBall.velocity = new Vector2(-(float)Math.Cos(arm.rotation + spreadOffset + MathHelper.PiOver2), -(float)Math.Sin(arm.rotation + spreadOffset + MathHelper.PiOver2)) * 15;
                         }
 
                         break;
@@ -632,25 +632,25 @@ namespace GarlaRa
                 {
                     if (!cannonBall.alive && currentAmmo > 0)
                     {
-                        currentAmmo = (int)MathHelper.Clamp(currentAmmo, 0, maxAmmo);
+                        currentAmmo = MathHelper.Clamp(currentAmmo, 0, maxAmmo);
 
                         cannonBall.alive = true;
                         cannonBall.weapon = CurrentWeapon.Shotgun;
                         if (flip == SpriteEffects.None)
                         {
-                            cannonBall.position = new Vector2(arm.position.X - 40 * (float)Math.Cos(arm.rotation + (float)Math.PI / 2), arm.position.Y - 5 - 40 * (float)Math.Sin(arm.rotation + (float)Math.PI / 2));
+                            cannonBall.position = new Vector2(arm.position.X - 40 * (float)Math.Cos(arm.rotation + MathHelper.PiOver2), arm.position.Y - 5 - 40 * (float)Math.Sin(arm.rotation + MathHelper.PiOver2));
                         }
                         else
                         {
-                            cannonBall.position = new Vector2(arm.position.X + 40 * (float)Math.Cos(arm.rotation - (float)Math.PI / 2), arm.position.Y - 5 + 40 * (float)Math.Sin(arm.rotation - (float)Math.PI / 2));
+                            cannonBall.position = new Vector2(arm.position.X + 40 * (float)Math.Cos(arm.rotation - MathHelper.PiOver2), arm.position.Y - 5 + 40 * (float)Math.Sin(arm.rotation - MathHelper.PiOver2));
                         }
                         if (flip == SpriteEffects.FlipHorizontally)
                         {
-                            cannonBall.velocity = new Vector2((float)Math.Cos(arm.rotation + spreadOffset - (float)Math.PI / 2), (float)Math.Sin(arm.rotation + spreadOffset - (float)Math.PI / 2)) * 15;
+                            cannonBall.velocity = new Vector2((float)Math.Cos(arm.rotation + spreadOffset - MathHelper.PiOver2), (float)Math.Sin(arm.rotation + spreadOffset - MathHelper.PiOver2)) * 15;
                         }
                         else
                         {
-                            cannonBall.velocity = new Vector2(-(float)Math.Cos(arm.rotation + spreadOffset + (float)Math.PI / 2), -(float)Math.Sin(arm.rotation + spreadOffset + (float)Math.PI / 2)) * 15;
+                            cannonBall.velocity = new Vector2(-(float)Math.Cos(arm.rotation + spreadOffset + MathHelper.PiOver2), -(float)Math.Sin(arm.rotation + spreadOffset + MathHelper.PiOver2)) * 15;
                         }
                         break;
                     }
@@ -1434,7 +1434,7 @@ namespace GarlaRa
                         // A zero angle with the stick nearly centred means there is no aim input,
                         // so the arm points horizontally in the facing direction.
                         if (Math.Abs(gamePadState.ThumbSticks.Right.Length()) < 0.5f)
-                            arm.rotation = (float)Math.PI / 2;
+                            arm.rotation = MathHelper.PiOver2;
                     }
                 }
                 else
@@ -1446,7 +1446,7 @@ namespace GarlaRa
                     if (arm.rotation == 0)
                     {
                         if (Math.Abs(gamePadState.ThumbSticks.Right.Length()) < 0.5f)
-                            arm.rotation = -(float)Math.PI / 2;
+                            arm.rotation = -MathHelper.PiOver2;
                     }
                 }
 
@@ -1466,7 +1466,7 @@ namespace GarlaRa
                 {
                     // Cycles through weapon values 0 and 1, wrapping back to Pistol.
                     currentWeapon = currentWeapon + 1;
-                    if ((int)currentWeapon > 1)
+                    if (currentWeapon > CurrentWeapon.Shotgun)
                     {
                         currentWeapon = CurrentWeapon.Pistol;
                     }
@@ -1485,7 +1485,7 @@ namespace GarlaRa
                     else if (level.Player.itemsUnlocked == 2)
                     {
                         currentItem = currentItem + 1;
-                        if ((int)currentItem > 2)
+                        if (currentItem > CurrentItem.SnowCleats)
                         {
                             currentItem = CurrentItem.WaterBreather;
                         }
@@ -1493,7 +1493,7 @@ namespace GarlaRa
                     else if (level.Player.itemsUnlocked == 3)
                     {
                         currentItem = currentItem + 1;
-                        if ((int)currentItem > 3)
+                        if (currentItem > CurrentItem.DoubleJump)
                         {
                             currentItem = CurrentItem.WaterBreather;
                         }
@@ -1501,7 +1501,7 @@ namespace GarlaRa
                     else if (level.Player.itemsUnlocked >= 4)
                     {
                         currentItem = currentItem + 1;
-                        if ((int)currentItem > 4)
+                        if (currentItem > CurrentItem.CashBot)
                         {
                             currentItem = CurrentItem.WaterBreather;
                         }
@@ -1612,7 +1612,7 @@ namespace GarlaRa
                             // This clamp uses the first player's maxAmmo. Update refreshes the
                             // local maxAmmo from the same value each frame through
                             // UpdateGuiElements.
-                            currentAmmo = (int)MathHelper.Clamp(currentAmmo, 0, level.Player.maxAmmo);
+                            currentAmmo = MathHelper.Clamp(currentAmmo, 0, level.Player.maxAmmo);
                         }
                     }
                 }
@@ -1687,7 +1687,7 @@ namespace GarlaRa
                     }
                 }
 
-                position.X = MathHelper.Clamp(position.X, 96, (Level.tiles.GetLength(0) * 64) - 96);
+                position.X = MathHelper.Clamp(position.X, 96, (Level.tiles.GetLength(0) * Tile.Width) - 96);
 
                 // climb on ladders
                 if (gamePadState.IsButtonDown(Buttons.DPadUp) || (gamePadState.ThumbSticks.Left.Y > 0.8f) || keyboardState.IsKeyDown(Keys.Up) || keyboardState.IsKeyDown(Keys.W))
@@ -1785,9 +1785,7 @@ namespace GarlaRa
                 velocity.X *= AirDragFactor;
             }
 
-            // The negative limit is written out as a literal equal to MaxMoveSpeed. Both must
-            // change together to keep the clamp symmetric.
-            velocity.X = MathHelper.Clamp(velocity.X, -2500f, MaxMoveSpeed);
+            velocity.X = MathHelper.Clamp(velocity.X, -MaxMoveSpeed, MaxMoveSpeed);
 
             Position += velocity * elapsed;
             // Position is rounded to whole pixels after each move. This makes the
@@ -2094,7 +2092,7 @@ namespace GarlaRa
                 Level.Player.medals -= 10;
             }                
 
-            level.Player.currentLives = (int)MathHelper.Clamp(level.Player.currentLives, 0, 10);
+            level.Player.currentLives = MathHelper.Clamp(level.Player.currentLives, 0, 10);
 
             // When the first player is alive, this one is moved 48 px above them so the two stay
             // together.
@@ -2228,13 +2226,13 @@ namespace GarlaRa
 
             // The stealth bar is 260 px wide when full. For example, stealthTime 1 of maximum 2
             // gives floor(1 × 130) = 130 px.
-            float stealthBarWidth = (float)(Math.Floor((float)(stealthTime * (260f / level.Player.maxStealthTime))));
+            float stealthBarWidth = (float)Math.Floor(stealthTime * (260f / level.Player.maxStealthTime));
 
             Rectangle stealthSource = new Rectangle(0, 0, (int)stealthBarWidth, level.Player.healthBar.Height / 5);
 
             // The breath bar is 11 px tall per second of air remaining. The full 8 s gives 88 px,
             // and it shrinks toward 0 as the player approaches drowning.
-            float breatheBarHeight = (float)(Math.Floor((float)(waterTimer * 11)));
+            float breatheBarHeight = (float)Math.Floor(waterTimer * 11);
 
             Rectangle breatheSource = new Rectangle(0, 0, 20, (int)breatheBarHeight);
 
@@ -2244,7 +2242,7 @@ namespace GarlaRa
             // within the 255 px bar.
             float regentimerwidth = (int)(healthWidth + (this.regenTimer * (24 / this.maxHealth)));
             regentimerwidth = MathHelper.Clamp(regentimerwidth, 0, 255);
-            Rectangle source1 = new Rectangle(0, 0, (int)regentimerwidth, level.Player.healthBar.Height / 2);
+            Rectangle regenSource = new Rectangle(0, 0, (int)regentimerwidth, level.Player.healthBar.Height / 2);
 
             // The HUD is anchored to the top-right of the visible screen in world coordinates,
             // which is why the camera offset is added.
@@ -2252,9 +2250,9 @@ namespace GarlaRa
 
             // Drawn first, at 100 alpha and with the same origin as the solid bar, so the
             // regeneration progress shows as a faint extension behind the solid health bar.
-            spriteBatch.Draw(level.Player.healthBar, new Vector2(hudLocation.X + 20, hudLocation.Y + 10), new Rectangle?(source1), Color.Red * (100 / 255f));
-            spriteBatch.Draw(level.Player.healthBar, new Vector2(hudLocation.X + 20, hudLocation.Y + 10), new Rectangle?(healthSource), new Color((byte)255, (byte)0, (byte)0));
-            spriteBatch.Draw(level.Player.stealthBar, new Vector2(hudLocation.X + 15, hudLocation.Y + 80), new Rectangle?(stealthSource), new Color((byte)154, (byte)205, (byte)50));
+            spriteBatch.Draw(level.Player.healthBar, new Vector2(hudLocation.X + 20, hudLocation.Y + 10), regenSource, Color.Red * (100 / 255f));
+            spriteBatch.Draw(level.Player.healthBar, new Vector2(hudLocation.X + 20, hudLocation.Y + 10), healthSource, Color.Red);
+            spriteBatch.Draw(level.Player.stealthBar, new Vector2(hudLocation.X + 15, hudLocation.Y + 80), stealthSource, Color.YellowGreen);
 
             // Breath Meter
             if (isInWater)
@@ -2263,12 +2261,12 @@ namespace GarlaRa
                 // player rather than in the HUD.
                 if (flip == SpriteEffects.FlipHorizontally)
                 {
-                    spriteBatch.Draw(level.Player.stealthBar, new Vector2(position.X - localBounds.Width - 15, position.Y - localBounds.Height), new Rectangle?(breatheSource), new Color((byte)0, (byte)0, (byte)139, (byte)255));
+                    spriteBatch.Draw(level.Player.stealthBar, new Vector2(position.X - localBounds.Width - 15, position.Y - localBounds.Height), breatheSource, Color.DarkBlue);
                     spriteBatch.Draw(level.Player.watergaugeTexture, new Vector2(position.X - localBounds.Width - 30, position.Y - localBounds.Height - 15), Color.White);
                 }
                 else
                 {
-                    spriteBatch.Draw(level.Player.stealthBar, new Vector2(position.X + localBounds.Width, position.Y - localBounds.Height), new Rectangle?(breatheSource), new Color((byte)0, (byte)0, (byte)139, (byte)255));
+                    spriteBatch.Draw(level.Player.stealthBar, new Vector2(position.X + localBounds.Width, position.Y - localBounds.Height), breatheSource, Color.DarkBlue);
                     spriteBatch.Draw(level.Player.watergaugeTexture, new Vector2(position.X + localBounds.Width - 15, position.Y - localBounds.Height - 15), Color.White);
                 }
             }

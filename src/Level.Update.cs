@@ -26,8 +26,8 @@ namespace GarlaRa
 
             // The left and right edges of the camera, for a 1280-pixel-wide view. Clouds that
             // scroll off the left edge wrap to the right edge.
-            var cameraWidth = cameraPositionX; // camera's left edge
-            var tileCamera = cameraPositionX + 1280; // camera's right edge
+            var cameraLeft = cameraPositionX; // camera's left edge
+            var cameraRight = cameraPositionX + 1280; // camera's right edge
 
 
             // loadTimer counts down only after the exit has been reached. The countdown is done
@@ -38,17 +38,17 @@ namespace GarlaRa
             // A cloud wraps only after its right edge has passed the camera's left edge. Example:
             // camera at 1000, cloud width 300 at X 690 gives 990 < 1000, so the cloud moves to X
             // 2280.
-            if (cloud1.Position.X + cloud1.Size.Width < cameraWidth)
+            if (cloud1.Position.X + cloud1.Size.Width < cameraLeft)
             {
-                cloud1.Position.X = tileCamera;
+                cloud1.Position.X = cameraRight;
             }
-            if (cloud2.Position.X + cloud2.Size.Width < cameraWidth)
+            if (cloud2.Position.X + cloud2.Size.Width < cameraLeft)
             {
-                cloud2.Position.X = tileCamera;
+                cloud2.Position.X = cameraRight;
             }
-            if (cloud3.Position.X + cloud3.Size.Width < cameraWidth)
+            if (cloud3.Position.X + cloud3.Size.Width < cameraLeft)
             {
-                cloud3.Position.X = tileCamera;
+                cloud3.Position.X = cameraRight;
             }
 
             // This timer runs every frame on every level. It is reset only by the enemy spawn
@@ -79,11 +79,11 @@ namespace GarlaRa
                             if (respawnTimer >= 10.0f && enemyCount < 6)
                             {
                                 // Next(0, 3) returns 0, 1 or 2. The upper bound is exclusive.
-                                var tileX = random.Next(0, 3);
-                                LoadRespawnTile(2, 8, tileX);
+                                var enemyKind = random.Next(0, 3);
+                                LoadRespawnTile(2, 8, enemyKind);
 
-                                tileX = random.Next(0, 3);
-                                LoadRespawnTile(17, 13, tileX);
+                                enemyKind = random.Next(0, 3);
+                                LoadRespawnTile(17, 13, enemyKind);
 
                                 enemyCount += 2;
                                 respawnTimer = 0;
@@ -223,7 +223,6 @@ namespace GarlaRa
                     {
                         // The fireball loop is also nested in the boss loop, so it runs once per
                         // boss each frame.
-                        float elapsed = (float)gameTime.ElapsedGameTime.TotalSeconds;
                         if (gameObject.alive)
                         {
                             gameObject.falling = true;
@@ -242,7 +241,7 @@ namespace GarlaRa
                                     // 5 gives X 320, while 7 leaves X as it was.
                                     var randomX = random.Next(3, 17);
                                     if (randomX != 6 && randomX != 7 && randomX != 8 && randomX != 11 && randomX != 12 && randomX != 13)
-                                        gameObject.position.X = randomX * 64;
+                                        gameObject.position.X = randomX * Tile.Width;
                                     gameObject.position.Y = 720;
                                 }
                             }
@@ -255,7 +254,7 @@ namespace GarlaRa
 
                                     var randomX = random.Next(3, 17);
                                     if (randomX != 6 && randomX != 7 && randomX != 8 && randomX != 11 && randomX != 12 && randomX != 13)
-                                        gameObject.position.X = randomX * 64;
+                                        gameObject.position.X = randomX * Tile.Width;
                                     gameObject.position.Y = 720;
                                 }
                             }
@@ -293,7 +292,7 @@ namespace GarlaRa
                                 gameObject.falling = false;
                                 var randomX = random.Next(3, 17);
                                 if (randomX != 6 && randomX != 7 && randomX != 8 && randomX != 11 && randomX != 12 && randomX != 13)
-                                    gameObject.position.X = randomX * 64;
+                                    gameObject.position.X = randomX * Tile.Width;
                                 gameObject.position.Y = 720;
                                 if (boss3.IsAlive == false)
                                 {
@@ -322,11 +321,11 @@ namespace GarlaRa
 
                         if (respawnTimer >= 10.0f && enemyCount < 6)
                         {
-                            var tileX = random.Next(0, 3);
-                            LoadRespawnTile(5, 3, tileX);
+                            var enemyKind = random.Next(0, 3);
+                            LoadRespawnTile(5, 3, enemyKind);
 
-                            tileX = random.Next(0, 3);
-                            LoadRespawnTile(34, 3, tileX);
+                            enemyKind = random.Next(0, 3);
+                            LoadRespawnTile(34, 3, enemyKind);
 
                             enemyCount += 2;
                             respawnTimer = 0;
@@ -362,8 +361,6 @@ namespace GarlaRa
                     // Squid arms use the same shared-timer motion as fireballs, at 8 per frame.
                     foreach (GameObject gameObject in squidArm)
                     {
-                        float elapsed = (float)gameTime.ElapsedGameTime.TotalSeconds;
-
                         if (gameObject.alive)
                         {
                             gameObject.falling = true;
@@ -377,7 +374,7 @@ namespace GarlaRa
 
                                     // randomX 0..2 gives X 320, 640 or 960 after a hit.
                                     var randomX = random.Next(0, 3);
-                                    gameObject.position.X = (randomX + 1) * 5 * 64;
+                                    gameObject.position.X = (randomX + 1) * 5 * Tile.Width;
                                     gameObject.position.Y = 720;
                                 }
                             }
@@ -389,7 +386,7 @@ namespace GarlaRa
                                     OnPlayer2Killed(true);
 
                                     var randomX = random.Next(0, 3);
-                                    gameObject.position.X = (randomX + 1) * 5 * 64;
+                                    gameObject.position.X = (randomX + 1) * 5 * Tile.Width;
                                     gameObject.position.Y = 720;
                                 }
                             }
@@ -416,7 +413,7 @@ namespace GarlaRa
                                 var randomX = random.Next(0, 3);
                                 // The off-screen reset is one tile left of the hit reset: X 256,
                                 // 576 or 896.
-                                gameObject.position.X = (randomX + 1) * 5 * 64 - 64;
+                                gameObject.position.X = (randomX + 1) * 5 * Tile.Width - Tile.Width;
                                 gameObject.position.Y = 720;
                                 if (boss5.IsAlive == false)
                                 {
@@ -566,15 +563,15 @@ namespace GarlaRa
                     }
                     else
                     {
-                        invulnerableTime = TimeSpan.FromSeconds(0);
+                        invulnerableTime = TimeSpan.Zero;
                     }
 
                     // die if the player falls into a pit
-                    if (Player.BoundingRectangle.Top >= Height * 48)
+                    if (Player.BoundingRectangle.Top >= Height * Tile.Height)
                     {
                         OnPlayerKilled(false);
                     }
-                    if (Player2 != null && Player2.BoundingRectangle.Top >= Height * 48)
+                    if (Player2 != null && Player2.BoundingRectangle.Top >= Height * Tile.Height)
                     {
                         OnPlayer2Killed(false);
                     }

@@ -78,10 +78,10 @@ namespace GarlaRa
                     // The sway phase depends on X, so neighbouring icicles swing out of step. Sin
                     // gives -1..1, which divided by 8 becomes a rotation of at most about 0.125
                     // radians.
-                    float sinceStart = (float)Math.Sin(gameTime.TotalGameTime.TotalSeconds * 3 + icesickle.position.X * -0.75f);
+                    float sway = (float)Math.Sin(gameTime.TotalGameTime.TotalSeconds * 3 + icesickle.position.X * -0.75f);
                     if (icesickle.alive == true)
                     {
-                        spriteBatch.Draw(icesickle.sprite, icesickle.position, null, Color.White, sinceStart / 8, Vector2.Zero, 1, SpriteEffects.None, 0);
+                        spriteBatch.Draw(icesickle.sprite, icesickle.position, null, Color.White, sway / 8, Vector2.Zero, 1, SpriteEffects.None, 0);
                     }
                 }
             }
@@ -231,8 +231,6 @@ namespace GarlaRa
             {
                 foreach (GameObject fireball in fireballs)
                 {
-                    // The computed value is not used. The fireball is drawn without rotation.
-                    float sinceStart = (float)Math.Sin(gameTime.TotalGameTime.TotalSeconds * 5 + fireball.position.Y * -0.75f);
                     if (fireball.alive == true)
                     {
                         spriteBatch.Draw(fireball.sprite, fireball.position, Color.White);
@@ -601,10 +599,10 @@ namespace GarlaRa
             }
 
             // Update the camera position.
-            float maxCameraPositionX = 64 * Width - viewport.Width;
+            float maxCameraPositionX = Tile.Width * Width - viewport.Width;
             // The height limit uses a fixed 720 rather than viewport.Height, with 48 pixel rows.
             // For example, 30 rows give 1440 - 720 = 720.
-            float maxCameraPositionY = 48 * Height - 720;
+            float maxCameraPositionY = Tile.Height * Height - 720;
             cameraPositionX = MathHelper.Clamp(cameraPositionX + cameraMovementX, 0.0f, maxCameraPositionX);
             cameraPositionY = MathHelper.Clamp(cameraPositionY + cameraMovementY, 0.0f, maxCameraPositionY);
         }
