@@ -611,8 +611,13 @@ namespace GarlaRa.Tests
                 for (int n = 0; n <= 19; n++)
                 {
                     Level level = Load(n);
+                    // On these maps a shooter stops near the start or checkpoint: out of its view,
+                    // the standing player keeps every life.
+                    bool outOfView = n == 1 || n == 2 || n == 13 || n == 17;
+                    int lives = level.Player.currentLives;
                     List<string> touched = Touches(level, 1800);
                     Assert.True(touched.Count == 0, "start of level " + n + ": " + string.Join(", ", touched.Distinct()));
+                    Assert.True(!outOfView || level.Player.currentLives == lives, "lives lost at the start of level " + n);
 
                     string[] lines = File.ReadAllLines("Content/Levels/" + n + ".txt");
                     for (int y = 0; y < lines.Length; y++)
@@ -628,8 +633,10 @@ namespace GarlaRa.Tests
                             level.Player.OnKilled(false);
                             while (!level.Player.IsAlive)
                                 TestGame.Frames(1, false);
+                            lives = level.Player.currentLives;
                             touched = Touches(level, 1800);
                             Assert.True(touched.Count == 0, "checkpoint " + x + "," + y + " of level " + n + ": " + string.Join(", ", touched.Distinct()));
+                            Assert.True(!outOfView || level.Player.currentLives == lives, "lives lost at checkpoint " + x + "," + y + " of level " + n);
                         }
                     }
                 }
