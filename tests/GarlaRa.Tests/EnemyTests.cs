@@ -101,13 +101,13 @@ namespace GarlaRa.Tests
         {
             TestGame.Do(() =>
             {
-                // It walks left to the pillar in cell 7 and waits; the player, alone, stands in
-                // its view beyond the pillar, and it keeps waiting instead of turning after 1 s.
+                // It walks left to the block in cell 14 and waits; the player, alone, stands in
+                // its view beyond the block, and it keeps waiting instead of turning after 1 s.
                 Level level = Build(1);
                 level.sniperbot.Clear();
                 Wrenchbot wrenchbot = level.wrenchbot.Single();
-                Run(level, 240);
-                level.Player.Position = new Vector2(4 * 64 + 32, wrenchbot.Position.Y);
+                Run(level, 30);
+                level.Player.Position = new Vector2(12 * 64 + 32, wrenchbot.Position.Y);
                 float x = wrenchbot.Position.X;
                 Run(level, 120);
                 Assert.Equal(x, wrenchbot.Position.X);
